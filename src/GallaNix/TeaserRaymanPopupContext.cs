@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using UIFramework;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Valdemex.Util;
+using Valdemex.PLE.PLAUD;
+using Valdemex.PLE;
+
+namespace GallaNix
+{
+    /// <summary>
+    /// Teaser offer popup built the same way as the other teaser: confirm and cancel callbacks
+    /// only.
+    /// </summary>
+    public class TeaserRaymanPopupContext : PopupBaseContext
+    {
+        public readonly BindableProperty<GameObject> SelectedTarget = new BindableProperty<GameObject>();
+
+        private Action m_confirmCallBack = null;
+        private Action m_cancelCallBack = null;
+
+        public TeaserRaymanPopupContext()
+        {
+
+        }
+
+        public override void InitContext(eUIViewName _viewName, GameObject _viewIns, int _depth, eViewRenderCamera _renderCamera
+            , List<EmbeddedViewData> _embeddedViews, Action<eUIViewName> _endOpenHandler, Action<eUIViewName> _endCloseHandler)
+        {
+            base.InitContext(_viewName, _viewIns, _depth, _renderCamera, _embeddedViews, _endOpenHandler, _endCloseHandler);
+            SelectedTarget.Value = null;
+        }
+
+        public override void OnTouched(eTouchOperation _operation, UnityEngine.GameObject _touchedObject)
+        {
+            base.OnTouched(_operation, _touchedObject);
+            if (_operation == eTouchOperation.Click)
+            {
+                // Set then clear so every click is seen as a change by bound listeners.
+                SelectedTarget.Value = _touchedObject;
+                SelectedTarget.Value = null;
+            }
+        }
+        /// <summary>
+        /// Title, content and button texts are ignored; only the two callbacks are stored.
+        /// </summary>
+        public override void DynamicSetCustomPopup(string _title, string _content, string _confirmBtn, string _CancelBtn, System.Action _confirmCb, System.Action _cancelCb)
+        {
+            m_confirmCallBack = _confirmCb;
+            m_cancelCallBack = _cancelCb;
+        }
+        /// <summary>
+        /// Closes before calling back, so the callback may open another popup.
+        /// </summary>
+        public void OnCancelBuy()
+        {
+            ClosePopupMe();
+            if (m_cancelCallBack != null)
+            {
+                m_cancelCallBack();
+            }
+        }
+
+        /// <summary>
+        /// Confirm does not close the popup; the callback decides what follows.
+        /// </summary>
+        public void OnConfirmBuy()
+        {
+            if (m_confirmCallBack != null)
+            {
+                m_confirmCallBack();
+            }
+         }
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+/// <summary>
+/// Marked serializable so Unity and JsonUtility include its public fields; test2 to test4 start at
+/// 1, 2 and 3.
+/// </summary>
+[Serializable]
+public class MessageBody
+{
+	public int test1;
+	public int[] test;
+	public int test2 = (int)1;
+	public int test3 = (int)2;
+	public int test4 = (int)3;
+}

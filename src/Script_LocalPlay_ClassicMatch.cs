@@ -1,0 +1,39 @@
+using UnityEngine;
+using UNO.GamePlay;
+using Valdemex.Util;
+using GallaNix;
+using GallaNix.Localization;
+
+/// <summary>
+/// Hyper jump is on only while this entry is selected.
+/// </summary>
+public class Script_LocalPlay_ClassicMatch : MenuItemBase
+{
+    public Script_LocalPlay_ClassicMatch()
+    { }
+
+    void OnItemSelected()
+    {
+        MenuManager.Instance.ToggleHyperJump(true);
+    }
+
+    void OnItemDeselected()
+    {
+        MenuManager.Instance.ToggleHyperJump(false);
+    }
+
+    void OnItemPressed()
+    {
+        // Each press adds one more handler to menuHiddenCallBack.
+        MenuManager.Instance.menuHiddenCallBack += new MenuManager.menuHiddenCallBackDelegate(ActionCallBack);
+    }
+
+    void ActionCallBack()
+    {
+        processNextScene();
+    }
+
+    void processNextScene()
+    {
+    }
+}
