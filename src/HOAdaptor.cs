@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using Gaia.HW20Console;
 using GallaNix;
 using GallaNix.Localization;
-using GallaNix.CameraConnector;
-using GallaNix.VoiceChat;
 using UNOSave;
 using Valdemex.Util;
 

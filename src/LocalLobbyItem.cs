@@ -125,7 +125,7 @@ public class LocalLobbyItem : MonoBehaviour
 			{
 				if (LocalLobbyCtrl.Instance.getLobbyAction() == LocalLobbyCtrl.ELocalLobbyAction.IsCreatedPrivate)
 				{
-					content = Localization.LocalizationManager.Instance.GetTermTranslation("UI_ONLINE_MENU_LOBBY_TIP_INVITE_FRIEND");
+					content = GallaNix.Localization.LocalizationManager.Instance.GetTermTranslation("UI_ONLINE_MENU_LOBBY_TIP_INVITE_FRIEND");
 				}
 			}
 			else
@@ -133,7 +133,7 @@ public class LocalLobbyItem : MonoBehaviour
 
 				if (menuItem.lobbyPlayer.state == LocalLobbyCtrl.ELocalLobbyMenuState.PrivateWaiting)
 				{
-					content = Localization.LocalizationManager.Instance.GetTermTranslation("UI_ONLINE_MENU_LOBBY_TIP_WAITING");
+					content = GallaNix.Localization.LocalizationManager.Instance.GetTermTranslation("UI_ONLINE_MENU_LOBBY_TIP_WAITING");
 				}
 			}
 		}
@@ -199,7 +199,7 @@ public class LocalLobbyItem : MonoBehaviour
 
 		else {
 			menuItem.lobbyPlayer.state = LocalLobbyCtrl.ELocalLobbyMenuState.PrivateWaiting;
-			LobbyStatus.GetComponent<UILabel>().text = Localization.LocalizationManager.Instance.GetTermTranslation("UI_ONLINE_MENU_LOBBY_TIP_WAITING");
+			LobbyStatus.GetComponent<UILabel>().text = GallaNix.Localization.LocalizationManager.Instance.GetTermTranslation("UI_ONLINE_MENU_LOBBY_TIP_WAITING");
 			string animtrigger = frontPrivate + ELobbyMenuItemAnimationTrigger.cancleready.ToString();
 			anim.SetTrigger(animtrigger);
 		}
@@ -223,7 +223,7 @@ public class LocalLobbyItem : MonoBehaviour
 				trigger = frontPrivate + ELobbyMenuItemAnimationTrigger.quit.ToString();
 			}
 			// InvitingPlayer, Leaved
-			LobbyStatus.GetComponent<UILabel>().text = Localization.LocalizationManager.Instance.GetTermTranslation("UI_ONLINE_MENU_LOBBY_TIP_INVITE_FRIEND");
+			LobbyStatus.GetComponent<UILabel>().text = GallaNix.Localization.LocalizationManager.Instance.GetTermTranslation("UI_ONLINE_MENU_LOBBY_TIP_INVITE_FRIEND");
 			LobbyInfo.SetActive(false);
 		}
 

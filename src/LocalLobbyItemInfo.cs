@@ -38,7 +38,7 @@ public class LocalLobbyItemInfo : MonoBehaviour
 		}
 		else {
 			LabelType.SetActive(true);
-			LabelType.GetComponent<UILabel>().text = Localization.LocalizationManager.Instance.GetTermTranslation(_type);
+			LabelType.GetComponent<UILabel>().text = GallaNix.Localization.LocalizationManager.Instance.GetTermTranslation(_type);
 		}
 	}
 }

@@ -2,9 +2,7 @@ using System;
 using UnityEngine;
 using Valdemex.Util;
 using GamepadInput;
-using Valdemex.MobileGame;
 
-using Valdemex.CardGame.UNO;
 namespace GallaNix
 {
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UIFramework;
 using Valdemex.Util;
 using UnityEngine;
-using UNOGame;
 
 namespace GallaNix
 {

@@ -3,9 +3,7 @@ using System.Collections;
 using Valdemex.Util;
 using Hashtable = System.Collections.Hashtable;
 using System.Collections.Generic;
-using AudioManager;
 using UIFramework;
-using UNOGame;
 using UNO;
 
 namespace GallaNix

@@ -1,8 +1,5 @@
 using UIFramework;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using GameUtils;
-using Utils;
 
 namespace GallaNix
 {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UIFramework;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 namespace GallaNix
 {

@@ -1,12 +1,9 @@
 using System;
 using UIFramework;
 using UnityEngine;
-using AudioCenter;
 using GallaNix.Localization;
 using UNOSave;
 using Valdemex.Util;
-using Valdemex.GameFramework;
-using Valdemex.UO.Feathers.MatchMaking;
 
 
 namespace GallaNix

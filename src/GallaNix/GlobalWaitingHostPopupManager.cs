@@ -1,6 +1,6 @@
 using UnityEngine;
 using UIFramework;
-using Localization;
+using GallaNix.Localization;
 
 namespace GallaNix
 {

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UIFramework;
 using UnityEngine;
-using AudioCenter;
-using GameUtils;
 using Valdemex.Util;
 using Valdemex.Components;
 

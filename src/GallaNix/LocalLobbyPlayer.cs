@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using GamepadInput;
-using UnityEngine.UI;
 namespace GallaNix
 {
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 using UNO.GamePlay;
 
 namespace GallaNix

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using GallaNix.Localization;
 using UIFramework;
 using Valdemex.Util;

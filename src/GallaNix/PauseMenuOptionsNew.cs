@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 using GallaNix.Localization;
 using UIFramework;
 using Valdemex.Util;

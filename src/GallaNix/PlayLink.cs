@@ -12,7 +12,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Reflection.Emit;
 using Valdemex.Util;
 using System.Runtime.Serialization.Formatters;
-using UNOUtil;
 
 namespace GallaNix{
     public class PlayLink : SimpleSingleton<PlayLink>{

@@ -1,17 +1,13 @@
 using System;
-using Valdemex.MobileGame.CardGame;
-using Valdemex.MobileGame;
 using Object = UnityEngine.Object;
 
 #if MULTIPLAYER
-using Valdemex.MultiPlayerNetcode;
 #endif
 using Valdemex.Util;
 using GamepadInput;
 using System.Xml.Serialization;
 using UnityEngine;
 
-using Valdemex.CardGame.UNO;
 namespace GallaNix
 {
 	public class PlayerAction

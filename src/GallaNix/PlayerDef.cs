@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using GamepadInput;
 using Valdemex.Util;
 using UnityEngine;
-using Valdemex.MultiPlayerNetcode;
 
 namespace GallaNix
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Valdemex;
-using GallaNix.ThemeData;
 using DG.Tweening;
 using UNO;
 

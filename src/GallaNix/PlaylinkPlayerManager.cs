@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UIFramework;
 using Valdemex.Util;
 using Valdemex.Components;
-using Valdemex.SoundSystem;
 using GallaNix;
 using GallaNix.Localization;
 using UNOSave;

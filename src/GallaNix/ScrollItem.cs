@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using GallaNix;
 using GallaNix.Localization;
 

@@ -4,8 +4,6 @@ using UIFramework;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Valdemex.Util;
-using Valdemex.PLE.PLAUD;
-using Valdemex.PLE;
 
 namespace GallaNix
 {

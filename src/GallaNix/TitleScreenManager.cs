@@ -1,5 +1,3 @@
-using Com.Valdemex;
-using Loading;
 using UIFramework;
 using UnityEngine;
 

@@ -1,10 +1,4 @@
 using UnityEngine;
-using Valdemex.GameApplication;
-using Valdemex.GameUI;
-using PA;
-using Valdemex.SDK.UI;
-using Valdemex.Common;
-using Valdemex.GameData;
 using Valdemex.Util;
 using UNOSave;
 using Rewired;

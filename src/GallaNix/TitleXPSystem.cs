@@ -1,7 +1,6 @@
 using Valdemex.Util;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using UNO.GamePlay;
 
 namespace GallaNix

@@ -3,9 +3,7 @@ using System.Collections;
 using UnityEngine;
 using Valdemex.Util;
 using Valdemex.Components;
-using Valdemex.SDK.UI;
 using UNOSave;
-using Valdemex.InGameConsole;
 
 namespace GallaNix
 {

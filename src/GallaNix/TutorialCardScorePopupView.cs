@@ -1,6 +1,5 @@
 using UnityEngine;
 using UNOSave;
-using uPromise;
 
 namespace GallaNix
 {

@@ -4,7 +4,6 @@ using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 using UnityEngine;
 using UIFramework;
-using Valdemex.Coverity;
 using Valdemex.Util;
 using GallaNix;
 

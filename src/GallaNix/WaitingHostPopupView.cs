@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Valdemex.GameData;
-using Valdemex.SDK.UI;
 
 namespace GallaNix
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UIFramework;
 using UnityEngine;
 using Valdemex.Util;
-using Valdemex.PlayLink.Core;
 using UnityEngine.SceneManagement;
 
 namespace GallaNix

@@ -1,4 +1,3 @@
-using GamedevframeworkGlo.Logic;
 using GallaNix;
 using UnityEngine;
 
