@@ -34,13 +34,13 @@ public class Script_MultiPlayer_2v2Match : MenuItemBase
 		// It unsubscribes before adding the listener, so the ticket listener is added once per
 		// validation.
 		MenuManager.Instance.beforeMenuHiddenByValidateCallBack -=  new MenuManager.beforeMenuHiddenCallBackDelegate(ValidationProcess);
-		SimpleSingleton<NetworksManager>.Instance.AddMessageListener((short)eNetworkMessageID.GetOnlineAuthenticationTicket, MenuManager.Instance.OnRecvConsoleGoValidateResult);
+		SimpleSingleton<NetworksManager>.Instance.AddMessageListener((ushort)eNetworkMessageID.GetOnlineAuthenticationTicket, MenuManager.Instance.OnRecvConsoleGoValidateResult);
 	}
  
     public override void OnItemPreValidate()
     {   
       // The listener is registered before base pre-validation, so it is in place before that runs.
-      SimpleSingleton<NetworksManager>.Instance.AddMessageListener((short)eNetworkMessageID.CheckCanJoinOnlineMatch, MenuManager.Instance.OnRecvCheckCanJoinOnlineMatch);
+      SimpleSingleton<NetworksManager>.Instance.AddMessageListener((ushort)eNetworkMessageID.CheckCanJoinOnlineMatch, MenuManager.Instance.OnRecvCheckCanJoinOnlineMatch);
       base.OnItemPreValidate();
     }
 

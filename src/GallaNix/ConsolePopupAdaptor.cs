@@ -38,14 +38,14 @@ namespace GallaNix
 
         private void RegistMessagesListeners()
         {
-            NetworksManager.Instance.AddMessageListener((uint)PL_MessageId.eConsolePopup, new NetworksManager.HandleMessage(OnRecvConsolePopupMsg));
+            NetworksManager.Instance.AddMessageListener((ushort)PL_MessageId.eConsolePopup, new NetworksManager.HandleMessage(OnRecvConsolePopupMsg));
         }
 
         private void UnRegistMessagesListeners()
         {
             // Removal uses a new delegate for the same instance method. Delegates compare equal by
             // target and method, so this matches the one added at registration.
-            NetworksManager.Instance.RemoveMessageListener((uint)PL_MessageId.eConsolePopup, new NetworksManager.HandleMessage(OnRecvConsolePopupMsg));
+            NetworksManager.Instance.RemoveMessageListener((ushort)PL_MessageId.eConsolePopup, new NetworksManager.HandleMessage(OnRecvConsolePopupMsg));
         }
 
         private void OnRecvConsolePopupMsg(object _msg)
@@ -221,7 +221,7 @@ namespace GallaNix
             data.PlayerSelection = (int)PL_EPlayerSelection.eConfirmed;
             data.IsCustomPopup = _isCustomPopup;
 
-            NetworksManager.Instance.SendData((uint)PL_MessageId.eConsolePopupRespones, data);
+            NetworksManager.Instance.SendData((ushort)PL_MessageId.eConsolePopupRespones, data);
         }
 
         private void ProcessCommonCancel(bool _isCustomPopup)
@@ -230,7 +230,7 @@ namespace GallaNix
             data.PlayerSelection = (int)PL_EPlayerSelection.eCanceled;
             data.IsCustomPopup = _isCustomPopup;
 
-            NetworksManager.Instance.SendData((uint)PL_MessageId.eConsolePopupRespones, data);
+            NetworksManager.Instance.SendData((ushort)PL_MessageId.eConsolePopupRespones, data);
         }
 
         private void ProcessRetryTRCMsg(bool _isCustomPopup)
@@ -239,7 +239,7 @@ namespace GallaNix
             data.PlayerSelection = (int)PL_EPlayerSelection.eRetryTRCMsg;
             data.IsCustomPopup = _isCustomPopup;
 
-            NetworksManager.Instance.SendData((uint)PL_MessageId.eConsolePopupRespones, data);
+            NetworksManager.Instance.SendData((ushort)PL_MessageId.eConsolePopupRespones, data);
         }
 
         private void ProcessTeaserBack(bool _isCustomPopup)

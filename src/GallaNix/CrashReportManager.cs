@@ -37,7 +37,7 @@ namespace GallaNix
                 // its value.
                 attributes.Add(r.time.ToString(), r.ToString());
                 PL_MessageTrackEvent msg = new PL_MessageTrackEvent(PL_MessageTrackEvent.eTrackEventName.eCrash, attributes);
-                NetworksManager.Instance.SendData((uint)PL_MessageId.ePLTrackEvent, msg);  
+                NetworksManager.Instance.SendData((ushort)PL_MessageId.ePLTrackEvent, msg);  
 
                 // Sends one report per frame to spread the messages out.
                 yield return new WaitForEndOfFrame();
@@ -56,7 +56,7 @@ namespace GallaNix
                 System.Collections.Generic.Dictionary<string, string> attributes = new System.Collections.Generic.Dictionary<string, string>();
                 attributes.Add(lastCrashReport.time.ToString(), lastCrashReport.ToString());
                 PL_MessageTrackEvent msg = new PL_MessageTrackEvent(PL_MessageTrackEvent.eTrackEventName.eCrash, attributes);
-                NetworksManager.Instance.SendData((uint)PL_MessageId.ePLTrackEvent, msg);
+                NetworksManager.Instance.SendData((ushort)PL_MessageId.ePLTrackEvent, msg);
 
                 // Removed only after sending, so if there is no report, nothing is sent.
                 lastCrashReport.Remove();

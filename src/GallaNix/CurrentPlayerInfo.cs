@@ -1,5 +1,4 @@
 using UnityEngine;
-using Deck_Enum = Constants.Deck_Enum;
 using GallaNix.Localization;
 
 namespace GallaNix

@@ -22,14 +22,14 @@ namespace GallaNix
             IsInMatch = false;
 
             NetworksManager.Instance.AddMessageListener(
-                (UInt16)MessageId.CONSOLE_JUDGEMENT_NOT_MATCH_SCORE,
+                (UInt16)MessageId.ConsoleSend_SyncIsInMatch,
                 onIsInMatch);
         }
 
         protected override void OnDestroy()
         {
             NetworksManager.Instance.RemoveMessageListener(
-                (UInt16)MessageId.CONSOLE_JUDGEMENT_NOT_MATCH_SCORE,
+                (UInt16)MessageId.ConsoleSend_SyncIsInMatch,
                 onIsInMatch);
 
             base.OnDestroy();

@@ -35,6 +35,37 @@ namespace GallaNix
 
         public delegate void HandleMessage(object _body);
 
+        /// <summary>
+        /// Message ids of the title screen and the top bar, by their MessageId numbers (the one
+        /// numbering phone and console share).
+        /// </summary>
+        public static class E_MESSAGE_DEF
+        {
+            public const UInt16 eMobileMsg_VirtualGamepad = (UInt16)MessageId.SimulationControllerInput;
+            public const UInt16 eConsoleMsg_ConsoleFinishLoading = (UInt16)MessageId.ConsoleLoadingEnd;
+            public const UInt16 eConsoleMsg_LobbyStatus = (UInt16)MessageId.CheckConsoleLocalLobbyState;
+            public const UInt16 eConsolegMsg_ConnectionConfirm = (UInt16)MessageId.NotifyConnectPlayersExceedMax;
+            public const UInt16 eConsoleMsg_PlayerCard_Popup = (UInt16)MessageId.ShowPlayerCard;
+            public const UInt16 eMobileMsg_PlayerCardPopup = (UInt16)MessageId.ShowPlayerCard;
+            public const UInt16 eConsoleMsg_GoPlayerCardDisabled = (UInt16)MessageId.SyncResponse;
+            public const UInt16 eMobileMsg_SyncNewsOperation = (UInt16)MessageId.SyncNewsOperation;
+            public const UInt16 eMobileMsg_HotspotInfo = (UInt16)MessageId.MobileSend_SyncHotspotInfo;
+            public const UInt16 eMobileMsg_MobileEnterTitleScreen = (UInt16)MessageId.InGame_MobileSend_EnterTitleScreen;
+        }
+
+        /// <summary>
+        /// A controller input sent to every device is the simulated controller input.
+        /// </summary>
+        public enum eDestInstance
+        {
+            All = MessageId.SimulationControllerInput,
+        }
+
+        public enum MessageTpye
+        {
+            MobileChoice = MessageId.InGame_MobileSend_EnterTitleScreen,
+        }
+
 
         protected override void OnAwake()
         {
@@ -49,7 +80,7 @@ namespace GallaNix
 
             SelfUId = -1;
 
-            AddMessageListener((ushort)MessageId.CONSOLE_RETURN_MOBILE_SELF_UID, OnRecvSelfUId);
+            AddMessageListener((ushort)MessageId.ReturnMobileSelfUId, OnRecvSelfUId);
 
         }
         
@@ -65,7 +96,7 @@ namespace GallaNix
         {
             SelfUId = -1;
 
-            RemoveMessageListener((UInt16)MessageId.CONSOLE_RETURN_MOBILE_SELF_UID);
+            RemoveMessageListener((UInt16)MessageId.ReturnMobileSelfUId);
             
             base.OnDestroy();
         }
@@ -126,7 +157,7 @@ namespace GallaNix
 
         public void OnGameActiveUpdated(bool _paused)
         {
-            SimpleSingleton<NetworksManager>.Instance.SendData((UInt16)MessageId.GAME_ACTIVE_UPDATED, _paused);
+            SimpleSingleton<NetworksManager>.Instance.SendData((UInt16)MessageId.MobileSend_GameActiveChange, _paused);
             SimpleSingleton<PlayLink>.Instance.OnGameActiveUpdated(_paused);
         }
 

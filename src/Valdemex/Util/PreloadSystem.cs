@@ -255,7 +255,7 @@ namespace Valdemex.Util
             RegisterWithFullUrl("Theme/Common/Cards/CardsMesh");
 
             // The theme-specific card mesh is queued only for themes other than Common.
-            if(GallaNix.ThemeManager.Instance.CurrentTheme != GallaNix.ThemeManager.ThemeIndex.Common)
+            if(GallaNix.ThemeManager.Instance.CurrentTheme != UNO.Theme_Enum.Classic)
             {
                 string ThumeName = GallaNix.ThemeManager.Instance.CurrentTheme.ToString();
                 RegisterWithFullUrl("Theme/" + ThumeName + "/Cards/" + ThumeName +"_CardsMesh");
