@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Gaia.HW20Console;
 using GallaNix;
 using GallaNix.Localization;
 using UNOSave;

@@ -2,7 +2,6 @@ using UnityEngine;
 using Valdemex.Util;
 using UNOSave;
 using GallaNix;
-using Gaia.HW20Console;
 
 public class GeneralArrowSwitcherController : MonoBehaviour {
 

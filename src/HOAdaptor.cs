@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Gaia.HW20Console;
 using GallaNix;
 using GallaNix.Localization;
 using UNOSave;

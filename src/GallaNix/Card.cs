@@ -3,6 +3,7 @@ using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using Holoville.HOTween.Plugins;
 using Holoville.HOTween.Plugins.Core;
+using Sequence = Holoville.HOTween.Sequence;
 using System;
 using System.Collections;
 using GallaNix.GamePlay;

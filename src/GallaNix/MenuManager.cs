@@ -266,6 +266,15 @@ namespace GallaNix
             m_customMenuInstance.transform.SetParent(spawnManager != null ? spawnManager : transform, false);
             bindTouchActions(m_customMenuInstance);
 
+            // A custom screen is always left through Back (to its menu, or to the pause menu); its
+            // own buttons replace those of the menu it came from.
+            MainMenu3DEmbeddedContext context = getMainMenu3DContext();
+            if (context != null)
+            {
+                context.ShowBackBtn();
+                context.GenerateCommonBtns(_menu.BottonsContent, false);
+            }
+
             if (hasMessageReceiver(m_customMenuInstance, "OverridingOnOpen"))
             {
                 m_customMenuInstance.SendMessage("OverridingOnOpen");
@@ -273,7 +282,6 @@ namespace GallaNix
             else
             {
                 onMenuShown();
-                MainMenu3DEmbeddedContext context = getMainMenu3DContext();
                 if (context != null)
                 {
                     context.MobileFinishCurrentAction();

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Valdemex.Util;
 using UNOSave;
-using Rewired;
 
 namespace GallaNix
 {
