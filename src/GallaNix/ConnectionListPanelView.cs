@@ -6,49 +6,6 @@ using UIFramework;
 namespace GallaNix
 {
 	/// <summary>
-	/// One row in the console list; it holds the console it stands for and reports clicks back to
-	/// the owning scroll view.
-	/// </summary>
-	public class ConnectionListCell : MonoBehaviour
-	{
-		public GameObject m_SysIcon;
-		public GameObject m_SysName;
-		public GameObject m_SelectedImage;
-		
-		private ConnectionListScrollView m_cellCallBack = null;
-		private ConsoleSystemInfo m_psInfo = null;
-		
-		public bool IsSelected{
-			set{
-				m_SelectedImage.SetActive(value);
-			}
-		}
-		public ConsoleSystemInfo PSInfo{
-			get{
-				return m_psInfo;
-			}
-		}
-		/// <summary>
-		/// Must be called before OnClick can notify anyone; without it a click only lights the row.
-		/// </summary>
-		public void InitCell(ConnectionListScrollView _cellCallBack, ConsoleSystemInfo _psInfo)
-		{
-			m_cellCallBack = _cellCallBack;
-			m_psInfo = _psInfo;
-		}
-		
-		public void OnClick()
-		{
-			// The row lights itself first, so even with no callback it shows selected while the
-			// previous row stays lit.
-			this.IsSelected = true;
-			if(null != m_cellCallBack){
-				m_cellCallBack.OnCellClick(this);
-			}
-		}
-	}
-	
-	/// <summary>
 	/// Builds one row per found console and keeps at most one row selected; the first row starts
 	/// selected.
 	/// </summary>

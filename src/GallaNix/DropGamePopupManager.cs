@@ -4,7 +4,6 @@ namespace GallaNix
     using GamepadInput;
     using Localization;
     using UIFramework;
-    using Valdemex.DropIn;
     using Valdemex.Util;
 
     class DropGamePopupManager : SimpleSingleton<DropGamePopupManager>

@@ -13,8 +13,8 @@ namespace GallaNix
 	{
         public readonly BindableProperty<GameObject> SelectedTarget = new BindableProperty<GameObject>();
 
-        public delegate void f();
-        public f OnDoClose;
+        public delegate void GlobalWaitingHostPopupCloseHandler();
+        public GlobalWaitingHostPopupCloseHandler OnDoClose;
 
         public override void InitContext( 
             eUIViewName _viewName,
@@ -53,7 +53,7 @@ namespace GallaNix
         /// close window with animation
         /// </summary>
         /// <param name="_closeAction"></param>
-        public void CloseWithAnimation(f _closeAction = null)
+        public void CloseWithAnimation(GlobalWaitingHostPopupCloseHandler _closeAction = null)
         {
             // Throws if the view object is not set; with no view component the action is not
             // registered.

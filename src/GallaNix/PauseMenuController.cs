@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using GallaNix.Localization;
 using UIFramework;
 using Valdemex.Util;

@@ -9,15 +9,6 @@ using UNOSave;
 namespace GallaNix
 {
     /// <summary>
-    /// Selects which flow the play-or-keep answer belongs to. NORMAL goes with eDrawPlayOrKeep and
-    /// THEME goes with eDrawPlayOrKeepTheme, as checked in DoPlayOrKeep.
-    /// </summary>
-    public enum PLAY_OR_KEEP_TYPE
-    {
-        NORMAL,
-        THEME
-    }
-    /// <summary>
     /// One seat at the table. It owns the hand list `cards`, the local play pile view, the seat's
     /// PLAYER_STATUS, and the touch selection and drag state of the hand. Most state changes go
     /// through changePlayerStatus, so that leaving a status and entering a status each run their
@@ -1495,8 +1486,8 @@ namespace GallaNix
         /// </summary>
         public void DoPlayOrKeep(bool _isPlay, PLAY_OR_KEEP_TYPE _type)
         {
-            if ((_type == PLAY_OR_KEEP_TYPE.NORMAL) && (status == PLAYER_STATUS.eDrawPlayOrKeep) ||
-                (_type != PLAY_OR_KEEP_TYPE.NORMAL) && (status == PLAYER_STATUS.eDrawPlayOrKeepTheme))
+            if ((_type == PLAY_OR_KEEP_TYPE.eNormal) && (status == PLAYER_STATUS.eDrawPlayOrKeep) ||
+                (_type != PLAY_OR_KEEP_TYPE.eNormal) && (status == PLAYER_STATUS.eDrawPlayOrKeepTheme))
             {
                 if (null != m_keepOrPlayPopup)
                 {

@@ -6,7 +6,6 @@ namespace UIFramework
     using System;
     using UnityEngine;
     using GallaNix;
-    using Valdemex.DropIn;
 
     /// <summary>
     /// Shows only the top pop-up of a stack kept per priority; among equal priorities the most

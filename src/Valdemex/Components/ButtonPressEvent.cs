@@ -1,7 +1,6 @@
 namespace Valdemex.Components
 {
     using System;
-    using Valdemex.Play;
     using UnityEngine;
 
     /// <summary>

@@ -1,8 +1,6 @@
 namespace Valdemex.Components
 {
     using System;
-    using Valdemex.Play;
-    using Valdemex.Play.UNO;
 
     /// <summary>
     /// Carries no fields; it only signals that the host player changed.

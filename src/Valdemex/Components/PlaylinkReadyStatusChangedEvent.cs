@@ -1,8 +1,6 @@
 namespace Valdemex.Components
 {
     using System;
-    using Valdemex.Play;
-    using Valdemex.Play.UNO;
 
     /// <summary>
     /// Sent when a player's ready state changes.

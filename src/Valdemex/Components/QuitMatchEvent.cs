@@ -1,7 +1,6 @@
 namespace Valdemex.Components
 {
     using System;
-    using Valdemex.Play;
 
     /// <summary>
     /// Sent when a match is left. Option carries an optional detail and stays empty when the

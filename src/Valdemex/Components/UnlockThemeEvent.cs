@@ -1,7 +1,6 @@
 namespace Valdemex.Components
 {
     using System;
-    using Valdemex.Play;
 
     /// <summary>
     /// Sent when a visual theme is unlocked. ThemeUnlocked stays None when built without an
