@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using Valdemex.Util;
 
 namespace GallaNix
 {

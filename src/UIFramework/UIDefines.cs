@@ -74,6 +74,25 @@ namespace UIFramework
     }
 
     /// <summary>
+    /// Depth levels a popup can be opened at. They are passed straight as the popup priority of
+    /// UIPopupManager (an int), so they are int constants rather than enum members: the higher
+    /// level is shown above the lower ones.
+    /// </summary>
+    public static class eViewZOrder
+    {
+        public const int e_DepthLevel11 = 11;
+    }
+
+    /// <summary>
+    /// Popup priorities for UIPopupManager, cast to int by the caller. High stays above every
+    /// depth level of eViewZOrder, so a high priority popup is never hidden by another one.
+    /// </summary>
+    public enum eUIPriority
+    {
+        UIPriorityHigh = 100,
+    }
+
+    /// <summary>
     /// Raised by a view when a touched object reports an operation; the context decides what it
     /// means.
     /// </summary>

@@ -284,7 +284,7 @@ namespace Valdemex.Util
             resourceRequest = Resources.LoadAsync(_url, _type);
             if (resourceRequest == null)
             {
-                Debug.LogError("Failed to load " + _url);
+                UnityEngine.Debug.LogError("Failed to load " + _url);
                 yield break;
             }
             // OnSuspend nulls the request. The loop then ends and the URL is left requeued rather
