@@ -661,7 +661,7 @@ namespace GallaNix
             float rand1, rand2;
             // Only normal cards get a random spot on the pile. Every other card lands at the
             // centre, (0, 2.5).
-            if (functional == FUNCTIONAL.NORMAL_CARD)
+            if (functional == FUNCTIONAL.normal)
             {
                 rand1 = UnityEngine.Random.Range(-2.5f, 2.5f);
                 rand2 = UnityEngine.Random.Range(0.0f, 5.0f);

@@ -29,8 +29,8 @@ namespace GallaNix
         {
             foreach (CrashReport r in _reportList)
             {
-                Debug.LogError("1 (crash time:" + r.time + "|crash text:" + r.text + ")");
-                Debug.LogError("1 (crash)" + r.ToString());
+                UnityEngine.Debug.LogError("1 (crash time:" + r.time + "|crash text:" + r.text + ")");
+                UnityEngine.Debug.LogError("1 (crash)" + r.ToString());
 
                 System.Collections.Generic.Dictionary<string, string> attributes = new System.Collections.Generic.Dictionary<string, string>();
                 // Each event holds one attribute, keyed by crash time with the full report text as
@@ -50,8 +50,8 @@ namespace GallaNix
 
             if(lastCrashReport != null)
             {
-                Debug.LogError("2 (crash time:" + lastCrashReport.time + "|crash text:" + lastCrashReport.text + ")");
-                Debug.LogError("2 (crash)" + lastCrashReport.ToString());
+                UnityEngine.Debug.LogError("2 (crash time:" + lastCrashReport.time + "|crash text:" + lastCrashReport.text + ")");
+                UnityEngine.Debug.LogError("2 (crash)" + lastCrashReport.ToString());
 
                 System.Collections.Generic.Dictionary<string, string> attributes = new System.Collections.Generic.Dictionary<string, string>();
                 attributes.Add(lastCrashReport.time.ToString(), lastCrashReport.ToString());

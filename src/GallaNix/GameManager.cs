@@ -917,7 +917,7 @@ namespace GallaNix
                     {
                         if (null != _player)
                         {
-                            _player.ThemeAddCards(_themeCardResult.IndexOfGuids);
+                            _player.ThemeAddCards(_themeCardResult.IndexOfGuids, false);
                         }
                     }
                     break;
@@ -963,7 +963,7 @@ namespace GallaNix
             {
                 switch (_themeEffectData.effect)
                 {
-                    case EThemeEffect.countDown:
+                    case EThemeEffect.eCountDown:
                         {
                             if (_themeEffectData.effectOper == EThemeEffectOper.eStart)
                             {
@@ -1755,7 +1755,7 @@ namespace GallaNix
 
         public void ShowCardScorePopup()
         {
-            TutorialCardScorePopupContext _popupCtx = UIPopupManager.Instance.OpenPopup(eUIViewName.TutorialCardScorePopupView, LayerType.Popup) as TutorialCardScorePopupContext;
+            TutorialCardScorePopupContext _popupCtx = UIPopupManager.Instance.OpenPopup(eUIViewName.TutorialCardScorePopupView, (int)LayerType.Popup) as TutorialCardScorePopupContext;
             _popupCtx.OnCloseCallBack += OnCloseTutorialCardScorePopup;
         }
 

@@ -116,7 +116,7 @@ namespace GallaNix
 
                     if (data != null && data.OnInputCallBack != null)
                     {
-                        Debug.LogWarning("================== Input (" + key + ") Down (" + data.OnInputCallBack + ") ==================");
+                        UnityEngine.Debug.LogWarning("================== Input (" + key + ") Down (" + data.OnInputCallBack + ") ==================");
                         data.OnInputCallBack(true);
                     }
                 }
@@ -129,7 +129,7 @@ namespace GallaNix
 
                     if (data != null && data.OnInputCallBack != null)
                     {
-                        Debug.LogWarning("================== Input (" + key + ") Up (" + data.OnInputCallBack + ") ==================");
+                        UnityEngine.Debug.LogWarning("================== Input (" + key + ") Up (" + data.OnInputCallBack + ") ==================");
                         data.OnInputCallBack(false);
                     }
                 }

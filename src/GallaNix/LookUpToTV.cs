@@ -225,7 +225,7 @@ namespace GallaNix
             {
                 // In Continue mode, quit sends a gamepad B press to the console instead of opening
                 // a confirm popup.
-                PL_MessageBase messageBase = new PL_MessageBase(GamepadInput.GamePad.Button.B);
+                PL_MessageBase messageBase = new PL_MessageBase(GamepadInput.GamePad.Button.B, GamepadInput.GamePad.Trigger.None, GamepadInput.GamePad.Axis.None);
 
                 SimpleSingleton<NetworksManager>.Instance.SendData(0, messageBase);
             }

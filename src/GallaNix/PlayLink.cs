@@ -201,7 +201,7 @@ namespace GallaNix{
         }
 
         public void StopUdp() {
-            Debug.Log("StopUdp");
+            UnityEngine.Debug.Log("StopUdp");
             m_stopUdp = true;
         }
 
@@ -263,8 +263,8 @@ namespace GallaNix{
 
         IEnumerator HeartBeat() {
             while(!m_stopTcp) {
-                uint idx = Valdemex.Util.SimpleSingleton<UNONetworkLib.NetworksManager>.Instance.SendData(9, m_heatbeatMessage);
-                Debug.Log("HeartBeat - send:" + idx + "," + (Time.realtimeSinceStartup - m_heartbeatStamp));
+                uint idx = Valdemex.Util.SimpleSingleton<NetworksManager>.Instance.SendData(9, m_heatbeatMessage);
+                UnityEngine.Debug.Log("HeartBeat - send:" + idx + "," + (Time.realtimeSinceStartup - m_heartbeatStamp));
                 m_heartbeatMessage = idx + "," + (Time.realtimeSinceStartup - m_heartbeatStamp);
                 m_heartbeatStamp = Time.realtimeSinceStartup;
                 yield return new WaitForSecondsRealtime(kUpdateUdpInterval);
@@ -297,7 +297,7 @@ namespace GallaNix{
                 yield return new WaitForSecondsRealtime(kHeatbeatInterval);
                 if (!m_ps4Active)
                 {
-                    Debug.LogError("HeartBeat - timeout");
+                    UnityEngine.Debug.LogError("HeartBeat - timeout");
                     m_disconnectd = true;
                     yield break;
                 }
@@ -323,7 +323,7 @@ namespace GallaNix{
                     if(OnRecvMessage != null) {
                         OnRecvMessage(messageList);
                     }
-                    Debug.Log("HeartBeat - stop");
+                    UnityEngine.Debug.Log("HeartBeat - stop");
                     m_ps4Active = true;
                 }
                 if(m_disconnectd) {
@@ -373,8 +373,8 @@ namespace GallaNix{
                 m_socket.Connect(ps4);
             }
             catch(Exception e) {
-                Debug.LogException(e);
-                Debug.LogError("ConnectToPS4 exception when connect to PS4");
+                UnityEngine.Debug.LogException(e);
+                UnityEngine.Debug.LogError("ConnectToPS4 exception when connect to PS4");
                 m_disconnectd = true;
                 return;
             }
@@ -392,11 +392,11 @@ namespace GallaNix{
                     int recv = m_socket.Receive(recvData);
                     if(recv == 0) {
                         m_disconnectd = true;
-                        Debug.LogError("ConnectToPS4 recv data from PS4-empty");
+                        UnityEngine.Debug.LogError("ConnectToPS4 recv data from PS4-empty");
                         break;
                     }
 
-                    Debug.Log("ConnectToPS4 recv data from PS4-" + recv);
+                    UnityEngine.Debug.Log("ConnectToPS4 recv data from PS4-" + recv);
                     byte[] recvData2 = new byte[recv];
                     Array.Copy(recvData, recvData2, recv);
                     lock(lockRecv) {
@@ -404,8 +404,8 @@ namespace GallaNix{
                     }
                 }
                 catch(Exception e) {
-                    Debug.LogException(e);
-                    Debug.LogError("ConnectToPS4 exception when recv data from PS4");
+                    UnityEngine.Debug.LogException(e);
+                    UnityEngine.Debug.LogError("ConnectToPS4 exception when recv data from PS4");
                     m_disconnectd = true;
                     break;
                 }
@@ -423,13 +423,13 @@ namespace GallaNix{
                     lock(lockSend) {
                         foreach(byte[] message in m_sendData) {
                             int send = m_socket.Send(message);
-                            Debug.Log("SendToPS4-" + send);
+                            UnityEngine.Debug.Log("SendToPS4-" + send);
                         }
                         m_sendData.Clear();
                     }
                 }
                 catch(Exception e) {
-                    Debug.LogException(e);
+                    UnityEngine.Debug.LogException(e);
                     m_disconnectd = true;
                     break;
                 }
@@ -437,7 +437,7 @@ namespace GallaNix{
         }
 
         public void StopTcp() {
-            Debug.Log("StopTcp");
+            UnityEngine.Debug.Log("StopTcp");
             m_stopTcp = true;
 
             if(m_socketCoroutine != null) {
@@ -503,19 +503,19 @@ namespace GallaNix{
         }
 
         void TestRecvMessage(List<byte[]> message) {
-            Debug.Log("TestRecvMessage:" + message.Count);
+            UnityEngine.Debug.Log("TestRecvMessage:" + message.Count);
         }
 
         void TestPS4Disconnect() {
-            Debug.Log("TestPS4Disconnect");
+            UnityEngine.Debug.Log("TestPS4Disconnect");
         }
 
         void TestPS4Connected() {
-            Debug.Log("TestPS4Connected");
+            UnityEngine.Debug.Log("TestPS4Connected");
         }
 
         void TestPS4ConnectTimeout(ConsoleSystemInfo ps4) {
-            Debug.LogError("TestPS4ConnectTimeout - " + ps4.ConsoleSystemIP.Address);
+            UnityEngine.Debug.LogError("TestPS4ConnectTimeout - " + ps4.ConsoleSystemIP.Address);
         }
 
         ConsoleSystemInfo ForceConnectTo(List<ConsoleSystemInfo> ps4, string targetIp = null)

@@ -286,7 +286,7 @@ namespace GallaNix
             PlaylinkTexture2DInfo texture2DInfo = _body as PlaylinkTexture2DInfo;
             SetHostTexture(texture2DInfo);
 
-            Debug.Log("SendPlayerInfoChangedEvent-onReceiveHostTexture");
+            UnityEngine.Debug.Log("SendPlayerInfoChangedEvent-onReceiveHostTexture");
             // The host's slot is refreshed even when the body was not a texture info, since
             // SetHostTexture ignores null.
             SendPlayerInfoChangedEvent(MenuPlayLinkWrapper.Instance.HostPlayerId);
@@ -344,7 +344,7 @@ namespace GallaNix
 			}
 
 			string mobileInfo = "--- mid:" + mid + "; platform:" + mobilePlatfrom + "; osVer:" + osVersion + "; hardware:" + deviceModel + "; appVersion:" + appVersion;
-			Debug.LogWarning( mobileInfo );
+			UnityEngine.Debug.LogWarning( mobileInfo );
             NetworksManager.Instance.SendData((int)GAME_MESSAGE.GAME_STATE_CONSOLE_PLAYLINK_REQUEST_LOGIN, new MobilePlaylinkRequestLogin(playerName, playerAvatarIndex, mid, mobilePlatfrom, osVersion, deviceModel, appVersion));
         }
 		
@@ -359,7 +359,7 @@ namespace GallaNix
         {
             for(int i = 0;i < PLAYER_COUNT_MAX;i++)
             {
-                Debug.Log("SendPlayerInfoChangedEvent-SendAllPlayerInfoChangedEvent");
+                UnityEngine.Debug.Log("SendPlayerInfoChangedEvent-SendAllPlayerInfoChangedEvent");
                 SendPlayerInfoChangedEvent(i);
             }
         }
@@ -479,7 +479,7 @@ namespace GallaNix
 
                 if(_needSendEvent)
                 {
-                    Debug.Log("SendPlayerInfoChangedEvent-UpdatePlayerInfo:" + playerInfo.PlatformId + "," + playerInfo.Uid);
+                    UnityEngine.Debug.Log("SendPlayerInfoChangedEvent-UpdatePlayerInfo:" + playerInfo.PlatformId + "," + playerInfo.Uid);
                     SendPlayerInfoChangedEvent(_playerInfo.Uid);
                 }
             }
@@ -518,7 +518,7 @@ namespace GallaNix
 
         public void AddRemoteAvatar(string _onlineId, int _uid, Texture2D _texture)
         {
-            Debug.Log("AddRemoteAvatar-" + _onlineId +"," + _uid);
+            UnityEngine.Debug.Log("AddRemoteAvatar-" + _onlineId +"," + _uid);
             // Invalid input stores nothing, but the changed event is still sent for the given uid.
             if(_uid >= 0 && _uid <= 3 && null != _texture && !string.IsNullOrEmpty(_onlineId) )
             {
@@ -540,7 +540,7 @@ namespace GallaNix
                     m_remoteAvatar.Add(_onlineId, texture);
                 }
             }
-            Debug.Log("SendPlayerInfoChangedEvent-AddRemoteAvatar:" + _onlineId + "," + _uid);
+            UnityEngine.Debug.Log("SendPlayerInfoChangedEvent-AddRemoteAvatar:" + _onlineId + "," + _uid);
             SendPlayerInfoChangedEvent(_uid);
         }
 
@@ -563,7 +563,7 @@ namespace GallaNix
                     }
                 }
             }
-            Debug.Log("SendPlayerInfoChangedEvent-RemoveRemoteAvatar:" + _uid);
+            UnityEngine.Debug.Log("SendPlayerInfoChangedEvent-RemoveRemoteAvatar:" + _uid);
             SendPlayerInfoChangedEvent(_uid);
         }
 

@@ -101,7 +101,7 @@ namespace GallaNix
 			
 			if(!string.IsNullOrEmpty(www.error))
 			{
-				Debug.LogWarning("DownloadTexture " + www.error);
+				UnityEngine.Debug.LogWarning("DownloadTexture " + www.error);
 				this.downloadFailed(_textureUrl);       
 				yield break;  
 			}
@@ -110,7 +110,7 @@ namespace GallaNix
 			// null texture.
 			if(www.bytesDownloaded == 0)
 			{
-				Debug.LogWarning("DownloadTexture Error " + www.error);
+				UnityEngine.Debug.LogWarning("DownloadTexture Error " + www.error);
 				this.downloadFailed(_textureUrl);       
 			}
 			else

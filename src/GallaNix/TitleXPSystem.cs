@@ -117,14 +117,14 @@ namespace GallaNix
                 // again.
                 m_consoleTitleData.Add(msg.ConsoleTitleData);
 
-                Debug.Log("OnSyncTitleDataFromConsole: TotalCount=" + msg.TotalTitleDataCount + ", CurrentNum=" + msg.CurrentTitleDataNum);
+                UnityEngine.Debug.Log("OnSyncTitleDataFromConsole: TotalCount=" + msg.TotalTitleDataCount + ", CurrentNum=" + msg.CurrentTitleDataNum);
                 // The count includes titles kept from earlier syncs unless ResetAllMobileTitleData
                 // cleared the list first. The finish check therefore counts on the list being
                 // empty when a sync starts.
                 if (m_consoleTitleData.Count == msg.TotalTitleDataCount)
                 {
                     // All console title data recv finished!
-                    Debug.Log("OnSyncTitleDataFromConsole: All console title data recv finished!");
+                    UnityEngine.Debug.Log("OnSyncTitleDataFromConsole: All console title data recv finished!");
                 }
             }
         }
@@ -216,7 +216,7 @@ namespace GallaNix
 
         private void ResetFavoriteImpl(TitleData _newFavorite)
         {
-            Debug.Log("ResetFavoriteImpl" + _newFavorite.TitleName);
+            UnityEngine.Debug.Log("ResetFavoriteImpl" + _newFavorite.TitleName);
             // Every flag is cleared before the new one is set. That way, when _newFavorite is in
             // the list it is not cleared again, and at most one held title stays favourite.
             foreach (TitleData titleData in m_consoleTitleData)

@@ -109,7 +109,7 @@ namespace GallaNix
                         _target.TargetObject == HotspotInfoButton ? TopBarEmbeddedContext.IconType.eHotspot :
                         _target.TargetObject == EmailInfoButton ? TopBarEmbeddedContext.IconType.eEmail :
                         _target.TargetObject == Friends ? TopBarEmbeddedContext.IconType.eFriends :
-                        TopBarEmbeddedContext.IconType.eNone;
+                        TopBarEmbeddedContext.IconType.eUnknown;
                 if (type == TopBarEmbeddedContext.IconType.eHotspot)
                 {
                     hideHotspotInfoTipsAnimation();

@@ -189,7 +189,7 @@ namespace GallaNix
             string pageRes;
 
             // Any type other than these two falls back to the general rule prefab.
-            if (page.pageType == TutorialPageType.PAGE_OTHER)
+            if (page.pageType == TutorialPageType.PAGE_WELCOME)
             {
                 pageRes = "Prefabs/UI/MainMenu/Help&Option/TutorialWelcomPage";
             }

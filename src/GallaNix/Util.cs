@@ -658,7 +658,7 @@ namespace GallaNix
         {
             for (int i = 0, cShakeCard = _target.cards.Count; i < cShakeCard; i++)
             {
-                _target.cards[i].ShakeAroundForward();
+                _target.cards[i].ShakeAroundForward(i == 0);
             }
         }
 

@@ -93,6 +93,14 @@ namespace UIFramework
     }
 
     /// <summary>
+    /// Popup layers, passed as the popup priority; Popup is the default layer.
+    /// </summary>
+    public enum LayerType
+    {
+        Popup = 0,
+    }
+
+    /// <summary>
     /// Raised by a view when a touched object reports an operation; the context decides what it
     /// means.
     /// </summary>

@@ -29,7 +29,7 @@ namespace Valdemex.Components
 		{
 			// Combine keeps any handler the base already put in OnEventImpl. Emitting then also
 			// raises the static OnEvent below.
-			base.OnEventImpl = (EventBase.OnEventDelegate)Delegate.Combine(base.OnEventImpl, new EventBase.OnEventDelegate(OnEmitEvent));
+			base.OnEventImpl += new EventBase.OnEventDelegate(OnEmitEvent);
 		}
 
 		/// <summary>
@@ -63,7 +63,7 @@ namespace Valdemex.Components
 		public SyncThemePickerDataEvent()
 			: base(909727127330233460uL)
 		{
-			base.OnEventImpl = (EventBase.OnEventDelegate)Delegate.Combine(base.OnEventImpl, new EventBase.OnEventDelegate(OnEmitEvent));
+			base.OnEventImpl += new EventBase.OnEventDelegate(OnEmitEvent);
 		}
 
 		public static event OnEmitEventDelegate OnEvent;
@@ -91,7 +91,7 @@ namespace Valdemex.Components
 		public HotspotStatusChangedEvent()
 			: base(909727128139874194uL)
 		{
-			base.OnEventImpl = (EventBase.OnEventDelegate)Delegate.Combine(base.OnEventImpl, new EventBase.OnEventDelegate(OnEmitEvent));
+			base.OnEventImpl += new EventBase.OnEventDelegate(OnEmitEvent);
 		}
 
 		public static event OnEmitEventDelegate OnEvent;
@@ -119,7 +119,7 @@ namespace Valdemex.Components
 		public GameReadyEvent()
 			: base(909727126492128331uL)
 		{
-			base.OnEventImpl = (EventBase.OnEventDelegate)Delegate.Combine(base.OnEventImpl, new EventBase.OnEventDelegate(OnEmitEvent));
+			base.OnEventImpl += new EventBase.OnEventDelegate(OnEmitEvent);
 		}
 
 		public static event OnEmitEventDelegate OnEvent;
@@ -147,7 +147,7 @@ namespace Valdemex.Components
 		public GameStartEvent()
 			: base(909727126975947629uL)
 		{
-			base.OnEventImpl = (EventBase.OnEventDelegate)Delegate.Combine(base.OnEventImpl, new EventBase.OnEventDelegate(OnEmitEvent));
+			base.OnEventImpl += new EventBase.OnEventDelegate(OnEmitEvent);
 		}
 
 		public static event OnEmitEventDelegate OnEvent;
@@ -175,7 +175,7 @@ namespace Valdemex.Components
 		public MenuShowReadyEvent()
 			: base(909727128485254089uL)
 		{
-			base.OnEventImpl = (EventBase.OnEventDelegate)Delegate.Combine(base.OnEventImpl, new EventBase.OnEventDelegate(OnEmitEvent));
+			base.OnEventImpl += new EventBase.OnEventDelegate(OnEmitEvent);
 		}
 
 		public static event OnEmitEventDelegate OnEvent;
@@ -203,7 +203,7 @@ namespace Valdemex.Components
 		public MenuReadyEvent()
 			: base(909727127463461501uL)
 		{
-			base.OnEventImpl = (EventBase.OnEventDelegate)Delegate.Combine(base.OnEventImpl, new EventBase.OnEventDelegate(OnEmitEvent));
+			base.OnEventImpl += new EventBase.OnEventDelegate(OnEmitEvent);
 		}
 
 		public static event OnEmitEventDelegate OnEvent;
@@ -231,7 +231,7 @@ namespace Valdemex.Components
 		public PreloadReadyEvent()
 			: base(909727127649869934uL)
 		{
-			base.OnEventImpl = (EventBase.OnEventDelegate)Delegate.Combine(base.OnEventImpl, new EventBase.OnEventDelegate(OnEmitEvent));
+			base.OnEventImpl += new EventBase.OnEventDelegate(OnEmitEvent);
 		}
 
 		public static event OnEmitEventDelegate OnEvent;
