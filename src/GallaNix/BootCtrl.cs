@@ -135,6 +135,7 @@ namespace GallaNix
                 // prefab makes Load return null, and Instantiate then throws.
                 var itemGO = GameObject.Instantiate(Resources.Load<GameObject>(m_splashScreenItemRootPath + itemName));
                 itemGO.name = itemName;
+                DontDestroyOnLoad(itemGO);
 
                 // The UIManager prefab is special: once it exists, the splash view can open and
                 // the Android native splash is closed.
