@@ -89,7 +89,7 @@ namespace GallaNix.Localization
 
 	}
 
-	public class LocalizationManager
+	public partial class LocalizationManager
 	{
 
 		public System.Action OnLocalizeLanguageChanged;
