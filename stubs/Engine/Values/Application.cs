@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application: paths, platform, language, network reachability, version, quitting.
+// Stand-in for UnityEngine.Application: paths, platform, language, network reachability, version, OpenURL (recorded), Quit (a flag).
 // Settings (environment variables):
 //   ENGINE_PERSISTENT_DATA_PATH  persistentDataPath (created if missing); default <system temp>/engine-persistent-data
 //   ENGINE_DATA_PATH             dataPath; default the folder of the built assemblies (where Resources/ is)
@@ -44,8 +44,6 @@ namespace UnityEngine
 
         public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
 
-        public static string temporaryCachePath { get { return Path.GetTempPath().TrimEnd('/', '\\'); } }
-
         public static RuntimePlatform platform
         {
             get
@@ -54,10 +52,6 @@ namespace UnityEngine
                 return Enum.TryParse(Setting("ENGINE_PLATFORM", "Android"), true, out p) ? p : RuntimePlatform.Android;
             }
         }
-
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
 
         public static SystemLanguage systemLanguage
         {
@@ -77,7 +71,6 @@ namespace UnityEngine
         public static string identifier { get { return Setting("ENGINE_APP_IDENTIFIER", "com.Company.ProductName"); } }
 
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         // Every URL the code asked to open, in order (nothing is opened).
         public static readonly List<string> OpenedURLs = new List<string>();
@@ -88,17 +81,10 @@ namespace UnityEngine
             Debug.Log("Application.OpenURL: " + url);
         }
 
-        // Set by Quit(); the player program watches it (or the quitting event) and stops.
+        // Set by Quit(); the player program watches it and stops.
         public static bool HasQuit { get; private set; }
 
-        public static event Action quitting;
-
-        public static void Quit()
-        {
-            if (HasQuit) return;
-            HasQuit = true;
-            if (quitting != null) quitting();
-        }
+        public static void Quit() { HasQuit = true; }
 
         // Clears the quit flag and opened URLs (used when the engine is reset between tests).
         internal static void ResetState()

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.CrashReport: crash reports left by earlier runs. Each report is a file
 // <Application.persistentDataPath>/CrashReports/<ticks>.txt holding the report text; its time is the ticks in the
-// name. Record() writes one (the player program calls it when the program dies of an unhandled exception).
+// name (a test or the player program leaves one there to stand for a crash of an earlier run).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,12 +58,6 @@ namespace UnityEngine
         public void Remove()
         {
             if (File.Exists(m_File)) File.Delete(m_File);
-        }
-
-        public static void Record(string reportText)
-        {
-            Directory.CreateDirectory(Folder);
-            File.WriteAllText(Path.Combine(Folder, DateTime.Now.Ticks + ".txt"), reportText);
         }
 
         public override string ToString() { return time + ": " + text; }

@@ -1,10 +1,8 @@
 // Stand-in for UnityEngine.Screen, SystemInfo, Handheld, QualitySettings and GL: plain device values from settings.
 // Settings (environment variables):
 //   ENGINE_SCREEN_WIDTH / ENGINE_SCREEN_HEIGHT  Screen.width / height in pixels; default 1920 x 1080
-//   ENGINE_SCREEN_DPI                           Screen.dpi; default 160
 //   ENGINE_OS                                   SystemInfo.operatingSystem; default "Android OS 10 / API-29"
 //   ENGINE_DEVICE_MODEL                         SystemInfo.deviceModel; default "Stand-in Phone"
-//   ENGINE_DEVICE_NAME                          SystemInfo.deviceName; default the machine name
 //   ENGINE_DEVICE_ID                            SystemInfo.deviceUniqueIdentifier; default a hex id derived
 //                                               from the machine name (the same on every run)
 using System;
@@ -23,14 +21,12 @@ namespace UnityEngine
 
         public static int width { get { return IntSetting("ENGINE_SCREEN_WIDTH", 1920); } }
         public static int height { get { return IntSetting("ENGINE_SCREEN_HEIGHT", 1080); } }
-        public static float dpi { get { return IntSetting("ENGINE_SCREEN_DPI", 160); } }
     }
 
     public static class SystemInfo
     {
         public static string operatingSystem { get { return Application.Setting("ENGINE_OS", "Android OS 10 / API-29"); } }
         public static string deviceModel { get { return Application.Setting("ENGINE_DEVICE_MODEL", "Stand-in Phone"); } }
-        public static string deviceName { get { return Application.Setting("ENGINE_DEVICE_NAME", Environment.MachineName); } }
 
         public static string deviceUniqueIdentifier
         {
@@ -63,6 +59,5 @@ namespace UnityEngine
     {
         // Nothing is drawn by the stand-in, so clearing the target has nothing to do.
         public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
-        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor, float depth) { }
     }
 }

@@ -66,20 +66,7 @@ namespace UnityEngine
 
     public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
-    public enum TextureFormat
-    {
-        Alpha8 = 1,
-        ARGB4444 = 2,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5,
-        RGB565 = 7,
-        DXT1 = 10,
-        DXT5 = 12,
-        BGRA32 = 14,
-        ETC_RGB4 = 34,
-        ETC2_RGBA8 = 47,
-    }
+    public enum TextureFormat { RGBA32 = 4, ARGB32 = 5, DXT1 = 10 }
 
     public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
 

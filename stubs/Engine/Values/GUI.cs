@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public string text;
 
-        public GUIContent() { text = ""; }
         public GUIContent(string text) { this.text = text; }
     }
 
@@ -24,7 +23,6 @@ namespace UnityEngine
         public FontStyle fontStyle;
         public int fontSize;
         public bool richText;
-        public bool wordWrap;
         public TextAnchor alignment;
 
         public GUIStyle() { }
@@ -35,7 +33,6 @@ namespace UnityEngine
             fontStyle = other.fontStyle;
             fontSize = other.fontSize;
             richText = other.richText;
-            wordWrap = other.wordWrap;
             alignment = other.alignment;
         }
 
@@ -49,18 +46,13 @@ namespace UnityEngine
             return new Vector2(longest * Size * 0.6f, lines.Length * Size * 1.2f);
         }
 
-        public float CalcHeight(GUIContent content, float width)
-        {
-            float charsPerLine = Math.Max(1f, (float)Math.Floor(width / (Size * 0.6f)));
-            int lines = 0;
-            foreach (string l in (content.text ?? "").Split('\n'))
-                lines += wordWrap ? Math.Max(1, (int)Math.Ceiling(l.Length / charsPerLine)) : 1;
-            return lines * Size * 1.2f;
-        }
+        // Without word wrap (the default) the width does not matter.
+        public float CalcHeight(GUIContent content, float width) { return CalcSize(content).y; }
     }
 
     public static class GUI
     {
+        // Nothing is rendered by the stand-in, so a label has nothing to draw.
         public static void Label(Rect position, string text, GUIStyle style) { }
     }
 }

@@ -12,8 +12,8 @@ namespace UnityEngine
 
         public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
 
-        public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-        public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+        public Vector3 origin { get { return m_Origin; } }
+        public Vector3 direction { get { return m_Direction; } }
 
         public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
 
@@ -25,7 +25,6 @@ namespace UnityEngine
         internal Collider m_Collider;
 
         public Collider collider { get { return m_Collider; } }
-        public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
         public float distance { get; set; }
@@ -34,7 +33,6 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = ~0;
 
         // Every enabled collider of an active object on a layer in the mask whose box the ray enters within
         // maxDistance, nearest first.
@@ -57,14 +55,8 @@ namespace UnityEngine
             hitInfo = hits.Length > 0 ? hits[0] : default(RaycastHit);
             return hits.Length > 0;
         }
-
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return RaycastAll(ray, maxDistance, layerMask).Length > 0;
-        }
     }
 
-    [Serializable]
     public struct LayerMask
     {
         // Index = layer number; empty = no layer of that number. 0-5 are the engine's own, 8 on the project's.
@@ -75,31 +67,11 @@ namespace UnityEngine
             "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "",
         };
 
-        int m_Mask;
-
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
-
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-        public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
-
         // -1 for a name that is not in the table.
         public static int NameToLayer(string layerName)
         {
             if (string.IsNullOrEmpty(layerName)) return -1;
             return Array.IndexOf(s_Names, layerName);
-        }
-
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_Names[layer] : ""; }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int l = NameToLayer(n);
-                if (l != -1) mask |= 1 << l;
-            }
-            return mask;
         }
     }
 }

@@ -7,41 +7,18 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static System.Random s_Rng = new System.Random(InitialSeed());
-        static int s_Seed;
+        static readonly System.Random s_Rng = new System.Random(InitialSeed());
 
         static int InitialSeed()
         {
             int seed;
-            if (!int.TryParse(Environment.GetEnvironmentVariable("ENGINE_RANDOM_SEED"), out seed))
-                seed = Environment.TickCount;
-            s_Seed = seed;
-            return seed;
-        }
-
-        public static void InitState(int seed) { s_Seed = seed; s_Rng = new System.Random(seed); }
-
-        public static int seed
-        {
-            get { return s_Seed; }
-            set { InitState(value); }
+            return int.TryParse(Environment.GetEnvironmentVariable("ENGINE_RANDOM_SEED"), out seed) ? seed : Environment.TickCount;
         }
 
         // Float range: both ends included.
-        public static float Range(float min, float max) { return min + (max - min) * value; }
+        public static float Range(float min, float max) { return min + (max - min) * (float)(s_Rng.Next(0, 16777217) / 16777216.0); }
 
         // Int range: max excluded; min is returned when max <= min.
         public static int Range(int min, int max) { return max <= min ? min : s_Rng.Next(min, max); }
-
-        public static float value { get { return (float)(s_Rng.Next(0, 16777217) / 16777216.0); } }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                double a = s_Rng.NextDouble() * 2 * Math.PI, r = Math.Sqrt(s_Rng.NextDouble());
-                return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r));
-            }
-        }
     }
 }

@@ -8,7 +8,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Net;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -23,7 +22,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             try
             {
                 if (url.StartsWith("jar:file://"))
@@ -81,15 +79,11 @@ namespace UnityEngine
             m_Done = true;
         }
 
-        public string url { get; private set; }
-        public bool isDone { get { return m_Done; } }
         public override bool keepWaiting { get { return !m_Done; } }
-        public float progress { get { return m_Done ? 1f : 0f; } }
 
         public string error { get { return m_Done ? m_Error : null; } }
         public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
         public int bytesDownloaded { get { return bytes.Length; } }
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
     }
