@@ -504,18 +504,28 @@ namespace GallaNix
         #region Input
         /// <summary>
         /// Input of the card menus from the 3D main menu view. A tap on another card selects it, a
-        /// tap on the selected card or Next chooses it, Back goes up. Returns the sync number of
-        /// the message sent to the console, or -1.
+        /// tap on the selected card or Next chooses it, Back goes up (also from a custom screen
+        /// that handles no input itself). Returns the sync number of the message sent to the
+        /// console, or -1.
         /// </summary>
         public double MainMenuInputListener(eTouchOperation _event, GameObject _obj, MainMenu3DEmbeddedContext.eMainMenuButtonType _btnType)
         {
             double currentSyn = -1;
-            if (_event != eTouchOperation.Click || m_isTransiting || currentMenu == null || currentMenu.isCustomMenu)
+            if (_event != eTouchOperation.Click || m_isTransiting || currentMenu == null)
             {
                 return currentSyn;
             }
 
-            if (_btnType == MainMenu3DEmbeddedContext.eMainMenuButtonType.Back || _btnType == MainMenu3DEmbeddedContext.eMainMenuButtonType.Cancel)
+            bool isBackButton = _btnType == MainMenu3DEmbeddedContext.eMainMenuButtonType.Back || _btnType == MainMenu3DEmbeddedContext.eMainMenuButtonType.Cancel;
+            if (currentMenu.isCustomMenu)
+            {
+                // A custom screen without input of its own is only left.
+                if (isBackButton)
+                {
+                    currentSyn = BackInput();
+                }
+            }
+            else if (isBackButton)
             {
                 if (currentMenu.parentMenu != null)
                 {
