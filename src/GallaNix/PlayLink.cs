@@ -354,6 +354,7 @@ namespace GallaNix{
 
         public void InitTcpSocket(ConsoleSystemInfo ps4) {
             m_tcpNotified = false;
+            m_disconnectd = false;
             m_socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             m_recvThread = new Thread(new ThreadStart(() => {
                 ConnectToPS4(ps4.ConsoleSystemIP);

@@ -261,12 +261,12 @@ namespace GallaNix
 
         private void registerMessages()
         {
-            PlayLink.Instance.OnConnectPS4 += new PlayLink.PS4Connected(playerLogin);
             NetworksManager.Instance.AddMessageListener((int)GAME_MESSAGE.GAME_STATE_MODIFY_NOTICE, onReceiveHostTexture);
             NetworksManager.Instance.AddMessageListener((int)GAME_MESSAGE.GAME_STATE_UPDATE_PLAYER_INFO, onUpdatePlayerInfo);
             NetworksManager.Instance.AddMessageListener((int)GAME_MESSAGE.GAME_STATE_CONSOLE_PLAYLINK_RESPONSE_LOGIN, onResponseLogin);
             NetworksManager.Instance.AddMessageListener((int)GAME_MESSAGE.GAME_STATE_CONSOLE_SYNC_READY_STATUS, onSyncReadyStatus);
             NetworksManager.Instance.AddMessageListener((int)GAME_MESSAGE.GAME_STATE_CONSOLE_SYNC_REMOTE_PLAYER_TEXTURE, onSyncRemotePlayerTexture);
+            PlayLink.Instance.OnConnectPS4 += new PlayLink.PS4Connected(playerLogin);
         }
 
         private void unregisterMessages()
