@@ -22,6 +22,7 @@ namespace EnginePlayer
         {
             new KeyValuePair<string, Func<IEnumerable<GameObject>>>(Boot, BootScene),
             new KeyValuePair<string, Func<IEnumerable<GameObject>>>("TitleScene", () => new[] { Root<TitleScreenManager>("TitleScreenManager") }),
+            new KeyValuePair<string, Func<IEnumerable<GameObject>>>("MainScene", MainScene),
         };
 
         public static void Register()
@@ -43,6 +44,26 @@ namespace EnginePlayer
             GameObject go = new GameObject("BootCtrl");
             go.AddComponent<BootCtrl>().AllSplashScreenItemsName = SplashItems.ToList();
             return new[] { go };
+        }
+
+        // The main menu's scene: the entrance that opens the main menu page, and the menu manager (the title screen
+        // waits for MenuManager.Instance before it closes) with the desktop, the root of the menu cards and the
+        // parent of custom menu screens.
+        static IEnumerable<GameObject> MainScene()
+        {
+            GameObject go = new GameObject("MenuManager");
+            MenuManager manager = go.AddComponent<MenuManager>();
+            manager.desktop = Child(go, "Desktop");
+            manager.menuItemRoot = Child(go, "MenuItemRoot").transform;
+            manager.spawnManager = Child(go, "SpawnManager").transform;
+            return new[] { Root<MainMenuEntrance>("MainMenuEntrance"), go };
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            return go;
         }
 
         // A root object holding one script.
