@@ -172,11 +172,11 @@ namespace GallaNix
 						}
 					}
 				}
-				else if(_newValue == m_TurnLeftButton)
+				else if(_newValue == m_TurnLeftButton.gameObject)
 				{
 					turnLeft();
 				}
-				else if(_newValue == m_TurnRightButton)
+				else if(_newValue == m_TurnRightButton.gameObject)
 				{
 					turnRight();
 				}

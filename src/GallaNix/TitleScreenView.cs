@@ -278,9 +278,68 @@ namespace GallaNix
             showConnectionListEmbeddedView();
         }
 
+        /// <summary>
+        /// The advanced button offers the hotspot help or a typed address; backing out of the
+        /// address entry, the picker or a search that found nothing comes back here.
+        /// </summary>
         private void onChosenWifiHotspot()
         {
-            showWifiHotspotEmbeddedView();
+            ConnectionHelpPopupContext context = UIFramework.UIPopupManager.Instance.OpenPopup(UIFramework.eUIViewName.ConnectionHelpPopupView) as ConnectionHelpPopupContext;
+            context.OnWifiHotspot = showWifiHotspotEmbeddedView;
+            context.OnEnterIpAddress = onEnterIpAddress;
+        }
+
+        private void onEnterIpAddress()
+        {
+            EnterIpPopupContext context = UIFramework.UIPopupManager.Instance.OpenPopup(UIFramework.eUIViewName.EnterIpPopupView) as EnterIpPopupContext;
+            context.OnClickBack = onChosenWifiHotspot;
+            context.OnEnterIpAddressSuccess = onEnterIpAddressSuccess;
+        }
+
+        /// <summary>
+        /// The typed address is kept so the entry popup shows it next time.
+        /// </summary>
+        private void onEnterIpAddressSuccess(ConsoleSystemInfo _info)
+        {
+            SimpleSingleton<SaveData>.Instance.SetValue(SaveDataKeys.EnterIpAddress, _info.ConsoleSystemIP);
+            SimpleSingleton<SaveData>.Instance.Save();
+            onSelectConsole(_info);
+        }
+
+        private void onSelectConsole(ConsoleSystemInfo _info)
+        {
+            ConnectingSystemPopupContext context = UIFramework.UIPopupManager.Instance.OpenPopup(UIFramework.eUIViewName.ConnectingSystemPopupView) as ConnectingSystemPopupContext;
+            context.OnConnectSuccess = onConnectedSuccess;
+            context.OnTimeOut = onConnectConsoleTimeOut;
+            context.StartConnectConsole(_info);
+        }
+
+        /// <summary>
+        /// PlayLink closes the failed socket only after this returns, so the new search waits for
+        /// the notice's button.
+        /// </summary>
+        private void onConnectConsoleTimeOut(ConsoleSystemInfo _ps4)
+        {
+            UIFramework.UIPopupManager.Instance.OpenSingleBtnCommonPopup(
+                GallaNix.Localization.LocalizationManager.Instance.GetTermTranslation("UI_MOBILE_CONNECT_ERROR_UNABLE"),
+                _ps4.ConsoleSystemName,
+                GallaNix.Localization.LocalizationManager.Instance.GetTermTranslation("UI_OPTION_OK"),
+                onSearchConsole).SetMaskEnabled(true);
+        }
+
+        private void onSearchConsole()
+        {
+            SearchPs4PopupContext context = UIFramework.UIPopupManager.Instance.OpenPopup(UIFramework.eUIViewName.SearchPs4PopupView) as SearchPs4PopupContext;
+            context.OnFoundGame = onFoundConsoles;
+            context.OnTimeOut = onChosenWifiHotspot;
+        }
+
+        private void onFoundConsoles(System.Collections.Generic.List<ConsoleSystemInfo> _ps4List)
+        {
+            SelectSystemPopupContext context = UIFramework.UIPopupManager.Instance.OpenPopup(UIFramework.eUIViewName.SelectSystemPopupView) as SelectSystemPopupContext;
+            context.OnSelectConsole = onSelectConsole;
+            context.OnClickBack = onChosenWifiHotspot;
+            context.OnListPS4(_ps4List);
         }
 
         private void onWifiHotspotBack()

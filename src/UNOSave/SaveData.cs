@@ -53,6 +53,7 @@ namespace UNOSave {
             byte[] result = null;
 
             IFormatter formatter = new BinaryFormatter();
+            formatter.SurrogateSelector = IPEndPointSurrogate.Selector;
             MemoryStream serializerStream = new MemoryStream();
             formatter.Serialize(serializerStream, _serializeObject);
             serializerStream.Position = 0;
@@ -67,6 +68,7 @@ namespace UNOSave {
         private object deserializeObject(byte[] _serializeObjectBuffer) {
             object result = null;
             IFormatter formatter = new BinaryFormatter();
+            formatter.SurrogateSelector = IPEndPointSurrogate.Selector;
             MemoryStream deserializerStream = new MemoryStream(_serializeObjectBuffer);
             result = formatter.Deserialize(deserializerStream);
             deserializerStream.Flush();

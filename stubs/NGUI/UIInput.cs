@@ -27,7 +27,8 @@ public class UIInput : MonoBehaviour
         mDefaultText = label.text;
     }
 
-    void Start() { Init(); UpdateLabel(); }
+    // As NGUI, the label is redrawn only for a value already set; a label the code filled stays.
+    void Start() { Init(); if (!string.IsNullOrEmpty(mValue)) UpdateLabel(); }
 
     public string defaultText
     {
