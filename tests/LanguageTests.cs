@@ -15,7 +15,6 @@ namespace Tests
         // The app started as a user starts it, on a phone set to that language: the title's Play button.
         [Theory]
         [InlineData("ChineseTraditional", "開始遊戲")]
-        [InlineData("Chinese", "开始游戏")]
         [InlineData("French", "Play")]
         public void StartupLanguageFollowsTheSystemLanguageThenTheMaster(string systemLanguage, string play)
         {

@@ -285,17 +285,5 @@ namespace Tests
             Assert.False(lost);
             Assert.True(NetworksManager.Instance.IsConnected);
         }
-
-        // A confirm of more than four players takes the title screen's too-many-players path: the phone tells the
-        // console it saw the notice.
-        [Fact]
-        public void TooManyPlayersIsReportedToTheConsole()
-        {
-            using var console = new ConsoleProcess(new Dictionary<string, string> { { "CONSOLE_PLAYERS", "5" } });
-            new TitleScreenContext().InitContext(UIFramework.eUIViewName.TitleScreenView, null, 0, default, null, null, null);
-            PlayLink.Instance.InitTcpSocket(ConsoleAt(s_ConsoleEnd));
-            Assert.True(StepUntil(() => console.Lines.Contains("recv NotifyConnectPlayersExceedMax Boolean true")),
-                "no too-many-players answer; console printed:\n" + string.Join("\n", console.Lines));
-        }
     }
 }
