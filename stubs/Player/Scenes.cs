@@ -46,9 +46,10 @@ namespace EnginePlayer
             return new[] { go };
         }
 
-        // The main menu's scene: the entrance that opens the main menu page, and the menu manager (the title screen
+        // The main menu's scene: the entrance that opens the main menu page, the menu manager (the title screen
         // waits for MenuManager.Instance before it closes) with the desktop, the root of the menu cards and the
-        // parent of custom menu screens.
+        // parent of custom menu screens, the menu header that shows the current menu's title, and the scene's
+        // camera tagged MainCamera.
         static IEnumerable<GameObject> MainScene()
         {
             GameObject go = new GameObject("MenuManager");
@@ -56,7 +57,16 @@ namespace EnginePlayer
             manager.desktop = Child(go, "Desktop");
             manager.menuItemRoot = Child(go, "MenuItemRoot").transform;
             manager.spawnManager = Child(go, "SpawnManager").transform;
-            return new[] { Root<MainMenuEntrance>("MainMenuEntrance"), go };
+            GameObject header = new GameObject("MenuHeader");
+            header.AddComponent<MeneDescScriptionManager>().m_descLv1Label = Child(header, "DescLv1").AddComponent<UILabel>();
+            return new[] { Root<MainMenuEntrance>("MainMenuEntrance"), go, header, MainCamera() };
+        }
+
+        static GameObject MainCamera()
+        {
+            GameObject go = Root<Camera>("Main Camera");
+            go.tag = "MainCamera";
+            return go;
         }
 
         static GameObject Child(GameObject parent, string name)
