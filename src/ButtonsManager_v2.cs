@@ -347,8 +347,30 @@ public class ButtonsManager_v2 : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Spawns one tip item per "button:key" entry, in order, keeping each one's estimated width for
+	/// the layout and the item under its button code for presses and hints. Blank entries spawn
+	/// nothing.
+	/// </summary>
 	private void spawnAndEstimateButtonsSize(string _BtnStr, bool _split)
 	{
+		buttonsList.Clear();
+
+		string[] _btnAssignments = _BtnStr.Split(';');
+		for (int i = 0; i < _btnAssignments.Length; i++)
+		{
+			string[] _btnParam = _btnAssignments[i].Split(new char[] { ':' }, 2);
+			if (_btnParam[0].Trim() == string.Empty)
+			{
+				continue;
+			}
+
+			GameObject _btn = generateButtonTipItem(_btnParam[0], _btnParam.Length > 1 ? _btnParam[1] : string.Empty, _split);
+			if (_btn != null)
+			{
+				currentButtons[_btnParam[0]] = _btn;
+			}
+		}
 	}
 
 	private GameObject generateButtonTipItem(string _btnType, string _content, bool _split)

@@ -80,6 +80,7 @@ public class HUDFrameDisplay : SimpleSingleton<HUDFrameDisplay>
     
     public override void Update()
     {
+        updateToggle();
         m_timeleft -= Time.deltaTime;
         // Sums instantaneous rates rather than frames, so m_fps is the mean per-frame rate over
         // about one second. Sixty frames of 1/60 s at timeScale 1 sum to 3600, which gives 60. The
@@ -178,6 +179,7 @@ public class HUDFrameDisplay : SimpleSingleton<HUDFrameDisplay>
     protected override void OnAwake() 
 	{
         Reset();
+        AddDisplayInfo("FPS", GetCurrentFPS);
         Singleton<RootScript>.Instance.Register(ClassNameTag,this);
     }
     

@@ -33,10 +33,13 @@ public class MSManagerV2 : MonoBehaviour
         NetworksManager.Instance.AddMessageListener((System.UInt16)MessageId.SyncMatchSetupData, OnSyncMatchSetupData);
     }
 
-    private void Start()
+    private IEnumerator Start()
     {
         m_houserules = GetComponentInChildren<HouserulesController>();
         registerScoreLimitDelegates();
+        // A frame later, when the screen's other scripts have started (JIUplayScriptV2 listens
+        // for the jump-in lock from its Start).
+        yield return null;
         refreshHouserules();
     }
 
@@ -71,7 +74,9 @@ public class MSManagerV2 : MonoBehaviour
     }
 
     /// <summary>
-    /// A rule is shown on when its stored value is not 0.
+    /// A rule is shown on when its stored value is not 0. The console's jump-in lock goes to the
+    /// Jump-In tile as the reward result JIUplayScriptV2 waits for; then the focused rule shows
+    /// its description again, since every tile's refresh shows its own.
     /// </summary>
     private void refreshHouserules()
     {
@@ -80,6 +85,10 @@ public class MSManagerV2 : MonoBehaviour
         {
             return;
         }
+
+        Valdemex.Components.OnSyncRewardJumpInCompleteEvent jumpInReward = new Valdemex.Components.OnSyncRewardJumpInCompleteEvent();
+        jumpInReward.IsSucceed = !MSAdapter.Instance.IsJumpInLock();
+        jumpInReward.Emit();
 
         foreach (GameObject houseruleObject in m_houserules.m_houserules)
         {
@@ -92,13 +101,39 @@ public class MSManagerV2 : MonoBehaviour
         {
             switcher.refresh();
         }
+
+        if (HouserulesController.IsSelectScoreLimitAction())
+        {
+            m_houserules.FocusOnScoreLimit();
+        }
+        else
+        {
+            m_houserules.m_houserules[m_houserules.m_currentHouseruleIndex].GetComponent<Houserule>().SetFocus();
+        }
+    }
+
+    /// <summary>
+    /// The console's focus (a rule's index, or -1 for the score limit) becomes the phone's.
+    /// </summary>
+    private void focusConsoleSelection(int _houseruleIndex)
+    {
+        if (_houseruleIndex >= 0 && _houseruleIndex < m_houserules.m_houserules.Count)
+        {
+            m_houserules.Hover(m_houserules.m_houserules[_houseruleIndex]);
+        }
+        else
+        {
+            HouserulesController.m_currentAction = HouserulesController.EAction.SelectScoreLimit;
+        }
     }
 
     private void OnSyncMatchSetupData(object _msg)
     {
         // MenuPlayLinkWrapper has already stored the setup in MSAdapter.
-        if (_msg is PL_MessageMatchSetup)
+        PL_MessageMatchSetup message = _msg as PL_MessageMatchSetup;
+        if (message != null && m_houserules != null)
         {
+            focusConsoleSelection(message.CurrentSelectHouseRuleIndex);
             refreshHouserules();
         }
     }

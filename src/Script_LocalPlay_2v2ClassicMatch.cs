@@ -35,5 +35,7 @@ public class Script_LocalPlay_2v2ClassicMatch : MenuItemBase
 
     void processNextScene()
     {
+        DropInHandler.Instance.BeginMatch();
+        GameLoading.LoadGame();
     }
 }

@@ -35,5 +35,7 @@ public class Script_LocalPlay_ClassicMatch : MenuItemBase
 
     void processNextScene()
     {
+        DropInHandler.Instance.BeginMatch();
+        GameLoading.LoadGame();
     }
 }

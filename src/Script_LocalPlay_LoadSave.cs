@@ -49,6 +49,8 @@ public class Script_LocalPlay_LoadSave : MenuItemBase
 
     void processNextScene()
     {
+        DropInHandler.Instance.BeginMatch();
+        GameLoading.LoadGame();
     }
 
     public override bool willShow()

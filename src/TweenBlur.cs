@@ -62,10 +62,10 @@ public class TweenBlur : UITweener {
 		}
 		if (go.GetComponent<TweenBlur>() != null) {
 			TweenBlur _tween=go.GetComponent<TweenBlur>();
-			// Drops callbacks such as the one Off sets, so the replaced tween does not fire them.
+			// Kept and restarted by UITweener.Begin below (destroying it would take the restarted tween
+			// too); drops callbacks such as the one Off sets, so the restarted tween does not fire them.
 			_tween.onFinished = null;
 			_tween.enabled = false;
-			GameObject.Destroy (_tween);
 		}
 		if (go.GetComponent<ColorCorrectionComponent>() != null) {
 			GameObject.Destroy (go.GetComponent<ColorCorrectionComponent>());

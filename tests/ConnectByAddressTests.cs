@@ -53,7 +53,12 @@ namespace Tests
                     player.Send("type IpInput 127.0.0.1");
                     player.Send("tap EnterIpPopupView(Clone)/DoneButton");
 
-                    console.WaitFor(l => l.StartsWith("recv MobileSend_RequestLogin "));
+                    // The first connect asks for the player info first, as the list does.
+                    player.WaitFor(d => d.Contains("ChooseAvaChangeNamePopupView"), path: "UIManager/Views");
+                    Assert.DoesNotContain("recv MobileSend_RequestLogin ", string.Join("\n", console.Lines));
+                    player.Send("type NameInput Bo");
+                    player.Send("tap ChooseAvaChangeNamePopupView(Clone)/Background/DoneBtn");
+                    console.WaitFor(l => l.StartsWith("recv MobileSend_RequestLogin ") && l.Contains("\"PlayerName\":\"Bo\""));
                     string screen = player.WaitFor(d => d.Contains("MainMenuView"), path: "UIManager/Views");
                     Assert.DoesNotContain("ConnectionListEmbeddedView", screen);
                     Assert.DoesNotContain("PopupView", screen);
@@ -128,6 +133,9 @@ namespace Tests
             player.Send("tap EnterIpButton");
             player.Send("type IpInput 127.0.0.9");
             player.Send("tap EnterIpPopupView(Clone)/DoneButton");
+            player.WaitFor(d => d.Contains("ChooseAvaChangeNamePopupView"), path: "UIManager/Views");
+            player.Send("type NameInput Bo");
+            player.Send("tap ChooseAvaChangeNamePopupView(Clone)/Background/DoneBtn");
             Assert.Contains("ConnectTipsLabel label=\"Connecting to 127.0.0.9", player.Dump("ConnectingSystemPopupView(Clone)"));
 
             string notice = player.WaitFor(d => d.Contains("CommonPopupView"), path: "UIManager/Views");

@@ -107,6 +107,7 @@ namespace GallaNix
             KeypadInputManager.Instance.Attach();
             DropInHandler.Instance.Attach();
             CrashReportManager.Instance.Attach();
+            CheatManager.Instance.Attach();
             TitleXPSystem.Instance.Attach();
             ConsolePopupAdaptor.Instance.Attach();
             PlayLink.Instance.Attach();

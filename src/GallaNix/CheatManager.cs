@@ -15,6 +15,7 @@ namespace GallaNix
             base.OnAwake();
             ClassNameTag = "CheatManager";
             RootScript.Instance.Register(ClassNameTag, this);
+            RegistPlaylinkMsgListener();
         }
         //=====================================================
         protected override void OnDestroy()
@@ -31,10 +32,16 @@ namespace GallaNix
         #region Regist Playlink Messages
         public void RegistPlaylinkMsgListener()
         {
+            NetworksManager.Instance.AddMessageListener((ushort)MessageId.ConsoleSend_CheatRemoveOneCard, OnRecvRemoveOneCardMsg);
+            NetworksManager.Instance.AddMessageListener((ushort)MessageId.ConsoleSend_CheatDrawAnyCard, OnRecvCheatDrawAnyCard);
+            NetworksManager.Instance.AddMessageListener((ushort)MessageId.ConsoleSend_CheatPlayCard, OnRecvCheatPlayCard);
         }
 
         public void UnregistPlaylinkMsgListener()
         {
+            NetworksManager.Instance.RemoveMessageListener((ushort)MessageId.ConsoleSend_CheatRemoveOneCard, OnRecvRemoveOneCardMsg);
+            NetworksManager.Instance.RemoveMessageListener((ushort)MessageId.ConsoleSend_CheatDrawAnyCard, OnRecvCheatDrawAnyCard);
+            NetworksManager.Instance.RemoveMessageListener((ushort)MessageId.ConsoleSend_CheatPlayCard, OnRecvCheatPlayCard);
         }
         #endregion
 

@@ -1,5 +1,6 @@
 using System;
 using Valdemex.Util;
+using Valdemex.Components;
 using UnityEngine;
 
 namespace GallaNix
@@ -24,6 +25,7 @@ namespace GallaNix
             NetworksManager.Instance.AddMessageListener(
                 (UInt16)MessageId.ConsoleSend_SyncIsInMatch,
                 onIsInMatch);
+            EventManager.Instance.Subscribe(new GameReadyEvent(), onGameReady);
         }
 
         protected override void OnDestroy()
@@ -31,6 +33,7 @@ namespace GallaNix
             NetworksManager.Instance.RemoveMessageListener(
                 (UInt16)MessageId.ConsoleSend_SyncIsInMatch,
                 onIsInMatch);
+            EventManager.Instance.Unsubscribe(new GameReadyEvent(), onGameReady);
 
             base.OnDestroy();
         }
@@ -59,6 +62,15 @@ namespace GallaNix
             Info("Reset");
             m_isDropIn = false;
             IsInMatch = false;
+        }
+
+        /// <summary>
+        /// The match scene is ready (its assets loaded and the console's start received): the game
+        /// starts.
+        /// </summary>
+        private void onGameReady(EventBase _evt)
+        {
+            new GameStartEvent().Emit();
         }
 
         private void onIsInMatch(object _body)

@@ -1386,7 +1386,7 @@ namespace GallaNix
 
         public void ShowNotYourTurn()
         {
-            StopCoroutine(hideNotYourTurnImp());
+            StopCoroutine("hideNotYourTurnImp");
 
             if (null == m_notYourTurn)
             {
@@ -1411,7 +1411,7 @@ namespace GallaNix
             {
                 m_notYourTurn.transform.Find("YourTurnLabel").GetComponent<UILabel>().depth = 7;
             }
-            StartCoroutine(hideNotYourTurnImp());
+            StartCoroutine("hideNotYourTurnImp");
         }
 
         IEnumerator hideNotYourTurnImp()
@@ -1432,7 +1432,7 @@ namespace GallaNix
 
         public void ShowInconsistentWithRules()
         {
-            StopCoroutine(hideInconsistentWithRulesImp());
+            StopCoroutine("hideInconsistentWithRulesImp");
 
             if (null == m_inconsistentWithRules)
             {
@@ -1449,7 +1449,7 @@ namespace GallaNix
             {
                 m_inconsistentWithRules.transform.Find("YourTurnLabel").GetComponent<UILabel>().depth = 7;
             }
-            StartCoroutine(hideInconsistentWithRulesImp());
+            StartCoroutine("hideInconsistentWithRulesImp");
         }
 
         IEnumerator hideInconsistentWithRulesImp()

@@ -154,6 +154,11 @@ namespace GallaNix
 		// ---------------- console send loading mask to mobile, when switching from title screen loading scene to title,
 		//                  need to show full loading mask on mobile directly, when showing, remove masks from console
 		ConsoleSend_LoadingMask,
+
+		// ---------------- cheats the console sends to the phone (PL_MessageCheat* bodies)
+		ConsoleSend_CheatRemoveOneCard,
+		ConsoleSend_CheatDrawAnyCard,
+		ConsoleSend_CheatPlayCard,
 	}
 
 	#region Match Setup Menus

@@ -228,7 +228,8 @@ namespace GallaNix
         }
 
         /// <summary>
-        /// Points the touch scripts under _root (cards, sub screens) at this view.
+        /// Points the touch scripts under _root (cards, sub screens) at this view, hidden ones too
+        /// (a screen may hide its arrows until it has settled).
         /// </summary>
         public void BindTouchActions(GameObject _root)
         {
@@ -238,7 +239,7 @@ namespace GallaNix
             }
 
             IView view = ViewObject.GetComponent<IView>();
-            TouchAction[] touchActions = _root.GetComponentsInChildren<TouchAction>();
+            TouchAction[] touchActions = _root.GetComponentsInChildren<TouchAction>(true);
             for (int i = 0; i < touchActions.Length; ++i)
             {
                 touchActions[i].SetCurrentView(view);

@@ -468,7 +468,8 @@ namespace GallaNix
             this.gameObject.GetComponent<TweenAlpha>().Play(true);
             this.gameObject.GetComponent<TweenPosition>().Play(true);
 
-            // Waits 0.5 s for the close tweens before telling the menu manager the menu is hidden.
+            // Waits 0.5 s for the close tweens before telling the menu manager the menu is hidden;
+            // then the screen goes, as the other custom screens close themselves.
             yield return new WaitForSeconds(0.5f);
 
             if(_action != null)
@@ -476,6 +477,7 @@ namespace GallaNix
                 _action();
                 _action = null;
             }
+            Destroy(gameObject);
             yield return null;
         }
 

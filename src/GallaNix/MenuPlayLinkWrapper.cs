@@ -67,6 +67,7 @@ namespace GallaNix
             NetworksManager.Instance.AddMessageListener((UInt16)MessageId.SyncHostPlayerId, onSyncHostPlayerId);
             NetworksManager.Instance.AddMessageListener((UInt16)MessageId.SyncLoadingTips, onSyncLoadingTips);
             NetworksManager.Instance.AddMessageListener((UInt16)MessageId.SyncMatchSetupData, onSyncMatchSetupData);
+            NetworksManager.Instance.AddMessageListener((UInt16)MessageId.SyncHelpOptionData, onSyncHelpOptionData);
         }
 
         protected override void OnDestroy()
@@ -75,6 +76,7 @@ namespace GallaNix
             NetworksManager.Instance.RemoveMessageListener((UInt16)MessageId.SyncHostPlayerId, onSyncHostPlayerId);
             NetworksManager.Instance.RemoveMessageListener((UInt16)MessageId.SyncLoadingTips, onSyncLoadingTips);
             NetworksManager.Instance.RemoveMessageListener((UInt16)MessageId.SyncMatchSetupData, onSyncMatchSetupData);
+            NetworksManager.Instance.RemoveMessageListener((UInt16)MessageId.SyncHelpOptionData, onSyncHelpOptionData);
             base.OnDestroy();
         }
 
@@ -117,11 +119,29 @@ namespace GallaNix
             }
         }
 
+        /// <summary>
+        /// In the menus, a phone whose host is now another player waits for that host: over an
+        /// online game it cannot join, or else ready to play and free to change its avatar and name.
+        /// The host change itself closes the popups opened before.
+        /// </summary>
         private void onSyncHostPlayerId(object _msg)
         {
             if (_msg != null && _msg.GetType() == typeof(int))
             {
+                bool isHostChanged = (int)_msg != m_hostPlayerId;
                 setHostPlayerId((int)_msg);
+                if (isHostChanged && !IsHostPlayer() && null != MenuManager.Instance)
+                {
+                    if (GameSetting.IsOnline())
+                    {
+                        WaitingHostPopupContext context = UIPopupManager.Instance.OpenPopup(eUIViewName.WaitingHostPopupView) as WaitingHostPopupContext;
+                        context.SetPopupType(LOOKUP_TV_TYPE.eWaitingHostFinishOnlineGame);
+                    }
+                    else
+                    {
+                        GlobalWaitingHostPopupManager.Open();
+                    }
+                }
             }
         }
 
@@ -142,6 +162,24 @@ namespace GallaNix
             {
                 // MSAdapter keeps the rules and hands the theme back to this wrapper.
                 MSAdapter.Instance.OnSyncMatchSetupData(message);
+            }
+        }
+        #endregion
+
+        #region Help and options
+        /// <summary>
+        /// HOAdaptor keeps the console's option values; an open help and options screen shows them.
+        /// </summary>
+        private void onSyncHelpOptionData(object _msg)
+        {
+            PL_MessageHelpOption message = _msg as PL_MessageHelpOption;
+            if (null != message)
+            {
+                HOAdaptor.Instance.OnSyncDataFromConsole(message);
+                if (null != HOMenuManager.Instance)
+                {
+                    HOMenuManager.Instance.OnSyncHelpOptionData(message);
+                }
             }
         }
         #endregion

@@ -61,10 +61,11 @@ namespace GallaNix
         }
 
         /// <summary>
-        /// Confirm leaves the popup open; closing it is up to the callback.
+        /// Confirm closes the popup first, as cancel does, and then calls back.
         /// </summary>
         public void OnConfirmBuy()
         {
+            ClosePopupMe();
             if (m_confirmCallBack != null)
             {
                 m_confirmCallBack();

@@ -61,10 +61,11 @@ namespace GallaNix
         }
 
         /// <summary>
-        /// Confirm does not close the popup; the callback decides what follows.
+        /// Confirm closes the popup first, as cancel does, and then calls back.
         /// </summary>
         public void OnConfirmBuy()
         {
+            ClosePopupMe();
             if (m_confirmCallBack != null)
             {
                 m_confirmCallBack();

@@ -145,11 +145,14 @@ namespace GallaNix
                 // once the title screen closes.
                 m_currentWaitingAck = mess.CurrentSyn;
                 SimpleSingleton<NetworksManager>.Instance.SendData((int)NetworksManager.E_MESSAGE_DEF.eMobileMsg_MobileEnterTitleScreen, mess);
+                SimpleSingleton<CrashReportManager>.Instance.TrackLastCrashReport();
             } else
             {
                 PL_MessageBase mess = new PL_MessageBase(GamepadInput.GamePad.Button.None, GamepadInput.GamePad.Trigger.None, GamepadInput.GamePad.Axis.None, 0.0f, 0.0f);
                 m_currentWaitingAck = mess.CurrentSyn;
                 SimpleSingleton<NetworksManager>.Instance.SendData((int)NetworksManager.E_MESSAGE_DEF.eMobileMsg_VirtualGamepad, mess);
+                // A member's login makes the console load nothing, so no loading end comes for it.
+                ProcessMemberPlayerConnected();
             }
 
             ao = SceneManager.LoadSceneAsync("MainScene");

@@ -20,6 +20,11 @@ namespace GallaNix
         public GameObject m_UnoIcon;
 
         private ConsoleSystemInfo m_chosenPS4Info;
+        /// <summary>
+        /// How the chosen console is connected once the player info is settled: the list's own
+        /// connect, or the connecting popup of a typed or picked address.
+        /// </summary>
+        private System.Action m_connectChosenSystem;
         private ConnectionListEmbeddedContext m_connectionListContext;
         private WifiHotspotEmbeddedContext m_wifiHotspotContext;
 
@@ -164,15 +169,16 @@ namespace GallaNix
         /// Runs after a system is picked; the player-info popup appears only until the player has
         /// confirmed it once.
         /// </summary>
-        private void tryToChangePlayerInfo()
+        private void tryToChangePlayerInfo(System.Action _connect)
         {
+            m_connectChosenSystem = _connect;
             bool isChanged = (bool)SimpleSingleton<SaveData>.Instance.GetValue(SaveDataKeys.IsChangedPlayerInfo, false);
             if (isChanged)
             {
                 TitleScreenBgNoLogo.gameObject.SetActive(true);
                 TitleScreenBgLight.gameObject.SetActive(true);
 
-                m_connectionListContext.ChangeToConnectingSystem();
+                m_connectChosenSystem();
                 return;
             }
 
@@ -200,7 +206,7 @@ namespace GallaNix
 
             showConnectionListEmbeddedView();
 
-            m_connectionListContext.ChangeToConnectingSystem();
+            m_connectChosenSystem();
         }
 
         private void cancleChangePlayerInfoOver()
@@ -261,7 +267,7 @@ namespace GallaNix
 
         private void onSelectedSystem()
         {
-            tryToChangePlayerInfo();
+            tryToChangePlayerInfo(m_connectionListContext.ChangeToConnectingSystem);
         }
 
         /// <summary>
@@ -307,6 +313,11 @@ namespace GallaNix
         }
 
         private void onSelectConsole(ConsoleSystemInfo _info)
+        {
+            tryToChangePlayerInfo(() => connectConsole(_info));
+        }
+
+        private void connectConsole(ConsoleSystemInfo _info)
         {
             ConnectingSystemPopupContext context = UIFramework.UIPopupManager.Instance.OpenPopup(UIFramework.eUIViewName.ConnectingSystemPopupView) as ConnectingSystemPopupContext;
             context.OnConnectSuccess = onConnectedSuccess;

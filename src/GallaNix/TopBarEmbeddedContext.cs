@@ -22,7 +22,7 @@ namespace GallaNix
             base.InitContext(_viewName, _viewIns, _depth, _renderCamera, _embeddedViews, _endOpenHandler, _endCloseHandler);
             SelectedTarget.Value = new IconInfo();
             
-            SimpleSingleton<PreloadSystem>.Instance.RegisterWithFullUrl("Prefabs/UI/PlayerCard/PlayerCardPopup");
+            SimpleSingleton<PreloadSystem>.Instance.RegisterWithFullUrl("Prefabs/UI/PlayerCard/PlayerCardPopupView");
         }
 
         public override void OnTouched(eTouchOperation _operation, GameObject _touchedObject)

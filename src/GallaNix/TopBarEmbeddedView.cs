@@ -31,8 +31,10 @@ namespace GallaNix
 
             // Unsubscribed in CloseView with a new event instance of the same type.
             SimpleSingleton<EventManager>.Instance.Subscribe(new HotspotStatusChangedEvent(), onUpdateHotspotInfoButton);
+            SimpleSingleton<EventManager>.Instance.Subscribe(new HostPlayerChangedEvent(), onHostPlayerChangedHandler);
 
             initHotspotAni();
+            refreshView();
         }
 
         protected override void Start()
@@ -58,6 +60,7 @@ namespace GallaNix
         public override void CloseView()
         {
             SimpleSingleton<EventManager>.Instance.Unsubscribe(new HotspotStatusChangedEvent(), onUpdateHotspotInfoButton);
+            SimpleSingleton<EventManager>.Instance.Unsubscribe(new HostPlayerChangedEvent(), onHostPlayerChangedHandler);
             base.CloseView();
         }
 

@@ -13,7 +13,8 @@
 // PATHS: names joined by '/'. A full path from a root object ("UIManager/UIRoot/TitleScreenView/PlayButton");
 // when there's none, the first object (roots in creation order, depth first) whose path ends with the given
 // names ("TitleScreenView/PlayButton", "PlayButton"). Only active objects (activeInHierarchy) are found. A path
-// holding spaces is written in double quotes.
+// holding spaces is written in double quotes. A last name ending in [n] picks the n-th (from 0) active one of
+// that name among its siblings ("ScrollView/ScrollItem(Clone)[2]").
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -149,6 +150,19 @@ namespace EnginePlayer
         #region Paths
         static GameObject Find(string path)
         {
+            int open = path.LastIndexOf('[');
+            if (path.EndsWith("]") && open > 0 && int.TryParse(path.Substring(open + 1, path.Length - open - 2), out int nth))
+            {
+                GameObject first = Find(path.Substring(0, open));
+                Transform parent = first.transform.parent;
+                for (int i = 0; parent != null && i < parent.childCount; i++)
+                {
+                    GameObject sibling = parent.GetChild(i).gameObject;
+                    if (sibling.name == first.name && sibling.activeInHierarchy && nth-- == 0) return sibling;
+                }
+                if (parent == null && nth == 0) return first;
+                throw new CommandException("no active object at '" + path + "'");
+            }
             string[] names = path.Trim('/').Split('/');
             foreach (GameObject root in EngineLoop.GetRootObjects())
             {

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GallaNix;
+using GallaNix.Localization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -15,7 +16,7 @@ namespace EnginePlayer
         public const string Boot = "BootScene";
 
         // BootCtrl's splash items, in the order it builds them (UIManager first).
-        public static readonly string[] SplashItems = { "UIManager", "UIAudioClipManager", "UIToastManager", "TouchFeedBack" };
+        public static readonly string[] SplashItems = { "UIManager", "UIAudioClipManager", "UIToastManager", "TouchFeedBack", "PlaylinkGameActiveManager" };
 
         // Scene name -> builder of its root objects, in build order (the boot scene first).
         static readonly List<KeyValuePair<string, Func<IEnumerable<GameObject>>>> Table = new List<KeyValuePair<string, Func<IEnumerable<GameObject>>>>
@@ -23,6 +24,8 @@ namespace EnginePlayer
             new KeyValuePair<string, Func<IEnumerable<GameObject>>>(Boot, BootScene),
             new KeyValuePair<string, Func<IEnumerable<GameObject>>>("TitleScene", () => new[] { Root<TitleScreenManager>("TitleScreenManager") }),
             new KeyValuePair<string, Func<IEnumerable<GameObject>>>("MainScene", MainScene),
+            new KeyValuePair<string, Func<IEnumerable<GameObject>>>("GameScene", GameScene),
+            new KeyValuePair<string, Func<IEnumerable<GameObject>>>("LoadingSceneBack", LoadingSceneBack),
         };
 
         public static void Register()
@@ -60,6 +63,132 @@ namespace EnginePlayer
             GameObject header = new GameObject("MenuHeader");
             header.AddComponent<MeneDescScriptionManager>().m_descLv1Label = Child(header, "DescLv1").AddComponent<UILabel>();
             return new[] { Root<MainMenuEntrance>("MainMenuEntrance"), go, header, MainCamera() };
+        }
+
+        // The match's scene: the root tagged GameScene whose child GameManager carries the match scripts, with the
+        // place holders (the deck, the hand, the pile... in front of the camera) and the UI objects GameManager
+        // finds by name, each button's touch action pointing at GameManager; the camera tagged MainCamera that
+        // sees the hands and takes the touches, and the object tagged SkyBoxCamera whose sky the theme sets.
+        static IEnumerable<GameObject> GameScene()
+        {
+            GameObject root = new GameObject("GameScene");
+            root.tag = "GameScene";
+            GameObject go = Child(root, "GameManager");
+            go.AddComponent<GameManager>();
+            go.AddComponent<GameMessageManager>();
+
+            GameObject holders = Child(go, "PlaceHolders");
+            foreach (string name in new[] { "card_deck", "card_deck_pad", "card_bottom", "card_center", "card_anchor", "card_draw_keep", "card_distance", "card_challenge_draw4", "card_effect", "effect_wild", "effect_seven", "game_popup" })
+                Child(holders, name).transform.position = new Vector3(0f, 0f, 8f);
+            holders.transform.Find("card_deck").position = holders.transform.Find("card_deck_pad").position = new Vector3(4f, 0f, 8f);
+            holders.transform.Find("card_bottom").position = new Vector3(0f, -3f, 8f);
+            holders.transform.Find("card_center").position = new Vector3(0f, 1f, 8f);
+            holders.transform.Find("card_distance").position = new Vector3(0f, 6f, 8f);
+
+            GameObject back = Child(go, "GameBackUI");
+            foreach (string name in new[] { "DrawCard", "StackDraw2Keep", "StackDraw4Keep", "DrawCardPad", "StackDraw2KeepPad", "StackDraw4KeepPad" })
+                Button(back, name, go);
+            GameObject turnInfo = Child(back, "PlayerTurnInfo");
+            PlayerTurnInfo playerTurnInfo = turnInfo.AddComponent<PlayerTurnInfo>();
+            playerTurnInfo.m_CurrentPlayerInfo = PlayerInfo<CurrentPlayerInfo>(turnInfo, "CurrentPlayer");
+            playerTurnInfo.m_NextPlayerInfo = PlayerInfo<CurrentPlayerInfo>(turnInfo, "NextPlayer");
+            playerTurnInfo.m_NextPlayerInfo.m_isCurrentPlayer = false;
+            foreach (CurrentPlayerInfo info in new[] { playerTurnInfo.m_CurrentPlayerInfo, playerTurnInfo.m_NextPlayerInfo })
+                info.m_WhichPlayerTips = Child(info.gameObject, "Tips").AddComponent<UILabel>();
+            PlayerInfo<MainPlayerInfo>(back, "MainPlayerInfo");
+            Child(back, "CallUNOSuccess").AddComponent<Animator>();
+
+            GameObject middle = Child(go, "GameMiddleUI");
+            foreach (string name in new[] { "ShowMainPlayer", "ShowPartnerPlayer" })
+            {
+                GameObject button = Button(middle, name, go);
+                button.AddComponent<WhichPlayerTips>().m_Transforms = new Transform[0];
+                button.AddComponent<Animator>();
+            }
+
+            GameObject top = Child(go, "GameTopUI");
+            GameObject lookUpToTV = Child(top, "LookUpToTV");
+            lookUpToTV.AddComponent<UIPanel>();
+            LookUpToTV look = lookUpToTV.AddComponent<LookUpToTV>();
+            GameObject background = Child(Child(lookUpToTV, "Mask"), "Background");
+            background.AddComponent<Animator>();
+            Child(background, "LookTV_Light");
+            Child(background, "LookTV_02").AddComponent<ParticleSystem>();
+            look.m_MessageLabel = Child(lookUpToTV, "MessageLabel").AddComponent<UILabel>();
+            look.m_QuitButton = Child(lookUpToTV, "QuitButton");
+            Child(look.m_QuitButton, "Label").AddComponent<UILabel>();
+            look.m_ChooseAvatarButton = Child(lookUpToTV, "ChooseAvatarButton");
+            look.m_ChangeNameButton = Child(lookUpToTV, "ChangeNameButton");
+            Child(top, "YourTurnPlace");
+            Child(Child(top, "CountDownPlace"), "Hurryup_Timer").AddComponent<Animator>();
+
+            GameObject hint = Button(Child(go, "MainPlayerUI"), "CardHint", go);
+            CardHintButton hintButton = hint.AddComponent<CardHintButton>();
+            hintButton.m_NormalButton = Child(hint, "Normal");
+            hintButton.m_GlowButton = Child(hint, "Glow");
+            hintButton.m_Label = Child(hint, "Label");
+            hintButton.m_Label.AddComponent<UILabel>();
+            hintButton.m_Label.AddComponent<PlayLinkLocalization>().LocalizationKey = "UI_MOBILE_HUD_CARDHINT";
+            Child(go, "TurnDirectionArrow").AddComponent<TurnDirectionArrow>();
+
+            GameObject playerMiddle = Child(go, "MainPlayerMiddleUI");
+            playerMiddle.AddComponent<Animator>();
+            Button(Child(playerMiddle, "CallUNO"), "CallUNO", go);
+            Button(Child(playerMiddle, "ChallengeUNO"), "ChallengeUNO", go);
+            Child(playerMiddle, "WaitingCallUNO");
+            Mask(playerMiddle);
+            GameObject playerTop = Child(go, "MainPlayerTopUI");
+            Mask(playerTop);
+            Child(playerTop, "ThemeCardDescPlace");
+
+            GameObject camera = MainCamera();
+            camera.AddComponent<UICamera>();
+            GameObject skybox = Root<Skybox>("SkyBoxCamera");
+            skybox.tag = "SkyBoxCamera";
+            return new[] { root, camera, skybox };
+        }
+
+        // A button of the match: tapped through its collider, its touch action handled by touchManager.
+        static GameObject Button(GameObject parent, string name, GameObject touchManager)
+        {
+            GameObject go = Child(parent, name);
+            go.AddComponent<BoxCollider>();
+            go.AddComponent<GameTouchAction>().m_TouchManager = touchManager;
+            return go;
+        }
+
+        // A player's name and colour bar.
+        static T PlayerInfo<T>(GameObject parent, string name) where T : PlaylinkPlayerInfoView
+        {
+            GameObject go = Child(parent, name);
+            T view = go.AddComponent<T>();
+            view.m_PlayerName = Child(go, "Name").AddComponent<UILabel>();
+            view.m_PlayerColor = Child(go, "Color");
+            view.m_PlayerColor.AddComponent<UISprite>();
+            return view;
+        }
+
+        // The dim mask behind a popup of the match.
+        static void Mask(GameObject parent)
+        {
+            GameObject go = Child(parent, "BgMask");
+            BgMask mask = go.AddComponent<BgMask>();
+            mask.m_MaskSprite = Child(go, "Mask");
+            mask.m_MaskSprite.AddComponent<UISprite>();
+        }
+
+        // The loading screen shown on the way back from a match to the menu scene it loads next: the tip, the
+        // turning deck and the root it fades out.
+        static IEnumerable<GameObject> LoadingSceneBack()
+        {
+            GameObject go = new GameObject("BackToMenuLoading");
+            BackToMenuLoading loading = go.AddComponent<BackToMenuLoading>();
+            loading.LabelTipContent = Child(go, "TipContent").AddComponent<UILabel>();
+            loading.VideoWarningIcon = Child(go, "VideoWarningIcon");
+            loading.cardDeck = Child(go, "CardDeck").transform;
+            loading.cardDeck.gameObject.AddComponent<MeshRenderer>();
+            GameObject loadingRoot = Root<UIPanel>("LoadingRoot");
+            return new[] { go, loadingRoot, MainCamera() };
         }
 
         static GameObject MainCamera()

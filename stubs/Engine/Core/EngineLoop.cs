@@ -1,5 +1,5 @@
 // Part of the engine stand-in: the player loop. Each Step() is one frame on simulated time:
-// async operations, Start, FixedUpdate, Update, coroutines, LateUpdate, end-of-frame coroutines,
+// async operations, Start, FixedUpdate, Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines,
 // destruction of what was destroyed, then Input.NextFrame().
 using System;
 using System.Collections.Generic;
@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         static readonly List<(float at, Action action)> s_Timers = new List<(float, Action)>();
 
-        /// <summary>True while the application is paused (SetPaused): frames don't run.</summary>
+        /// <summary>True while the application is paused (SetPaused): frames don't run, the real-time clock goes on.</summary>
         public static bool IsPaused { get; private set; }
 
         /// <summary>Raised by Reset() after the engine's own state is cleared, for other stand-ins' static state.</summary>
@@ -22,7 +22,11 @@ namespace UnityEngine
 
         public static void Step()
         {
-            if (IsPaused) return;
+            if (IsPaused)
+            {
+                Time.realtimeSinceStartup += Time.Step;
+                return;
+            }
             Time.frameCount++;
             Time.unscaledDeltaTime = Time.Step;
             Time.deltaTime = Math.Min(Time.Step, Time.maximumDeltaTime) * Time.timeScale;
@@ -51,6 +55,8 @@ namespace UnityEngine
             Object.ProcessPendingDestroys();
             Lifecycle.CallAll("LateUpdate");
             Object.ProcessPendingDestroys();
+            GUI.NewFrame();
+            Lifecycle.CallAll("OnGUI");
             Coroutines.Resume("end");
             Object.ProcessPendingDestroys();
             Input.NextFrame();

@@ -11,21 +11,28 @@ namespace UnityEngine
     {
         // Every awakened behaviour of the scenes, in the order they woke.
         internal static readonly List<Behaviour> s_Behaviours = new List<Behaviour>();
-        static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string, Type), MethodInfo> s_Methods = new Dictionary<(Type, string, Type), MethodInfo>();
 
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         // The method the engine would call for a message: found on the type or its bases, taking no argument
-        // or one argument.
-        internal static MethodInfo Find(Type type, string name)
+        // or one argument. With an argument of argType, the overload taking it comes first, then the one taking
+        // none; without one, the one taking none comes first.
+        internal static MethodInfo Find(Type type, string name, Type argType = null)
         {
             lock (s_Methods)
             {
-                if (s_Methods.TryGetValue((type, name), out MethodInfo m)) return m;
+                if (s_Methods.TryGetValue((type, name, argType), out MethodInfo m)) return m;
+                int best = 0;
                 for (Type t = type; t != null && t != typeof(object) && m == null; t = t.BaseType)
                     foreach (MethodInfo mi in t.GetMethods(Flags))
-                        if (mi.Name == name && mi.GetParameters().Length <= 1 && !mi.IsGenericMethodDefinition) { m = mi; if (mi.GetParameters().Length == 0) break; }
-                s_Methods[(type, name)] = m;
+                    {
+                        ParameterInfo[] ps = mi.GetParameters();
+                        if (mi.Name != name || ps.Length > 1 || mi.IsGenericMethodDefinition) continue;
+                        int rank = ps.Length == 0 ? (argType == null ? 3 : 2) : (argType != null && ps[0].ParameterType.IsAssignableFrom(argType) ? 3 : 1);
+                        if (rank > best) { m = mi; best = rank; }
+                    }
+                s_Methods[(type, name, argType)] = m;
                 return m;
             }
         }
@@ -35,7 +42,7 @@ namespace UnityEngine
         // Calls a message; a thrown exception is logged and the engine goes on.
         internal static bool Call(Object b, string name, object arg = null)
         {
-            MethodInfo m = Find(b.GetType(), name);
+            MethodInfo m = Find(b.GetType(), name, arg?.GetType());
             if (m == null) return false;
             Invoke(b, m, arg);
             return true;
@@ -122,7 +129,7 @@ namespace UnityEngine
             foreach (Component c in go.m_Components.ToArray())
             {
                 if (!(c is MonoBehaviour mb) || !Object.Alive(mb)) continue;
-                MethodInfo m = Find(mb.GetType(), name);
+                MethodInfo m = Find(mb.GetType(), name, value?.GetType());
                 if (m == null) continue;
                 var ps = m.GetParameters();
                 if (ps.Length == 1 && value != null && !ps[0].ParameterType.IsInstanceOfType(value)) continue;

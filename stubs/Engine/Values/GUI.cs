@@ -1,6 +1,7 @@
 // Stand-in for the engine's immediate-mode GUI used by on-screen overlays: GUI.Label, GUIStyle, GUIStyleState,
-// GUIContent. Nothing is rendered: a label is only measured. Sizes use a fixed glyph box (0.6 x fontSize wide,
-// 1.2 x fontSize high per line; fontSize 0 means the default 13).
+// GUIContent. Nothing is rendered: a label is measured, and the texts labelled by the last frame's OnGUI are kept
+// (GUI.Labels). Sizes use a fixed glyph box (0.6 x fontSize wide, 1.2 x fontSize high per line; fontSize 0 means
+// the default 13).
 using System;
 
 namespace UnityEngine
@@ -52,7 +53,13 @@ namespace UnityEngine
 
     public static class GUI
     {
-        // Nothing is rendered by the stand-in, so a label has nothing to draw.
-        public static void Label(Rect position, string text, GUIStyle style) { }
+        static readonly System.Collections.Generic.List<string> s_Labels = new System.Collections.Generic.List<string>();
+
+        // The texts labelled by the last frame's OnGUI calls, in order.
+        public static string[] Labels { get { return s_Labels.ToArray(); } }
+
+        internal static void NewFrame() { s_Labels.Clear(); }
+
+        public static void Label(Rect position, string text, GUIStyle style) { s_Labels.Add(text); }
     }
 }

@@ -63,7 +63,7 @@ namespace UnityEngine
         static readonly string[] s_Names =
         {
             "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
-            "Cards", "PauseMenu", "GamePlayer0", "GamePlayer1", "GamePlayer2", "GamePlayer3", "", "",
+            "Cards", "PauseMenu", "GamePlayer0", "GamePlayer1", "GamePlayer2", "GamePlayer3", "GameUi", "",
             "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "",
         };
 

@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+
+namespace Tests
+{
+    // The phone logged in to the console stand-in and showing the main menu's cards, the way a user gets there:
+    // Play, OK on the tips, OK on the listed console, a name in the player-info popup. The start of every test of
+    // the menus and of a match; tests using it belong to the "Port4777" collection.
+    public sealed class MainMenuSession : IDisposable
+    {
+        public const string Cards = "MenuManager/MenuItemRoot";
+        public const string Views = "UIManager/Views";
+
+        public ConsoleProcess Console { get; }
+        public PlayerProcess Player { get; }
+
+        public MainMenuSession(IDictionary<string, string> playerEnv = null, IDictionary<string, string> consoleEnv = null)
+        {
+            Console = new ConsoleProcess(consoleEnv ?? new Dictionary<string, string> { ["CONSOLE_NAME"] = "Living room" });
+            var env = new Dictionary<string, string> { ["ENGINE_SYSTEM_LANGUAGE"] = "English" };
+            if (playerEnv != null) foreach (var kv in playerEnv) env[kv.Key] = kv.Value;
+            Player = new PlayerProcess(env);
+
+            Player.WaitFor(d => d.Contains("PlayGameBtn"));
+            Player.Send("tap PlayGameBtn");
+            Player.Send("tap SingleConfirmBtn");
+            Player.WaitFor(d => d.Contains("OkBtn") && d.Contains("PSName"), path: "ConnectionListEmbeddedView(Clone)");
+            Player.Send("tap OkBtn");
+            Player.WaitFor(d => d.Contains("ChooseAvaChangeNamePopupView"), path: Views);
+            Player.Send("type NameInput Ada");
+            Player.Send("tap ChooseAvaChangeNamePopupView(Clone)/Background/DoneBtn");
+            Player.WaitFor(d => d.Contains("LocalPlay(Clone)"), path: Cards);
+            Console.WaitFor(l => l.StartsWith("recv InGame_MobileSend_EnterTitleScreen "));
+        }
+
+        /// <summary>Taps a card twice (select, then choose) and waits for the menu it opens to show the given object.</summary>
+        public string Choose(string card, string shows, string path = null)
+        {
+            Player.Send("tap " + Cards + "/" + card + "(Clone)");
+            Player.Send("tap " + Cards + "/" + card + "(Clone)");
+            return Player.WaitFor(d => d.Contains(shows), path: path);
+        }
+
+        public void Dispose()
+        {
+            Player.Dispose();
+            Console.Dispose();
+        }
+    }
+}
