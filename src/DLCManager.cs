@@ -222,6 +222,9 @@ public class DLCManager : MonoBehaviour {
 		//Get Card type
 		Theme_Enum										msg		= (Theme_Enum)_msg;
 
+		//Record the paid theme as licensed
+		m_ThemeLicensed[msg]									= true;
+
 		//Notify Clicked for buy Theme item success before callback finsh buy animation
 		if (msg != CheckCurrentSelectTheme ())
 		{
@@ -318,8 +321,19 @@ public class DLCManager : MonoBehaviour {
 			int curSelectedItemIndex					= m_currentSelectedItemIndexForListType;
 			m_currentSelectedItemIndexForListType		= _clickedItemIndex;
 
-			//Check Move Direction
-			if (curSelectedItemIndex < m_currentSelectedItemIndexForListType)
+			//Check Move Direction: the roller turns until the clicked item sits in the middle
+			if (ThemeItemCyclingType == ScrollType.Roller)
+			{
+				while (m_scrollItemIndex2ScrollIndex[_clickedItemIndex] > 0)
+				{
+					NotifyMoveUp (curSelectedItemIndex);
+				}
+				while (m_scrollItemIndex2ScrollIndex[_clickedItemIndex] < 0)
+				{
+					NotifyMoveDown (curSelectedItemIndex);
+				}
+			}
+			else if (curSelectedItemIndex < m_currentSelectedItemIndexForListType)
 			{
 				NotifyMoveDown (curSelectedItemIndex);
 			}
@@ -526,6 +540,13 @@ public class DLCManager : MonoBehaviour {
 		if (onFinishUnlock != null)
 		{
 			onFinishUnlock ();
+		}
+
+		//Close Looping animation Of Might wheel raised when the pay message came
+		GallaNix.MainMenu3DEmbeddedContext			context	= (GallaNix.MainMenu3DEmbeddedContext)(UIFramework.UIManager.Instance.GetViewContextByViewName (UIFramework.eUIViewName.MainMenu3DEmbeddedView));
+		if (context != null)
+		{
+			context.MobileFinishCurrentAction ();
 		}
 
 	}

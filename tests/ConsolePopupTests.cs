@@ -38,8 +38,8 @@ namespace Tests
             string popup = s.Player.WaitFor(d => d.Contains("ConfirmBtn"), path: "CommonPopupView(Clone)");
             Assert.Contains("TitleLabel label=\"Join the game\"", popup);
             Assert.Contains("MsgLabel label=\"Join the match in progress?\"", popup);
-            Assert.Contains("ConfirmBtn sprite=\"\"\n        Label label=\"Yes\"", popup);
-            Assert.Contains("CancelBtn sprite=\"\"\n        Label label=\"No\"", popup);
+            Assert.Contains("ConfirmBtn sprite=\"\"\n      Label label=\"Yes\"", popup);
+            Assert.Contains("CancelBtn sprite=\"\"\n      Label label=\"No\"", popup);
 
             s.Player.Send("tap CommonPopupView(Clone)/Background/ConfirmBtn");
             string answer = s.Console.WaitFor(l => l.StartsWith(Recv));
@@ -59,7 +59,7 @@ namespace Tests
             // Only a cancel button: the single button shows its text and answers with its callback.
             Show(s, "{\"Content\":\"UI_MOBILE_NOTIFICATION\",\"CancelBtn\":\"UI_OPTION_CANCEL\",\"CancelBtnCallBack\":\"RetryTRCMsg\"}");
             string single = s.Player.WaitFor(d => d.Contains("SingleConfirmBtn"), path: "CommonPopupView(Clone)");
-            Assert.Contains("SingleConfirmBtn sprite=\"\"\n        Label label=\"Cancel\"", single);
+            Assert.Contains("SingleConfirmBtn sprite=\"\"\n      Label label=\"Cancel\"", single);
             Assert.DoesNotContain("CancelBtn sprite", single);
             Assert.Contains("\"PlayerSelection\":2", Answer(s, "CommonPopupView", "tap SingleConfirmBtn"));
 
@@ -75,8 +75,8 @@ namespace Tests
                 "\"ConfirmBtn\":\"UI_OPTION_OK\",\"CancelBtn\":\"UI_OPTION_CANCEL\",\"ConfirmBtnCallBack\":\"CommonConfirm\",\"CancelBtnCallBack\":\"CommonCancel\"}");
             string account = s.Player.WaitFor(d => d.Contains("ConfirmBtn"), path: "UplayPopupView(Clone)");
             Assert.Contains("Content label=\"Your account rewards.\"", account);
-            Assert.Contains("CancelBtn sprite=\"big\"\n          Text label=\"Cancel\"", account);
-            Assert.Contains("ConfirmBtn sprite=\"big\"\n          Text label=\"OK\"", account);
+            Assert.Contains("CancelBtn sprite=\"big\"\n        Text label=\"Cancel\"", account);
+            Assert.Contains("ConfirmBtn sprite=\"big\"\n        Text label=\"OK\"", account);
             Assert.Contains("\"IsCustomPopup\":true,\"PlayerSelection\":1", Answer(s, "UplayPopupView", "tap CancelBtn"));
             Assert.DoesNotContain("Exception", s.Player.Errors);
         }

@@ -30,7 +30,7 @@ namespace Tests
             s.Player.Send("tap " + MainMenuSession.Cards + "/Multiplayers(Clone)");
             s.Player.Send("tap " + MainMenuSession.Cards + "/Multiplayers(Clone)");
             s.Console.WaitFor(l => l.StartsWith("recv ClickMainMenuCard ") && l.Contains("\"CurrentBtn\":\"A\""));
-            s.Console.Send("send MainMenuCardPreValidate string Script_MainMenu_Multiplayers");
+            s.Console.Send("send MainMenuCardPreValidate string \"Script_MainMenu_Multiplayers\"");
             s.Console.Send("send MenuGoValidateResult bool true");
             string seats = s.Player.WaitFor(d => d.Contains("LocalLobbyItem(Clone)"), path: Local);
             Assert.DoesNotContain("LobbyInfo", seats);

@@ -20,17 +20,22 @@ namespace Tests
             var env = new Dictionary<string, string> { ["ENGINE_SYSTEM_LANGUAGE"] = "English" };
             if (playerEnv != null) foreach (var kv in playerEnv) env[kv.Key] = kv.Value;
             Player = new PlayerProcess(env);
-
-            Player.WaitFor(d => d.Contains("PlayGameBtn"));
-            Player.Send("tap PlayGameBtn");
-            Player.Send("tap SingleConfirmBtn");
-            Player.WaitFor(d => d.Contains("OkBtn") && d.Contains("PSName"), path: "ConnectionListEmbeddedView(Clone)");
-            Player.Send("tap OkBtn");
-            Player.WaitFor(d => d.Contains("ChooseAvaChangeNamePopupView"), path: Views);
-            Player.Send("type NameInput Ada");
-            Player.Send("tap ChooseAvaChangeNamePopupView(Clone)/Background/DoneBtn");
-            Player.WaitFor(d => d.Contains("LocalPlay(Clone)"), path: Cards);
+            LogIn(Player, "Ada");
             Console.WaitFor(l => l.StartsWith("recv InGame_MobileSend_EnterTitleScreen "));
+        }
+
+        /// <summary>A phone on its first run logs in to the running console (e.g. a second phone, a member).</summary>
+        public static void LogIn(PlayerProcess player, string name)
+        {
+            player.WaitFor(d => d.Contains("PlayGameBtn"));
+            player.Send("tap PlayGameBtn");
+            player.Send("tap SingleConfirmBtn");
+            player.WaitFor(d => d.Contains("OkBtn") && d.Contains("PSName"), path: "ConnectionListEmbeddedView(Clone)");
+            player.Send("tap OkBtn");
+            player.WaitFor(d => d.Contains("ChooseAvaChangeNamePopupView"), path: Views);
+            player.Send("type NameInput " + name);
+            player.Send("tap ChooseAvaChangeNamePopupView(Clone)/Background/DoneBtn");
+            player.WaitFor(d => d.Contains("LocalPlay(Clone)"), path: Cards);
         }
 
         /// <summary>Taps a card twice (select, then choose) and waits for the menu it opens to show the given object.</summary>

@@ -22,6 +22,14 @@ namespace Tests
                 && l.Contains("\"CurrentSelectCardIndex\":" + index + ",") && l.Contains("\"CurrentBtn\":\"" + button + "\""));
         }
 
+        // The session, once the cards have risen into the fan (they take no taps while they move).
+        static MainMenuSession Start()
+        {
+            var s = new MainMenuSession();
+            s.Player.Send("wait 0.5");
+            return s;
+        }
+
         static string Syn(string line)
         {
             return Regex.Match(line, "\"CurrentSyn\":([-0-9.Ee+]+)").Groups[1].Value;
@@ -30,7 +38,7 @@ namespace Tests
         [Fact]
         public void APickSendsItsIndexOpensItsSubmenuAndBackReturnsToTheCardThatWasSelected()
         {
-            using var s = new MainMenuSession();
+            using var s = Start();
             string cards = s.Player.Dump(Cards);
             string[] shown = { "LocalPlay", "Multiplayers", "Online", "DLC", "Medals", "Leaderboards", "Options", "Uplay", "SwitchAccount" };
             var at = shown.Select(c => cards.IndexOf(c + "(Clone)")).ToList();
@@ -65,7 +73,7 @@ namespace Tests
         [Fact]
         public void TheMultiplayersCardWaitsForTheConsolesGoAndTheCircleForItsAckOrTimeout()
         {
-            using var s = new MainMenuSession();
+            using var s = Start();
             s.Player.Send("tap " + Cards + "/Multiplayers(Clone)");
             s.Player.Send("tap " + Cards + "/Multiplayers(Clone)");
             string syn = Syn(CardClick(s, 1, "A"));
@@ -103,7 +111,7 @@ namespace Tests
         [Fact]
         public void ACardWithNoCardsBehindItLeavesAWayBack()
         {
-            using var s = new MainMenuSession();
+            using var s = Start();
             s.Player.Send("tap " + Cards + "/SwitchAccount(Clone)");
             s.Player.Send("tap " + Cards + "/SwitchAccount(Clone)");
             CardClick(s, 8, "A");

@@ -80,5 +80,21 @@ namespace Tests
             s.Player.WaitFor(d => !d.Contains("LookUpToTV"), path: "MainMenu3DEmbeddedView(Clone)");
             Assert.DoesNotContain("Exception", s.Player.Errors);
         }
+
+        [Fact]
+        public void TheLeaderboardPromptClosesBackToTheMenuCards()
+        {
+            using var s = new MainMenuSession();
+            s.Choose("Leaderboards", "LookUpToTV", "MainMenu3DEmbeddedView(Clone)");
+            s.Console.Send("send SyncConsoleOpenLeaderboardFinished");
+            s.Player.WaitFor(d => d.Contains("CloseLeaderboardButton"), path: LookUp);
+            s.Player.Send("tap " + LookUp + "/CloseLeaderboardButton");
+            s.Console.WaitFor(l => l == "recv SyncLeaderboardOperation null null");
+            string menu = s.Player.WaitFor(d => d.Contains("Next"), path: "MainMenu3DEmbeddedView(Clone)");
+            Assert.DoesNotContain("LookUpToTV", menu);
+            Assert.DoesNotContain("BackBtn", menu);
+            Assert.Contains("Leaderboards(Clone)", s.Player.Dump(MainMenuSession.Cards));
+            Assert.DoesNotContain("Exception", s.Player.Errors);
+        }
     }
 }

@@ -262,13 +262,17 @@ namespace GallaNix
 			PlaylinkPlayerInfo playlinkInfo = SimpleSingleton<PlaylinkPlayerManager>.Instance.GetPlaylinkPlayerInfo(_info.PlayerId);
 			string avatar = playlinkInfo != null ? playlinkInfo.PlaylinkTexturePrefix + playlinkInfo.PlaylinkTextureIndex : string.Empty;
 
-			return new LocalLobbyPlayer(
+			LocalLobbyPlayer player = new LocalLobbyPlayer(
 				_info.PlayerId,
 				_info.PlayerDisplayName,
 				_info.IsHost,
 				avatar,
 				isReady ? ELocalLobbyMenuState.PrivateReady : ELocalLobbyMenuState.PrivateWaiting,
 				_info.IsRemote ? PlayerDef.PlayerType.Remote : PlayerDef.PlayerType.Human);
+			// The seat shows the platform id the lobby player carries (a remote player's avatar is
+			// looked up by it): a phone's own, none for anyone else.
+			player.PlatformId.npOnlineID = playlinkInfo != null ? playlinkInfo.GetPlatformId() : string.Empty;
+			return player;
 		}
 
 		/// <summary>

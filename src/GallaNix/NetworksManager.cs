@@ -157,7 +157,8 @@ namespace GallaNix
 
         public void OnGameActiveUpdated(bool _paused)
         {
-            SimpleSingleton<NetworksManager>.Instance.SendData((UInt16)MessageId.MobileSend_GameActiveChange, _paused);
+            // The message carries whether the game is active, i.e. not paused.
+            SimpleSingleton<NetworksManager>.Instance.SendData((UInt16)MessageId.MobileSend_GameActiveChange, !_paused);
             SimpleSingleton<PlayLink>.Instance.OnGameActiveUpdated(_paused);
         }
 

@@ -203,7 +203,9 @@ namespace EnginePlayer
         // The screen as text: one line per active object, indented two spaces per level below the dumped
         // object (or the roots), its name, then in component order each shown widget's value:
         //   label="<UILabel.text>" sprite="<UISprite.spriteName>" texture="<UITexture.mainTexture name>"
-        //   input="<UIInput.value>"; a disabled widget is written with "(off)" after its kind, e.g. label(off)="...".
+        //   input="<UIInput.value>", depth=<UIDepth.Depth> (a card's place in the hand's drawing order),
+        //   mesh="<SkinnedMeshRenderer.sharedMesh name>" (a card's face); a disabled widget is written with "(off)" after
+        //   its kind, e.g. label(off)="...".
         // Values are quoted with \" \\ \n \r \t escaped.
         static string Dump(string path)
         {
@@ -224,6 +226,8 @@ namespace EnginePlayer
                 else if (c is UISprite sprite) Value(sb, "sprite", sprite.enabled, sprite.spriteName);
                 else if (c is UITexture texture) Value(sb, "texture", texture.enabled, texture.mainTexture == null ? "" : texture.mainTexture.name);
                 else if (c is UIInput input) Value(sb, "input", input.enabled, input.value);
+                else if (c is UIDepth uiDepth) sb.Append(" depth=").Append(uiDepth.Depth);
+                else if (c is SkinnedMeshRenderer mesh) Value(sb, "mesh", mesh.enabled, mesh.sharedMesh == null ? "" : mesh.sharedMesh.name);
             }
             sb.Append('\n');
             for (int i = 0; i < t.childCount; i++) Dump(t.GetChild(i), depth + 1, sb);

@@ -177,7 +177,8 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfTypeAll<T>() where T : Object { return FindObjectsOfTypeAll(typeof(T)).Cast<T>().ToArray(); }
 
-        // Every object of that type: scene objects (inactive too) and loaded assets.
+        // Every object of that type: scene objects (inactive too) and loaded assets, in an array of that type (as
+        // the engine gives it, so the caller may cast it to T[]).
         public static Object[] FindObjectsOfTypeAll(Type type)
         {
             var result = new List<Object>();
@@ -192,7 +193,9 @@ namespace UnityEngine
             }
             foreach (Object a in s_Cache.Values.Concat(ScriptableObject.s_All))
                 if (!(a is GameObject) && Object.Alive(a) && type.IsInstanceOfType(a) && !result.Contains(a)) result.Add(a);
-            return result.ToArray();
+            Object[] typed = (Object[])Array.CreateInstance(type, result.Count);
+            result.CopyTo(typed);
+            return typed;
         }
 
         public static void UnloadAsset(Object assetToUnload)
