@@ -27,6 +27,7 @@ namespace Tests
         public void TheLocalLobbySeatsFillFromTheConsoleAndReadyReachesIt()
         {
             using var s = new MainMenuSession();
+            s.Player.Send("wait 0.5"); // the cards settle before they take taps
             s.Player.Send("tap " + MainMenuSession.Cards + "/Multiplayers(Clone)");
             s.Player.Send("tap " + MainMenuSession.Cards + "/Multiplayers(Clone)");
             s.Console.WaitFor(l => l.StartsWith("recv ClickMainMenuCard ") && l.Contains("\"CurrentBtn\":\"A\""));
@@ -68,6 +69,7 @@ namespace Tests
         public void TheOnlineLobbyFollowsTheConsolesListAndAPlayerLeavingEmptiesTheSeat()
         {
             using var s = new MainMenuSession();
+            s.Player.Send("wait 0.5"); // the cards settle before they take taps
             s.Choose("Online", "MultiPlayer_ClassicMatch(Clone)", MainMenuSession.Cards);
             s.Player.Send("tap " + MainMenuSession.Cards + "/MultiPlayer_ClassicMatch(Clone)");
             s.Console.WaitFor(l => l.StartsWith("recv ClickMainMenuCard ") && l.Contains("\"CurrentBtn\":\"A\""));

@@ -48,6 +48,7 @@ namespace Tests
         public void TheCategoriesShowTheConsolesTitlesAndAFavouriteTitleIsSet()
         {
             using var s = new MainMenuSession();
+            s.Player.Send("wait 0.5"); // the cards settle before they take taps
             OpenMedals(s,
                 Title(0, "Rookie", "Classic", true, false, Mission("Win %d matches", 100, 3, 3)),
                 Title(1, "Veteran", "Classic", true, true, Mission("Play %d cards", 50, 10, 10) + "," + Mission("Win %d rounds", 200, 4, 1)),
@@ -86,6 +87,7 @@ namespace Tests
         public void WithoutTitlesTheBadgesAreLockedAndTheMenuAnswersAfterTheScreen()
         {
             using var s = new MainMenuSession();
+            s.Player.Send("wait 0.5"); // the cards settle before they take taps
             OpenMedals(s);
             string cards = s.Player.WaitFor(d => d.Contains("LockState"), path: MainMenuSession.Cards);
             Assert.DoesNotContain("UnlockState", cards);

@@ -85,12 +85,16 @@ namespace Tests
         public void TheLeaderboardPromptClosesBackToTheMenuCards()
         {
             using var s = new MainMenuSession();
+            try { Lb(s); } catch (System.Exception e) { System.IO.File.WriteAllText("/tmp/tb/err.txt", e.ToString() + "\n" + string.Join("\n", s.Console.Lines)); throw; }
+        }
+        static void Lb(MainMenuSession s)
+        {
             s.Choose("Leaderboards", "LookUpToTV", "MainMenu3DEmbeddedView(Clone)");
             s.Console.Send("send SyncConsoleOpenLeaderboardFinished");
             s.Player.WaitFor(d => d.Contains("CloseLeaderboardButton"), path: LookUp);
             s.Player.Send("tap " + LookUp + "/CloseLeaderboardButton");
             s.Console.WaitFor(l => l == "recv SyncLeaderboardOperation null null");
-            string menu = s.Player.WaitFor(d => d.Contains("Next"), path: "MainMenu3DEmbeddedView(Clone)");
+            string menu = s.Player.WaitFor(d => d.Contains("Next") && !d.Contains("WaitingCircle"), path: "MainMenu3DEmbeddedView(Clone)");
             Assert.DoesNotContain("LookUpToTV", menu);
             Assert.DoesNotContain("BackBtn", menu);
             Assert.Contains("Leaderboards(Clone)", s.Player.Dump(MainMenuSession.Cards));
