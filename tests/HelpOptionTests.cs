@@ -29,11 +29,20 @@ namespace Tests
             return s.Player.Dump(Settings + "/" + row);
         }
 
-        // Options, then one of its cards (select, choose); waits for the screen to show the given text.
+        // Chooses a card (select, choose), waits for the screen to show the given text and for the phone to take taps
+        // again (the menu has settled).
+        static string Choose(MainMenuSession s, string card, string shows, string path)
+        {
+            string screen = s.Choose(card, shows, path);
+            s.Player.WaitFor(d => !d.Contains("WaitingCircle"), path: Buttons);
+            return screen;
+        }
+
+        // Options, then one of its cards.
         static string Open(MainMenuSession s, string card, string shows, string path)
         {
-            s.Choose("Options", "Options_Tutorial(Clone)", MainMenuSession.Cards);
-            return s.Choose(card, shows, path);
+            Choose(s, "Options", "Options_Tutorial(Clone)", MainMenuSession.Cards);
+            return Choose(s, card, shows, path);
         }
 
         // The console's acknowledgement of a controller input, which ends the phone's wait for it.
@@ -96,10 +105,9 @@ namespace Tests
             s.Player.Send("tap " + Buttons + "/BackBtn");
             WaitForCount(s, IsBack, 1);
             s.Player.WaitFor(d => d.Contains("Options_Credits(Clone)") && !d.Contains("H&OMenu"), path: "MenuManager");
-            s.Player.WaitFor(d => !d.Contains("WaitingCircle"), path: Buttons);
 
             // Credits: look at the TV; when the TV shows them, speed up and close.
-            s.Choose("Options_Credits", "Look at the TV to watch the credits.", Buttons);
+            Choose(s, "Options_Credits", "Look at the TV to watch the credits.", Buttons);
             s.Console.Send("send SyncConsoleOpenCreditsFinished");
             s.Player.WaitFor(d => d.Contains("SpeedUpCreditsButton"), path: Buttons + "/LookUpToTV");
             s.Player.Send("tap SpeedUpCreditsButton");
@@ -130,10 +138,9 @@ namespace Tests
         public void TheRuleBooksTurnTheirPagesOnThePhoneAndTheTV()
         {
             using var s = new MainMenuSession();
-            s.Choose("Options", "Options_Tutorial(Clone)", MainMenuSession.Cards);
-            s.Choose("Options_Tutorial", "HelpOption_RuleBook(Clone)", MainMenuSession.Cards);
+            Open(s, "Options_Tutorial", "HelpOption_RuleBook(Clone)", MainMenuSession.Cards);
             string rules = Screen + "/TutorialContainer/ClassicRuleContainer/TutorialClassicRule";
-            string book = s.Choose("HelpOption_RuleBook", "TutorialClassicRulePage1(Clone)", rules);
+            string book = Choose(s, "HelpOption_RuleBook", "TutorialClassicRulePage1(Clone)", rules);
             Assert.Contains("Title label=\"How to win\"", book);
 
             s.Player.Send("tap " + rules + "/Content/RightArrow");
@@ -144,9 +151,8 @@ namespace Tests
 
             s.Player.Send("tap " + Buttons + "/BackBtn");
             s.Player.WaitFor(d => d.Contains("HelpOption_HouseRule(Clone)") && !d.Contains("H&OMenu"), path: "MenuManager");
-            s.Player.WaitFor(d => !d.Contains("WaitingCircle"), path: Buttons);
             rules = Screen + "/TutorialContainer/HouseRuleContainer/TutorialHouseRule";
-            s.Choose("HelpOption_HouseRule", "TutorialWelcomPage(Clone)", rules);
+            Choose(s, "HelpOption_HouseRule", "TutorialWelcomPage(Clone)", rules);
             s.Player.Send("tap " + rules + "/Content/RightArrow");
             book = s.Player.WaitFor(d => d.Contains("TutorialHouseRulePage(Clone)"), path: rules);
             Assert.Contains("LabelTitle label=\"Stacking\"", book);

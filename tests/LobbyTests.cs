@@ -71,6 +71,7 @@ namespace Tests
             using var s = new MainMenuSession();
             s.Player.Send("wait 0.5"); // the cards settle before they take taps
             s.Choose("Online", "MultiPlayer_ClassicMatch(Clone)", MainMenuSession.Cards);
+            s.Player.WaitFor(d => d.Contains("BackBtn") && !d.Contains("WaitingCircle"), path: "MainMenu3DEmbeddedView(Clone)");
             s.Player.Send("tap " + MainMenuSession.Cards + "/MultiPlayer_ClassicMatch(Clone)");
             s.Console.WaitFor(l => l.StartsWith("recv ClickMainMenuCard ") && l.Contains("\"CurrentBtn\":\"A\""));
             s.Console.Send("send MenuGoValidateResult bool true");

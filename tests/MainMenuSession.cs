@@ -22,6 +22,8 @@ namespace Tests
             Player = new PlayerProcess(env);
             LogIn(Player, "Ada");
             Console.WaitFor(l => l.StartsWith("recv InGame_MobileSend_EnterTitleScreen "));
+            // The cards take taps once they have risen into the fan.
+            Player.Send("wait 0.5");
         }
 
         /// <summary>A phone on its first run logs in to the running console (e.g. a second phone, a member).</summary>

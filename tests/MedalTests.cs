@@ -34,6 +34,7 @@ namespace Tests
             s.Console.WaitFor(l => l.StartsWith("recv ClickMainMenuCard ") && l.Contains("\"CurrentBtn\":\"A\""));
             foreach (string title in titles) s.Console.Send("send SyncMedalData PL_MessageMedal " + title);
             s.Player.WaitFor(d => d.Contains("MedalSystem_Social(Clone)"), path: MainMenuSession.Cards);
+            s.Player.WaitFor(d => d.Contains("BackBtn") && !d.Contains("WaitingCircle"), path: Buttons);
         }
 
         // The console's acknowledgement of a controller input, which ends the phone's wait for it.
@@ -100,7 +101,7 @@ namespace Tests
             s.Player.Send("tap " + Buttons + "/BackBtn");
             Ack(s, s.Console.WaitFor(l => l.StartsWith("recv SimulationControllerInput ") && l.Contains("\"CurrentBtn\":\"B\"")));
             s.Player.WaitFor(d => !d.Contains("MedalSystemManager"), path: "SpawnManager");
-            s.Player.WaitFor(d => d.Contains("MedalSystem_Social(Clone)"), path: MainMenuSession.Cards);
+            s.Player.WaitFor(d => d.Contains("BackBtn") && !d.Contains("WaitingCircle"), path: Buttons);
             s.Player.Send("tap " + MainMenuSession.Cards + "/MedalSystem_Social(Clone)");
             s.Console.WaitFor(l => l.StartsWith("recv ClickMainMenuCard ") && l.Contains("\"CurrentSelectCardIndex\":2"));
             Assert.DoesNotContain("Exception", s.Player.Errors);

@@ -85,11 +85,8 @@ namespace Tests
         public void TheLeaderboardPromptClosesBackToTheMenuCards()
         {
             using var s = new MainMenuSession();
-            try { Lb(s); } catch (System.Exception e) { System.IO.File.WriteAllText("/tmp/tb/err.txt", e.ToString() + "\n" + string.Join("\n", s.Console.Lines)); throw; }
-        }
-        static void Lb(MainMenuSession s)
-        {
-            s.Choose("Leaderboards", "LookUpToTV", "MainMenu3DEmbeddedView(Clone)");
+            // The cards have gone (Back shows) before the console opens its leaderboard.
+            s.Choose("Leaderboards", "BackBtn", "MainMenu3DEmbeddedView(Clone)");
             s.Console.Send("send SyncConsoleOpenLeaderboardFinished");
             s.Player.WaitFor(d => d.Contains("CloseLeaderboardButton"), path: LookUp);
             s.Player.Send("tap " + LookUp + "/CloseLeaderboardButton");

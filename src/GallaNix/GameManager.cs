@@ -1602,6 +1602,7 @@ namespace GallaNix
 
         public void OnPauseGame()
         {
+            GameMessageManager.Instance().ShowGameOption();
             ShowOption(null);
         }
 

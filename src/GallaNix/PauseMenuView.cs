@@ -359,7 +359,7 @@ namespace GallaNix
 
         private void confirmRestartHandler()
         {
-            DoRestartGame();
+            GameMessageManager.Instance().RestartGame();
         }
 
         private void showQuitPopup()

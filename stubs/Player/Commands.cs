@@ -18,6 +18,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 
@@ -204,8 +205,9 @@ namespace EnginePlayer
         // object (or the roots), its name, then in component order each shown widget's value:
         //   label="<UILabel.text>" sprite="<UISprite.spriteName>" texture="<UITexture.mainTexture name>"
         //   input="<UIInput.value>", depth=<UIDepth.Depth> (a card's place in the hand's drawing order),
-        //   mesh="<SkinnedMeshRenderer.sharedMesh name>" (a card's face); a disabled widget is written with "(off)" after
-        //   its kind, e.g. label(off)="...".
+        //   mesh="<SkinnedMeshRenderer.sharedMesh name>" (a card's face) or "<MeshFilter.sharedMesh name>" (a digit),
+        //   state="<Animator's current state>" (an animator whose states are described); a disabled widget is written
+        //   with "(off)" after its kind, e.g. label(off)="...".
         // Values are quoted with \" \\ \n \r \t escaped.
         static string Dump(string path)
         {
@@ -228,6 +230,12 @@ namespace EnginePlayer
                 else if (c is UIInput input) Value(sb, "input", input.enabled, input.value);
                 else if (c is UIDepth uiDepth) sb.Append(" depth=").Append(uiDepth.Depth);
                 else if (c is SkinnedMeshRenderer mesh) Value(sb, "mesh", mesh.enabled, mesh.sharedMesh == null ? "" : mesh.sharedMesh.name);
+                else if (c is MeshFilter filter && filter.sharedMesh != null) Value(sb, "mesh", true, filter.sharedMesh.name);
+                else if (c is Animator animator && animator.runtimeAnimatorController != null && animator.runtimeAnimatorController.states.Count > 0)
+                {
+                    AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo(0);
+                    Value(sb, "state", animator.enabled, animator.runtimeAnimatorController.states.Select(s => s.name).FirstOrDefault(state.IsName));
+                }
             }
             sb.Append('\n');
             for (int i = 0; i < t.childCount; i++) Dump(t.GetChild(i), depth + 1, sb);

@@ -96,7 +96,7 @@ namespace EnginePlayer
             foreach (CurrentPlayerInfo info in new[] { playerTurnInfo.m_CurrentPlayerInfo, playerTurnInfo.m_NextPlayerInfo })
                 info.m_WhichPlayerTips = Child(info.gameObject, "Tips").AddComponent<UILabel>();
             PlayerInfo<MainPlayerInfo>(back, "MainPlayerInfo");
-            Child(back, "CallUNOSuccess").AddComponent<Animator>();
+            Child(back, "CallUNOSuccess").AddComponent<Animator>().runtimeAnimatorController = Controller("begin", "start", "end");
 
             GameObject middle = Child(go, "GameMiddleUI");
             foreach (string name in new[] { "ShowMainPlayer", "ShowPartnerPlayer" })
@@ -132,7 +132,7 @@ namespace EnginePlayer
             Child(go, "TurnDirectionArrow").AddComponent<TurnDirectionArrow>();
 
             GameObject playerMiddle = Child(go, "MainPlayerMiddleUI");
-            playerMiddle.AddComponent<Animator>();
+            playerMiddle.AddComponent<Animator>().runtimeAnimatorController = Controller("begin", "call", "end1", "end2", "end3", "end4", "challenge", "challenge1", "challenge2");
             Button(Child(playerMiddle, "CallUNO"), "CallUNO", go);
             Button(Child(playerMiddle, "ChallengeUNO"), "ChallengeUNO", go);
             Child(playerMiddle, "WaitingCallUNO");
@@ -155,6 +155,18 @@ namespace EnginePlayer
             go.AddComponent<BoxCollider>();
             go.AddComponent<GameTouchAction>().m_TouchManager = touchManager;
             return go;
+        }
+
+        // An animator whose states are named after its triggers: each trigger goes to its state, which stays until the next.
+        static RuntimeAnimatorController Controller(params string[] states)
+        {
+            RuntimeAnimatorController controller = new RuntimeAnimatorController { defaultState = states[0] };
+            foreach (string state in states)
+            {
+                controller.states.Add(new AnimatorState { name = state, loop = true });
+                controller.transitions.Add(new AnimatorTransition { trigger = state, to = state });
+            }
+            return controller;
         }
 
         // A player's name and colour bar.
