@@ -36,7 +36,7 @@ namespace Tests
 
             s.Console.Send("send ConsoleSend_CheatDrawAnyCard PL_MessageCheatDrawAnyCard {\"PlayerPosition\":2,\"CheatCardIndexOfGuid\":80," +
                 "\"CurrentAllCardsIndexOfGuids\":[75,52,100,30,19,60,80],\"Playable\":[false,false,true,false,true,false,false],\"LastPlayedCardColor\":0}");
-            s.Player.WaitFor(d => Cards(d).Contains("blue_3") && Cards(d).Length == 7, path: Hand);
+            try { s.Player.WaitFor(d => Cards(d).Contains("blue_3") && Cards(d).Length == 7, path: Hand); } catch { throw new System.Exception(string.Join("\n", s.Console.Lines.Where(l => !l.Contains("HeartBeat")))); }
 
             s.Console.Send("send ConsoleSend_CheatPlayCard PL_MessageCheatPlayCard {\"PlayerPosition\":2,\"CheatPlayCardIndexOfGuid\":19,\"CurrentCheatPlayType\":1," +
                 "\"CurrentAllCardsIndexOfGuids\":[75,52,100,30,60,80],\"Playable\":[false,false,true,false,false,false],\"LastPlayedCardColor\":0}");

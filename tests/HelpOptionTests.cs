@@ -64,6 +64,15 @@ namespace Tests
             }
         }
 
+        // Back from the screen (B on the console): its menu's cards again, taking taps once settled.
+        static void Back(MainMenuSession s, int backs, string card)
+        {
+            s.Player.Send("tap " + Buttons + "/BackBtn");
+            WaitForCount(s, IsBack, backs);
+            s.Player.WaitFor(d => d.Contains(card) && !d.Contains("H&OMenu"), path: "MenuManager");
+            s.Player.WaitFor(d => !d.Contains("WaitingCircle"), path: Buttons);
+        }
+
         static bool IsBack(string l) { return l.StartsWith("recv SimulationControllerInput ") && l.Contains("\"CurrentBtn\":\"B\""); }
 
         static bool IsTurnRight(string l) { return l.StartsWith("recv ClickHelpOption ") && l.Contains("\"CurrentOperation\":1,"); }
@@ -102,9 +111,7 @@ namespace Tests
             Assert.Contains("Text label=\"Off\"", Row(s, "CardHint"));
             Assert.DoesNotContain("DefaultSetting", s.Player.Dump(Buttons));
 
-            s.Player.Send("tap " + Buttons + "/BackBtn");
-            WaitForCount(s, IsBack, 1);
-            s.Player.WaitFor(d => d.Contains("Options_Credits(Clone)") && !d.Contains("H&OMenu"), path: "MenuManager");
+            Back(s, 1, "Options_Credits(Clone)");
 
             // Credits: look at the TV; when the TV shows them, speed up and close.
             Choose(s, "Options_Credits", "Look at the TV to watch the credits.", Buttons);
@@ -149,8 +156,7 @@ namespace Tests
             Assert.Contains("PageTurnTips\n    Dot(Clone) sprite=\"dot\"\n    DotSelected(Clone)", book);
             WaitForCount(s, IsTurnRight, 1);
 
-            s.Player.Send("tap " + Buttons + "/BackBtn");
-            s.Player.WaitFor(d => d.Contains("HelpOption_HouseRule(Clone)") && !d.Contains("H&OMenu"), path: "MenuManager");
+            Back(s, 1, "HelpOption_HouseRule(Clone)");
             rules = Screen + "/TutorialContainer/HouseRuleContainer/TutorialHouseRule";
             Choose(s, "HelpOption_HouseRule", "TutorialWelcomPage(Clone)", rules);
             s.Player.Send("tap " + rules + "/Content/RightArrow");

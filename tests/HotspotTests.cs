@@ -41,14 +41,8 @@ namespace Tests
         [InlineData("0", false)]
         public void MainMenuShowsTheHotspotIconWhenTheConsoleSaysItsHotspotIsOpen(string hotspot, bool shown)
         {
-            using var console = new ConsoleProcess(new Dictionary<string, string> { ["CONSOLE_HOTSPOT"] = hotspot });
-            using PlayerProcess player = ConnectByAddressTests.StartPlayer();
-            ConnectByAddressTests.OpenConnectionHelp(player);
-            player.Send("tap EnterIpButton");
-            player.Send("type IpInput 127.0.0.1");
-            player.Send("tap EnterIpPopupView(Clone)/DoneButton");
-
-            string topBar = player.WaitFor(d => d.Contains("TopBarEmbeddedView(Clone)"), path: "MainMenuView(Clone)");
+            using var session = new MainMenuSession(consoleEnv: new Dictionary<string, string> { ["CONSOLE_HOTSPOT"] = hotspot });
+            string topBar = session.Player.Dump("MainMenuView(Clone)/TopBarEmbeddedView(Clone)");
             Assert.Equal(shown, topBar.Contains("HotspotInfoButton"));
         }
     }

@@ -72,13 +72,14 @@ namespace Tests
             Assert.Contains("Name label=\"Rookie\"\n      AmountContainer\n      Favourite", screen);
             Assert.DoesNotContain("Name label=\"Veteran\"\n      AmountContainer\n      Favourite", screen);
 
-            // Down the wheel (the D-pad on the console): Veteran's missions, one still to do.
+            // Down the wheel (the D-pad on the console): Veteran's missions, one still to do; no longer the
+            // favourite, it can be set again.
             s.Player.Send("tap " + Screen + "/Arrows/ArrowDown");
             Ack(s, s.Console.WaitFor(l => l.StartsWith("recv SimulationControllerInput ") && l.Contains("\"CurrentAxisYOffset\":-0.5")));
             screen = s.Player.WaitFor(d => d.Contains("Score label=\"200 XP\""), path: Screen);
             Assert.Contains("Progress label=\"1/4\"", screen);
             Assert.Contains("Description label=\"Play 10 cards\"", screen);
-            Assert.DoesNotContain("DefaultSetting", s.Player.Dump(Buttons));
+            Assert.Contains("DefaultSetting", s.Player.Dump(Buttons));
             Assert.DoesNotContain("Exception", s.Player.Errors);
         }
 
@@ -101,7 +102,8 @@ namespace Tests
             s.Player.Send("tap " + Buttons + "/BackBtn");
             Ack(s, s.Console.WaitFor(l => l.StartsWith("recv SimulationControllerInput ") && l.Contains("\"CurrentBtn\":\"B\"")));
             s.Player.WaitFor(d => !d.Contains("MedalSystemManager"), path: "SpawnManager");
-            s.Player.WaitFor(d => d.Contains("BackBtn") && !d.Contains("WaitingCircle"), path: Buttons);
+            s.Player.WaitFor(d => d.Contains("MedalSystem_Social(Clone)"), path: MainMenuSession.Cards);
+            s.Player.Send("wait 0.5"); // the cards settle before they take taps
             s.Player.Send("tap " + MainMenuSession.Cards + "/MedalSystem_Social(Clone)");
             s.Console.WaitFor(l => l.StartsWith("recv ClickMainMenuCard ") && l.Contains("\"CurrentSelectCardIndex\":2"));
             Assert.DoesNotContain("Exception", s.Player.Errors);

@@ -25,6 +25,7 @@ namespace GallaNix
         eConsoleChooseWildResult = (int)MessageId.InGame_ConsoleSend_ChooseWildResult,
         eConsoleChallengeDraw4Card = (int)MessageId.InGame_ConsoleSend_ChallengeDraw4Card,
         eConsolePlayCardResult = (int)MessageId.InGame_ConsoleSend_PlayCardResult,
+        eConsoleCollaboratePlayerCards = (int)MessageId.InGame_ConsoleSend_CollaboratePlayerCards,
         eConsoleShowGameOption = (int)MessageId.InGame_ConsoleSend_ShowGameOption,
         eConsolePlayOrKeep = (int)MessageId.InGame_ConsoleSend_PlayOrKeep,
         eRoundStart = (int)MessageId.InGame_ConsoleSend_StartRound,

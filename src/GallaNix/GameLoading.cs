@@ -23,6 +23,7 @@ namespace GallaNix
         /// </summary>
         public static void LoadTutorial()
         {
+            DropInHandler.Instance.BeginMatch();
             load(TutorialSceneName);
         }
 

@@ -722,9 +722,16 @@ namespace GallaNix
             }
         }
 
+        /// <summary>
+        /// The partner's hand as the console holds it replaces the one shown, keeping its status.
+        /// </summary>
         public void UpdatePartnerPlayerCards(Deck_Enum _position, List<byte> _indexOfGuids)
         {
-
+            Player _player = getPlayer(_position);
+            if (null != _player && _player.IsPartnerPlayer)
+            {
+                _player.DealReconnectCards(_indexOfGuids, true);
+            }
         }
 
         public void ShowPlayerTurn(bool _isClockwiseDirection, Deck_Enum _position, Deck_Enum _nextPosition)
@@ -1090,6 +1097,10 @@ namespace GallaNix
                     m_mainPlayerMiddleUIAnimator.SetTrigger("end4");
                 }
             }
+            if (_disableCollider)
+            {
+                SetCallUnoColliderEnabled(false);
+            }
         }
 
         public void HideCallUnoShowWaiting()
@@ -1226,14 +1237,19 @@ namespace GallaNix
             }
         }
            
+        /// <summary>
+        /// The stack card is chosen from the own hand: it is shown, and the partner's hand can't
+        /// be chosen until the stacking ends.
+        /// </summary>
         public void ShowStacking()
         {
-
+            showMainPlayer();
+            m_partnerPlayerBtn.SetActive(false);
         }
 
         public void HideStacking()
         {
-
+            update2V2ModeBtn();
         }
 
         public void ShowStackDraw2Keep()
@@ -1751,6 +1767,15 @@ namespace GallaNix
             if (!_isEndOfMatch)
             {
                 ShowEndOfRoundLookUpToTV();
+            }
+            else
+            {
+                BaseContext _results = UIManager.Instance.OpenPage(eUIViewName.GameResultsTransitionView);
+                PlayerScoreItem[] _items = _results.ViewObject.GetComponentsInChildren<PlayerScoreItem>(true);
+                for (int i = 0; i < _items.Length && i < m_players.Count; ++i)
+                {
+                    _items[i].SetData(m_players[i]);
+                }
             }
         }
 

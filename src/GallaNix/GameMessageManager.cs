@@ -69,6 +69,7 @@ namespace GallaNix
 			SimpleSingleton<NetworksManager>.Instance.AddMessageListener( (byte)ConsoleHubID.eConsoleChooseSevenResult, new NetworksManager.HandleMessage(onChooseSevenResult));
 			SimpleSingleton<NetworksManager>.Instance.AddMessageListener( (byte)ConsoleHubID.eConsolePlayCard, new NetworksManager.HandleMessage(onPlayCard));
 			SimpleSingleton<NetworksManager>.Instance.AddMessageListener( (byte)ConsoleHubID.eConsolePlayCardResult, new NetworksManager.HandleMessage(onPlayCardResult));
+			SimpleSingleton<NetworksManager>.Instance.AddMessageListener( (byte)ConsoleHubID.eConsoleCollaboratePlayerCards, new NetworksManager.HandleMessage(onCollaboratePlayerCards));
 			SimpleSingleton<NetworksManager>.Instance.AddMessageListener( (byte)ConsoleHubID.eConsoleShowGameOption, new NetworksManager.HandleMessage(onShowGameOption));
 			SimpleSingleton<NetworksManager>.Instance.AddMessageListener( (byte)ConsoleHubID.eConsolePlayOrKeep, new NetworksManager.HandleMessage(onPlayOrKeep));
 			SimpleSingleton<NetworksManager>.Instance.AddMessageListener( (byte)ConsoleHubID.eConsoleCurrentTurnPlayer, new NetworksManager.HandleMessage(onCurrentTurnPlayer));
@@ -116,6 +117,7 @@ namespace GallaNix
 			SimpleSingleton<NetworksManager>.Instance.RemoveMessageListener( (byte)ConsoleHubID.eConsoleChooseSevenResult, new NetworksManager.HandleMessage(onChooseSevenResult));
 			SimpleSingleton<NetworksManager>.Instance.RemoveMessageListener( (byte)ConsoleHubID.eConsolePlayCard, new NetworksManager.HandleMessage(onPlayCard));
 			SimpleSingleton<NetworksManager>.Instance.RemoveMessageListener( (byte)ConsoleHubID.eConsolePlayCardResult, new NetworksManager.HandleMessage(onPlayCardResult));
+			SimpleSingleton<NetworksManager>.Instance.RemoveMessageListener( (byte)ConsoleHubID.eConsoleCollaboratePlayerCards, new NetworksManager.HandleMessage(onCollaboratePlayerCards));
 			SimpleSingleton<NetworksManager>.Instance.RemoveMessageListener( (byte)ConsoleHubID.eConsoleShowGameOption, new NetworksManager.HandleMessage(onShowGameOption));
 			SimpleSingleton<NetworksManager>.Instance.RemoveMessageListener( (byte)ConsoleHubID.eConsolePlayOrKeep, new NetworksManager.HandleMessage(onPlayOrKeep));
 			SimpleSingleton<NetworksManager>.Instance.RemoveMessageListener( (byte)ConsoleHubID.eConsoleCurrentTurnPlayer, new NetworksManager.HandleMessage(onCurrentTurnPlayer));
@@ -795,7 +797,12 @@ namespace GallaNix
 
 		private void onCollaboratePlayerCards(object _body)
 		{
-
+			if(null != m_gameManager){
+				ConsoleCollaboratePlayerCards obj = _body as ConsoleCollaboratePlayerCards;
+				if(null != obj){
+					m_gameManager.UpdatePartnerPlayerCards((Deck_Enum)obj.Position, obj.IndexOfGuids);
+				}
+			}
 		}
 
 		private void onShowGameOption(object _body)

@@ -1816,6 +1816,8 @@ namespace GallaNix
             m_stackHint.transform.localPosition = new Vector3(0f, -2f, 0f);
             m_stackHint.transform.localRotation = Quaternion.Euler(new Vector3(0f, 180f, 180f));
             Util.SetRenderLayer(m_stackHint, m_playerTag);
+            // point to this player, as the jump-in hint does
+            m_stackHint.GetComponent<GameTouchAction>().m_TouchManager = this.gameObject;
         }
         private void hideStackHint()
         {
@@ -3006,6 +3008,8 @@ namespace GallaNix
                 }
                 else if (isJumpInStatus())
                 {
+                    // the card tapped jumps in, whichever copy was offered last
+                    m_currentJumpInCardIndexOfGuid = _card.Def.IndexOfGuid;
                     JumpInCard();
                 }
                 else if (isNormalStatus())
@@ -3094,6 +3098,7 @@ namespace GallaNix
                 }
                 else if (isJumpInStatus())
                 {
+                    m_currentJumpInCardIndexOfGuid = m_dragCard.Def.IndexOfGuid;
                     JumpInCard();
                     m_dragCard = null;
                 }

@@ -20,6 +20,8 @@ namespace GallaNix
 
         public void RefreshPlayerInfo(Player _currentPlayer, Player _nextPlayer)
         {
+            this.m_currentPlayer = _currentPlayer;
+            this.refreshCurrentPlayerInfo();
             if (_currentPlayer.IsMainPlayer)
             {
                 if (null != _nextPlayer)
@@ -52,8 +54,6 @@ namespace GallaNix
 
         private void refreshCurrentPlayerInfo()
         {
-            // m_currentPlayer is never set in this class, so this binds whatever it holds,
-            // initially null.
             m_CurrentPlayerInfo.Player = this.m_currentPlayer;
         }
 

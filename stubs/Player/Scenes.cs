@@ -24,7 +24,8 @@ namespace EnginePlayer
             new KeyValuePair<string, Func<IEnumerable<GameObject>>>(Boot, BootScene),
             new KeyValuePair<string, Func<IEnumerable<GameObject>>>("TitleScene", () => new[] { Root<TitleScreenManager>("TitleScreenManager") }),
             new KeyValuePair<string, Func<IEnumerable<GameObject>>>("MainScene", MainScene),
-            new KeyValuePair<string, Func<IEnumerable<GameObject>>>("GameScene", GameScene),
+            new KeyValuePair<string, Func<IEnumerable<GameObject>>>("GameScene", GameScene<GameManager>),
+            new KeyValuePair<string, Func<IEnumerable<GameObject>>>("TutorialScene", TutorialScene),
             new KeyValuePair<string, Func<IEnumerable<GameObject>>>("LoadingSceneBack", LoadingSceneBack),
         };
 
@@ -69,12 +70,12 @@ namespace EnginePlayer
         // place holders (the deck, the hand, the pile... in front of the camera) and the UI objects GameManager
         // finds by name, each button's touch action pointing at GameManager; the camera tagged MainCamera that
         // sees the hands and takes the touches, and the object tagged SkyBoxCamera whose sky the theme sets.
-        static IEnumerable<GameObject> GameScene()
+        static IEnumerable<GameObject> GameScene<T>() where T : GameManager
         {
             GameObject root = new GameObject("GameScene");
             root.tag = "GameScene";
             GameObject go = Child(root, "GameManager");
-            go.AddComponent<GameManager>();
+            go.AddComponent<T>();
             go.AddComponent<GameMessageManager>();
 
             GameObject holders = Child(go, "PlaceHolders");
@@ -117,6 +118,8 @@ namespace EnginePlayer
             look.m_MessageLabel = Child(lookUpToTV, "MessageLabel").AddComponent<UILabel>();
             look.m_QuitButton = Child(lookUpToTV, "QuitButton");
             Child(look.m_QuitButton, "Label").AddComponent<UILabel>();
+            look.m_QuitButton.AddComponent<BoxCollider>();
+            look.m_QuitButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(look.OnShowQuitPopup));
             look.m_ChooseAvatarButton = Child(lookUpToTV, "ChooseAvatarButton");
             look.m_ChangeNameButton = Child(lookUpToTV, "ChangeNameButton");
             Child(top, "YourTurnPlace");
@@ -148,6 +151,28 @@ namespace EnginePlayer
             return new[] { root, camera, skybox };
         }
 
+        // The guided tutorial's scene: the match's scene whose GameManager carries TutorialImpl, and the tutorial's UI
+        // with its hint steps Step_1 to Step_8 (each its text) and the mask behind them, hidden until a step shows.
+        static IEnumerable<GameObject> TutorialScene()
+        {
+            GameObject go = new GameObject("TutorialUIManager");
+            TutorialUIManager manager = go.AddComponent<TutorialUIManager>();
+            for (int i = 1; i <= 8; i++)
+            {
+                GameObject step = Child(go, "Step_" + i);
+                TutorialStep tutorialStep = step.AddComponent<TutorialStep>();
+                tutorialStep.T_Label = Child(step, "Label");
+                tutorialStep.T_Label.AddComponent<UILabel>();
+                tutorialStep.T_Label.AddComponent<PlayLinkLocalization>().LocalizationKey = "UI_TUTORIAL_GUIDED_STEP_0" + i;
+                step.SetActive(false);
+                typeof(TutorialUIManager).GetField(step.name).SetValue(manager, step);
+            }
+            manager.tutorialMask = Child(go, "Mask");
+            manager.tutorialMask.AddComponent<UISprite>();
+            manager.tutorialMask.SetActive(false);
+            return GameScene<TutorialImpl>().Concat(new[] { go });
+        }
+
         // A button of the match: tapped through its collider, its touch action handled by touchManager.
         static GameObject Button(GameObject parent, string name, GameObject touchManager)
         {
@@ -157,10 +182,12 @@ namespace EnginePlayer
             return go;
         }
 
-        // An animator whose states are named after its triggers: each trigger goes to its state, which stays until the next.
+        // An animator whose states (after the entry state Idle) are named after its triggers: each trigger goes to its
+        // state, which stays until the next.
         static RuntimeAnimatorController Controller(params string[] states)
         {
-            RuntimeAnimatorController controller = new RuntimeAnimatorController { defaultState = states[0] };
+            RuntimeAnimatorController controller = new RuntimeAnimatorController { defaultState = "Idle" };
+            controller.states.Add(new AnimatorState { name = "Idle", loop = true });
             foreach (string state in states)
             {
                 controller.states.Add(new AnimatorState { name = state, loop = true });
