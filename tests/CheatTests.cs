@@ -13,7 +13,7 @@ namespace Tests
 
         static string[] Cards(string dump)
         {
-            return Regex.Matches(dump, "card_bottom_(\\S+) depth=").Select(m => m.Groups[1].Value).OrderBy(c => c).ToArray();
+            return Regex.Matches(dump, "card_bottom_(\\S+) depth=").Select(m => m.Groups[1].Value).OrderBy(c => c, System.StringComparer.Ordinal).ToArray();
         }
 
         [Fact]
@@ -36,7 +36,7 @@ namespace Tests
 
             s.Console.Send("send ConsoleSend_CheatDrawAnyCard PL_MessageCheatDrawAnyCard {\"PlayerPosition\":2,\"CheatCardIndexOfGuid\":80," +
                 "\"CurrentAllCardsIndexOfGuids\":[75,52,100,30,19,60,80],\"Playable\":[false,false,true,false,true,false,false],\"LastPlayedCardColor\":0}");
-            try { s.Player.WaitFor(d => Cards(d).Contains("blue_3") && Cards(d).Length == 7, path: Hand); } catch { throw new System.Exception(string.Join("\n", s.Console.Lines.Where(l => !l.Contains("HeartBeat")))); }
+            s.Player.WaitFor(d => Cards(d).Contains("blue_3") && Cards(d).Length == 7, path: Hand);
 
             s.Console.Send("send ConsoleSend_CheatPlayCard PL_MessageCheatPlayCard {\"PlayerPosition\":2,\"CheatPlayCardIndexOfGuid\":19,\"CurrentCheatPlayType\":1," +
                 "\"CurrentAllCardsIndexOfGuids\":[75,52,100,30,60,80],\"Playable\":[false,false,true,false,false,false],\"LastPlayedCardColor\":0}");

@@ -17,7 +17,7 @@ namespace Tests
         const string Buttons = "MainMenu3DEmbeddedView(Clone)";
 
         // The console's option values: its languages (localisation keys by value), the current one and the rest.
-        static string Sync(string languages, int language, float music)
+        static string Sync(string languages, int language, string music)
         {
             return "send SyncHelpOptionData PL_MessageHelpOption {\"AllLocalizationLanguages\":{" + languages + "},\"CurrentLanguageValue\":" + language +
                 ",\"CurretnMusicValue\":" + music + ",\"CurrentSoundValue\":0.8,\"CurrentUNOVoiceValue\":0,\"CurrentUNOCardHintValue\":1," +
@@ -84,7 +84,7 @@ namespace Tests
         {
             using var s = new MainMenuSession();
             Open(s, "Options_Display", "Settings", Screen);
-            s.Console.Send(Sync("\"0\":\"UI_HELPOPTION_03_LAN_SWITCH_ENGLISH\",\"1\":\"UI_HELPOPTION_03_LAN_SWITCH_SIMPLIFIED_CHINESE\"", 0, 0.3f));
+            s.Console.Send(Sync("\"0\":\"UI_HELPOPTION_03_LAN_SWITCH_ENGLISH\",\"1\":\"UI_HELPOPTION_03_LAN_SWITCH_SIMPLIFIED_CHINESE\"", 0, "0.3"));
             s.Player.WaitFor(d => d.Contains("Label label=\"30\""), path: Settings + "/Music");
             Assert.Contains("Label label=\"80\"", Row(s, "Sound"));
             Assert.Contains("Text label=\"On\"", Row(s, "CardHint"));
@@ -132,7 +132,7 @@ namespace Tests
         public void ASyncWithALanguageThePhoneLacksKeepsThePhonesLanguage()
         {
             using var s = new MainMenuSession();
-            s.Console.Send(Sync("\"0\":\"UI_HELPOPTION_03_LAN_SWITCH_ENGLISH\",\"1\":\"UI_HELPOPTION_03_LAN_SWITCH_FRENCH\"", 1, 0.3f));
+            s.Console.Send(Sync("\"0\":\"UI_HELPOPTION_03_LAN_SWITCH_ENGLISH\",\"1\":\"UI_HELPOPTION_03_LAN_SWITCH_FRENCH\"", 1, "0.3"));
             Open(s, "Options_Display", "Label label=\"30\"", Settings + "/Music");
             Assert.Contains("Text label=\"On\"", Row(s, "CardHint"));
             Assert.Contains("Label label=\"Back\"", s.Player.Dump(Buttons + "/BackBtn"));

@@ -94,7 +94,7 @@ namespace Tests
         }
 
         // The console names another player host: the phone waits for that host, readies up and changes its name
-        // meanwhile; named host itself, the popup closes and the new-host toast shows.
+        // meanwhile; named host itself, the popups close and the new-host toast shows.
         [Fact]
         public void APhoneWaitsForAnotherHostUntilItBecomesHost()
         {
@@ -119,8 +119,11 @@ namespace Tests
             s.Player.Send("tap ChooseAvaChangeNamePopupView(Clone)/Background/DoneBtn");
             s.Console.WaitFor(l => l == "recv MobileSend_SyncPlayerName String \"Zed\"");
 
+            // Named host while customising again: the waiting popup and the one it opened close.
+            s.Player.Send("tap " + Waiting + "/Background/CustomizationBtn");
+            s.Player.WaitFor(d => d.Contains("ChooseAvaChangeNamePopupView"), path: MainMenuSession.Views);
             s.Console.Send("send SyncHostPlayerId int 0");
-            s.Player.WaitFor(d => !d.Contains("WaitingHostPopupView"), path: MainMenuSession.Views);
+            s.Player.WaitFor(d => !d.Contains("WaitingHostPopupView") && !d.Contains("ChooseAvaChangeNamePopupView"), path: MainMenuSession.Views);
             s.Player.WaitFor(d => d.Contains("Label label=\"Zed is the new host.\""), path: "UIToastManager");
             Assert.DoesNotContain("Exception", s.Player.Errors);
         }

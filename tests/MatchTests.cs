@@ -11,7 +11,7 @@ namespace Tests
     [Collection("Port4777")]
     public class MatchTests
     {
-        const string Hand = "GameScene/GameManager/Player(Clone)";
+        internal const string Hand = "GameScene/GameManager/Player(Clone)";
         const string Seats = "\"PlayerInfos\":[{\"Position\":0,\"Type\":0,\"Uid\":-1,\"Name\":\"AI_1\"},{\"Position\":2,\"Type\":1,\"Uid\":0,\"Name\":\"Ada\"}]";
 
         // The hand dealt, by deck index: blue 0, red 5, yellow 1, a wild, green 3, a red skip, yellow 5.
@@ -19,7 +19,7 @@ namespace Tests
 
         // Logged in, the rules sent, Local play and Classic match chosen, then the console's start and deal: the phone
         // at the bottom seat with its seven cards in hand.
-        static MainMenuSession Enter()
+        internal static MainMenuSession Enter()
         {
             var s = new MainMenuSession();
             s.Console.Send("send SyncMatchSetupData PL_MessageMatchSetup {\"IsCanShowCardHint\":true}");
@@ -49,7 +49,7 @@ namespace Tests
         }
 
         // The cards in a dump of the hand: name, drawing depth, face, and whether it glows (lifted on the turn).
-        static List<(string Name, int Depth, string Face, bool Glows)> Cards(string dump)
+        internal static List<(string Name, int Depth, string Face, bool Glows)> Cards(string dump)
         {
             var cards = new List<(string Name, int Depth, string Face, bool Glows)>();
             foreach (string line in dump.Split('\n'))

@@ -1896,12 +1896,12 @@ namespace GallaNix
                 Util.SetRenderLayer(sfx, m_playerTag);
 
                 int cardsNum = cards.Count;
-                // Centre card index: 5 cards give 2, 4 cards give 1. The hand must hold at least
-                // one card.
+                // Centre card index: 5 cards give 2, 4 cards give 1. An empty hand places the icon
+                // by the hand's anchor instead.
                 int centerCardIndex = (cardsNum - 1) >> 1;
-                Card card = cards[centerCardIndex];
-                Vector3 posi = card.gameObject.transform.position;
-                sfx.transform.rotation = card.gameObject.transform.rotation;
+                Transform centre = cardsNum > 0 ? cards[centerCardIndex].transform : StandardTransform;
+                Vector3 posi = centre.position;
+                sfx.transform.rotation = centre.rotation;
                 sfx.transform.localRotation = sfx.transform.rotation * Quaternion.Euler(new Vector3(90, 0f, 0f));
                 posi.z -= 2.5f;
                 // Only the depth is taken from the centre card. The icon is centred at x and y 0
@@ -1911,7 +1911,6 @@ namespace GallaNix
                 sfx.transform.position = posi;
 
                 yield return new WaitForSeconds(_duration);
-                card = null;
                 sfx.Recycle();
             }
         }
@@ -1927,9 +1926,9 @@ namespace GallaNix
 
             int cardsNum = cards.Count;
             int centerCardIndex = (cardsNum - 1) >> 1;
-            Card card = cards[centerCardIndex];
-            Vector3 posi = card.gameObject.transform.position;
-            sfx.transform.rotation = card.gameObject.transform.rotation;
+            Transform centre = cardsNum > 0 ? cards[centerCardIndex].transform : StandardTransform;
+            Vector3 posi = centre.position;
+            sfx.transform.rotation = centre.rotation;
             sfx.transform.localRotation = sfx.transform.rotation * Quaternion.Euler(new Vector3(0, 0f, 0f));
             posi.z -= 2.5f;
             posi.x = 0f;
@@ -1938,7 +1937,6 @@ namespace GallaNix
             sfx.GetComponent<Animator>().SetTrigger("reverse");
 
             yield return new WaitForSeconds(_duration);
-            card = null;
             sfx.Recycle();
         }
         /// <summary>
@@ -2084,6 +2082,8 @@ namespace GallaNix
             GameManagers.UpdatePlayerTipsPosition(0f);
             if (null != m_sevenChoose)
             {
+                // the console chose: nothing is sent back
+                m_sevenChoose.OnChooseSeven = null;
                 m_sevenChoose.OnClose(_position);
                 m_sevenChoose = null;
             }
@@ -2887,6 +2887,8 @@ namespace GallaNix
             GameManagers.UpdatePlayerTipsPosition(0f);
             if (null != m_escapeChoose)
             {
+                // the console chose: nothing is sent back
+                m_escapeChoose.OnChooseEscape = null;
                 m_escapeChoose.OnClose(_position);
                 m_escapeChoose = null;
             }

@@ -94,18 +94,21 @@ namespace UIFramework
 
         public void CloseAllPopups()
         {
+            // The popups are taken out of the lists before any closes: a popup closing its own child
+            // popups (ClosePopupMe) then finds nothing left to change or to show.
+            List<PopupBaseContext> popups = new List<PopupBaseContext>();
             foreach (KeyValuePair<int, List<PopupBaseContext>> priorityList in m_currentAllPopups)
             {
-                foreach (PopupBaseContext popup in priorityList.Value)
-                {
-                    // Closes directly without ClosePopupMe, so OnClosePopupHandler does not run
-                    // and the dictionary is not changed while it is being enumerated.
-                    popup.Close();
-                }
+                popups.AddRange(priorityList.Value);
                 priorityList.Value.Clear();
             }
             m_currentAllPopups.Clear();
             m_currentOpenedPopup = null;
+            foreach (PopupBaseContext popup in popups)
+            {
+                // Closes directly without ClosePopupMe, so OnClosePopupHandler does not run.
+                popup.Close();
+            }
             updateUIViewTopInput();
         }
 

@@ -68,8 +68,10 @@ namespace EnginePlayer
 
         // The match's scene: the root tagged GameScene whose child GameManager carries the match scripts, with the
         // place holders (the deck, the hand, the pile... in front of the camera) and the UI objects GameManager
-        // finds by name, each button's touch action pointing at GameManager; the camera tagged MainCamera that
-        // sees the hands and takes the touches, and the object tagged SkyBoxCamera whose sky the theme sets.
+        // finds by name, each button's touch action pointing at GameManager (the hurry-up timer hidden until a theme
+        // effect shows it, the call buttons' and call result's animators with their states); the camera tagged
+        // MainCamera that sees the hands and takes the touches, and the object tagged SkyBoxCamera whose sky the
+        // theme sets.
         static IEnumerable<GameObject> GameScene<T>() where T : GameManager
         {
             GameObject root = new GameObject("GameScene");
@@ -103,7 +105,9 @@ namespace EnginePlayer
             foreach (string name in new[] { "ShowMainPlayer", "ShowPartnerPlayer" })
             {
                 GameObject button = Button(middle, name, go);
-                button.AddComponent<WhichPlayerTips>().m_Transforms = new Transform[0];
+                WhichPlayerTips tips = button.AddComponent<WhichPlayerTips>();
+                tips.m_Transforms = new Transform[0];
+                tips.m_PartnerPlayerLabel = Child(button, "Label").AddComponent<UILabel>();
                 button.AddComponent<Animator>();
             }
 
@@ -123,7 +127,9 @@ namespace EnginePlayer
             look.m_ChooseAvatarButton = Child(lookUpToTV, "ChooseAvatarButton");
             look.m_ChangeNameButton = Child(lookUpToTV, "ChangeNameButton");
             Child(top, "YourTurnPlace");
-            Child(Child(top, "CountDownPlace"), "Hurryup_Timer").AddComponent<Animator>();
+            GameObject countDown = Child(top, "CountDownPlace");
+            Child(countDown, "Hurryup_Timer").AddComponent<Animator>();
+            countDown.SetActive(false);
 
             GameObject hint = Button(Child(go, "MainPlayerUI"), "CardHint", go);
             CardHintButton hintButton = hint.AddComponent<CardHintButton>();
@@ -136,7 +142,8 @@ namespace EnginePlayer
 
             GameObject playerMiddle = Child(go, "MainPlayerMiddleUI");
             playerMiddle.AddComponent<Animator>().runtimeAnimatorController = Controller("begin", "call", "end1", "end2", "end3", "end4", "challenge", "challenge1", "challenge2");
-            Button(Child(playerMiddle, "CallUNO"), "CallUNO", go);
+            // The call button takes taps only once GameManager shows it.
+            Button(Child(playerMiddle, "CallUNO"), "CallUNO", go).GetComponent<BoxCollider>().enabled = false;
             Button(Child(playerMiddle, "ChallengeUNO"), "ChallengeUNO", go);
             Child(playerMiddle, "WaitingCallUNO");
             Mask(playerMiddle);
