@@ -15,14 +15,14 @@ namespace Tests
         const string Seats = "\"PlayerInfos\":[{\"Position\":0,\"Type\":0,\"Uid\":-1,\"Name\":\"AI_1\"},{\"Position\":2,\"Type\":1,\"Uid\":0,\"Name\":\"Ada\"}]";
 
         // The hand dealt, by deck index: blue 0, red 5, yellow 1, a wild, green 3, a red skip, yellow 5.
-        static readonly int[] Dealt = { 75, 9, 52, 100, 30, 19, 60 };
+        internal static readonly int[] Dealt = { 75, 9, 52, 100, 30, 19, 60 };
 
         // Logged in, the rules sent, Local play and Classic match chosen, then the console's start and deal: the phone
         // at the bottom seat with its seven cards in hand.
-        internal static MainMenuSession Enter()
+        internal static MainMenuSession Enter(string rules = "{\"IsCanShowCardHint\":true}")
         {
             var s = new MainMenuSession();
-            s.Console.Send("send SyncMatchSetupData PL_MessageMatchSetup {\"IsCanShowCardHint\":true}");
+            s.Console.Send("send SyncMatchSetupData PL_MessageMatchSetup " + rules);
             s.Player.Send("wait 0.5");
             s.Choose("LocalPlay", "LocalPlay_ClassicMatch(Clone)", MainMenuSession.Cards);
             s.Player.Send("wait 0.5");
@@ -37,7 +37,7 @@ namespace Tests
         }
 
         // Another seat's turn, then the phone's with the cards it may play on the last colour played (0 red, 2 yellow).
-        static void Turn(MainMenuSession s, int[] hand, int[] playable, int lastColour = 0)
+        internal static void Turn(MainMenuSession s, int[] hand, int[] playable, int lastColour = 0)
         {
             s.Console.Send("send InGame_ConsoleSend_CurrentTurnPlayer ConsoleCurrentTurnPlayer {\"IsClockwiseDirection\":true,\"Position\":3,\"NextPosition\":0}");
             s.Player.WaitFor(d => !d.Contains("DrawCard"), path: "GameBackUI");

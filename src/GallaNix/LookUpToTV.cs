@@ -168,11 +168,11 @@ namespace GallaNix
                     SimpleSingleton<NetworksManager>.Instance.AddMessageListener(EMessageID.LOOKUPTV_OPEN_CREDITSPAGE_FINISHED, OnRecvConsoleCreditsFinishedOpen);
                     break;
                 case LOOKUP_TV_TYPE.eContinue:
+                    m_QuitButton.SetActive(true);
                     m_QuitButton.GetComponentInChildren<UILabel>().text = LocalizationManager.Instance.GetTermTranslation("UI_TRIIAL_BUTTON_CONTINUE");
                     // The Continue label and font size are never restored, so later EndOfRound
                     // views reuse this text.
                     m_QuitButton.GetComponentInChildren<UILabel>().fontSize = 90;
-                    m_QuitButton.SetActive(true);
                     break;
                 case LOOKUP_TV_TYPE.eNormalWithController:
                     m_MessageLabel.text = LocalizationManager.Instance.GetTermTranslation("UI_MOBILE_NEWS_LOOK_AT_TV_TIP");
