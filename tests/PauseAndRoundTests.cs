@@ -42,7 +42,7 @@ namespace Tests
             s.Console.Send("send InGame_ConsoleSend_Reorder ConsoleReorder {\"Position\":2,\"Cards\":[3,28,103],\"PartnerPlayerPosition\":255,"
                 + "\"PartnerPlayerCards\":[],\"PlayerInfos\":[{\"Position\":2,\"Type\":1,\"Uid\":0,\"Name\":\"Ada\"}]}");
             string hand = s.Player.WaitFor(d => MatchTests.Cards(d).Count == 3 && MatchTests.Cards(d).All(c => c.Depth > 0), path: MatchTests.Hand);
-            Assert.Equal(new[] { "NOColor_wild", "green_2", "red_2" }, MatchTests.Cards(hand).Select(c => c.Face).OrderBy(f => f));
+            Assert.Equal(new[] { "NOColor_wild", "green_2", "red_2" }, MatchTests.Cards(hand).Select(c => c.Face).OrderBy(f => f, System.StringComparer.Ordinal));
             Assert.DoesNotContain("LookUpToTV", s.Player.Dump("GameTopUI"));
 
             s.Console.Send("send InGame_ConsoleSend_EndRound bool true");
