@@ -17,16 +17,16 @@ namespace Tests
         // The hand dealt, by deck index: blue 0, red 5, yellow 1, a wild, green 3, a red skip, yellow 5.
         internal static readonly int[] Dealt = { 75, 9, 52, 100, 30, 19, 60 };
 
-        // Logged in, the rules sent, Local play and Classic match chosen, then the console's start and deal: the phone
-        // at the bottom seat with its seven cards in hand.
-        internal static MainMenuSession Enter(string rules = "{\"IsCanShowCardHint\":true}")
+        // Logged in, the rules sent, Local play and Classic match (or another card of Local play) chosen, then the
+        // console's start and deal: the phone at the bottom seat with its seven cards in hand.
+        internal static MainMenuSession Enter(string rules = "{\"IsCanShowCardHint\":true}", string card = "LocalPlay_ClassicMatch")
         {
             var s = new MainMenuSession();
             s.Console.Send("send SyncMatchSetupData PL_MessageMatchSetup " + rules);
             s.Player.Send("wait 0.5");
             s.Choose("LocalPlay", "LocalPlay_ClassicMatch(Clone)", MainMenuSession.Cards);
             s.Player.Send("wait 0.5");
-            s.Choose("LocalPlay_ClassicMatch", "GameManager");
+            s.Choose(card, "GameManager");
             s.Console.WaitFor(l => l.StartsWith("recv InGame_MobileSend_LoadingGameReady "));
             s.Console.Send("send ConsoleSend_SyncIsInMatch ConsoleSyncIsInMatch {\"IsInMatch\":true,\"OnlineMode\":4}");
             s.Console.Send("send InGame_ConsoleSend_StartMatch ConsoleStartMatch {\"Position\":2,\"PartnerPlayerPosition\":255," + Seats + "}");

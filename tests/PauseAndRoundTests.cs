@@ -14,6 +14,7 @@ namespace Tests
             var s = MatchTests.Enter();
             s.Player.WaitFor(d => d.Contains("ContinueBtn"), path: "H&OMenu(Clone)");
             s.Player.Send("tap ContinueBtn");
+            s.Player.WaitFor(d => !d.Contains("H&OMenu(Clone)"));
             return s;
         }
 

@@ -37,9 +37,6 @@ namespace GallaNix {
 			
 		}
 
-		void OnDestroy() {
-		}
-		
 		void InitStateMachine()
 		{
 			Tutorial = new TutorialData();
