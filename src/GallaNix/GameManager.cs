@@ -1743,8 +1743,8 @@ namespace GallaNix
         #region Back From LoadingSceneBack if drop out
         public void QuitGameToMainMenu(object _msg)
         {
-            Debug.Log("QuitGameToMainMenu-"+_msg.ToString());
-            if (_msg.GetType() == typeof(string))
+            Debug.Log("QuitGameToMainMenu-"+_msg);
+            if (_msg is string)
             {
                 UIManager.Instance.ClosePage(eUIViewName.GameResultsTransitionView);
                 MenuManager.startupMenuNode = _msg as string;

@@ -29,6 +29,9 @@ namespace GallaNix
 
 			}
 
+			// The kick notice, or for a non-host arriving while a match runs the join prompt.
+			DropGamePopupManager.Instance.Open();
+
 			//check the user's review status
 			MenuPlayLinkWrapper.Instance.TryShowReviewPopup();
 

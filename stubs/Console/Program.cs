@@ -6,6 +6,7 @@
 //   - on the login request (MobileSend_RequestLogin) it sends what the phone waits for before its main menu:
 //     ReturnMobileSelfUId (ConsoleReturnMobileSelfUId), ConsoleSend_ResponseLogin (ConsolePlaylinkResponseLogin),
 //     the connection confirm NotifyConnectPlayersExceedMax (int: the player count) and ConsoleLoadingEnd (true);
+//     after the login response, the last ConsoleSend_SyncIsInMatch typed (a phone arriving learns a match runs);
 //   - each HeartBeat is answered with a HeartBeat;
 //   - everything else is typed on stdin. It never reports a purchase as paid by itself.
 //
@@ -48,6 +49,7 @@ namespace ConsoleStandIn
         const int kPort = 4777;
         static readonly object s_Lock = new object();
         static readonly List<Phone> s_Phones = new List<Phone>();
+        static object s_InMatch;
 
         static string Setting(string name, string fallback)
         {
@@ -226,6 +228,7 @@ namespace ConsoleStandIn
             response.AllLocalizationLanguages.Add(0, "UI_HELPOPTION_03_LAN_SWITCH_" + language.Replace(' ', '_').ToUpper());
             response.PlayerInfos = players;
             phone.Send(MessageId.ConsoleSend_ResponseLogin, response);
+            if (s_InMatch != null) phone.Send(MessageId.ConsoleSend_SyncIsInMatch, s_InMatch);
 
             int count;
             if (!int.TryParse(Setting("CONSOLE_PLAYERS", ""), out count)) count = connected;
@@ -258,6 +261,7 @@ namespace ConsoleStandIn
                 else body = type == typeof(string) ? string.Empty : Activator.CreateInstance(type, true);
             }
 
+            if (id == MessageId.ConsoleSend_SyncIsInMatch) s_InMatch = body;
             List<Phone> phones;
             lock (s_Phones) phones = new List<Phone>(s_Phones);
             if (phones.Count == 0) throw new InvalidOperationException("no phone connected");
