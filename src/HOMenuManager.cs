@@ -462,6 +462,8 @@ public class HOMenuManager : MonoBehaviour
 		// always make sure card deck is toggled on
 		MenuManagerUtil.toggleCardDeck(true);
 		LocalizationManager.Instance.OnLocalizeLanguageChanged -= RealTimeUpdateGASText;
+		// A rule book destroyed with its scene (back to the menu while it shows) drops its back key too.
+		unregisterEscapeListener();
 		_instance = null;
 	}
 

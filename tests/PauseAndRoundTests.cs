@@ -88,5 +88,76 @@ namespace Tests
             s.Console.WaitFor(l => l.StartsWith("recv InGame_MobileSend_GameOptionHandle BothSideGameOptionHandle {\"Handle\":\"eQuit\"}"));
             s.Player.WaitFor(d => !d.Contains("PauseMenuView(Clone)"), path: "NewPauseMenuScene(Clone)");
         }
+    
+
+        // The host's Options, answered by the console, open the help menu at its display settings (without the
+        // language and card hint rows) in place of the pause menu; its Back hands the console a B press and brings
+        // the pause menu back.
+        [Fact]
+        public void TheHostsOptionsOpenTheHelpMenuAtTheDisplaySettingsAndBackReturnsToThePauseMenu()
+        {
+            using var s = Enter();
+            s.Player.Send("key Escape");
+            s.Player.WaitFor(d => d.Contains("HostView"), path: "PauseMenuView(Clone)");
+            s.Player.Send("wait 0.3");
+            s.Player.Send("tap OptionsButton");
+            s.Console.WaitFor(l => l.StartsWith("recv InGame_MobileSend_GameOptionHandle BothSideGameOptionHandle {\"Handle\":\"eOptions\"}"));
+            s.Console.Send("send InGame_ConsoleSend_GameOptionHandle BothSideGameOptionHandle {\"Handle\":\"eOptions\"}");
+            string options = s.Player.WaitFor(d => d.Contains("H&OMenu(Clone)"), path: "NewPauseMenuScene(Clone)/OptionsSub");
+            Assert.Contains("Music", options);
+            Assert.DoesNotContain("Language", options);
+            Assert.DoesNotContain("PauseMenuView(Clone)", s.Player.Dump("NewPauseMenuScene(Clone)"));
+            s.Player.WaitFor(d => d.Contains("BackBtn") && !d.Contains("WaitingCircle"), path: "MainMenu3DEmbeddedView(Clone)");
+            s.Player.Send("tap MainMenu3DEmbeddedView(Clone)/BackBtn");
+            s.Console.WaitFor(l => l.StartsWith("recv SimulationControllerInput ") && l.Contains("\"CurrentBtn\":\"B\""));
+            string menu = s.Player.WaitFor(d => d.Contains("HostView") && !d.Contains("OptionsSub"), path: "NewPauseMenuScene(Clone)");
+            Assert.Contains("RestartButton", menu);
+        }
+
+        // The rule book button opens the selector; a book chosen opens over it and its Back returns to it, the back
+        // key returns to the pause menu. The avatar and name chosen from the pause menu are sent to the console.
+        [Fact]
+        public void TheRuleBookSelectorOpensABookAndTheAvatarAndNameChosenReachTheConsole()
+        {
+            using var s = Enter();
+            s.Player.Send("key Escape");
+            s.Player.WaitFor(d => d.Contains("HostView"), path: "PauseMenuView(Clone)");
+            s.Player.Send("wait 0.3");
+            s.Player.Send("tap RuleBookButton");
+            s.Player.WaitFor(d => d.Contains("HouseRuleBookBtn"), path: "RuleBookSelector(Clone)");
+            s.Player.Send("tap HouseRuleBookBtn");
+            s.Player.WaitFor(d => d.Contains("TitleLable label=\"House rules\""), path: "H&OMenu(Clone)");
+            s.Console.WaitFor(l => l.StartsWith("recv MobileSend_TrackEvent ") && l.Contains("\"Target\":\"HouseRule\""));
+            s.Player.Send("tap TutorialHouseRule/Content/BackBtn");
+            s.Player.WaitFor(d => d.Contains("ClassicRuleBookBtn") && !d.Contains("H&OMenu(Clone)"));
+            s.Player.Send("key Escape");
+            s.Player.WaitFor(d => d.Contains("HostView") && !d.Contains("RuleBookSelector(Clone)"));
+
+            const string Host = "NewPauseMenuScene(Clone)/PauseMenuView(Clone)/Bg/HostView/";
+            s.Player.Send("wait 0.3");
+            s.Player.Send("tap " + Host + "ChooseAvatarButton");
+            s.Player.WaitFor(d => d.Contains("Avatar2"), path: "ChooseAvatarPopupView(Clone)");
+            s.Player.Send("tap Avatars/Avatar2");
+            s.Player.Send("tap ChooseAvatarPopupView(Clone)/Background/DoneBtn");
+            s.Console.WaitFor(l => l.StartsWith("recv MobileSend_SyncPlayerAvatar Int32 2"));
+            s.Player.Send("tap " + Host + "ChangeNameButton");
+            s.Player.WaitFor(d => d.Contains("NameInput"), path: "EnterNamePopupView(Clone)");
+            s.Player.Send("type EnterNamePopupView(Clone)/Background/NameInput Bob");
+            s.Console.WaitFor(l => l.StartsWith("recv MobileSend_SyncPlayerName String \"Bob\""));
+        }
+
+        // The back key in the menu after a tutorial left while its rule book showed: the rule book went with the
+        // game scene and takes the key no more.
+        [Fact]
+        public void TheBackKeyInTheMenuAfterATutorialLeftWithItsRuleBookOpenReachesNoGoneRuleBook()
+        {
+            using var s = MatchTests.Enter(card: "LocalPlay_PlayTutorial");
+            s.Player.WaitFor(d => d.Contains("ContinueBtn"), path: "H&OMenu(Clone)");
+            s.Console.Send("send NotifyBackMainMenu string \"mainmenu\"");
+            s.Player.WaitFor(d => d.Contains("LocalPlay(Clone)"), path: MainMenuSession.Cards);
+            s.Player.Send("key Escape");
+            s.Player.Send("wait 0.5");
+            Assert.DoesNotContain("HOMenuManager", s.Player.Errors);
+        }
     }
 }

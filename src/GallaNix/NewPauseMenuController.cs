@@ -380,8 +380,9 @@ namespace GallaNix
             if (context != null)
             {
                 // Removes the main menu's common buttons, which would otherwise show above the
-                // embedded options.
+                // embedded options. The view (hidden in the match) holds the options' Back button.
                 context.DestroyCommonBtns();
+                context.ShowView();
             }
         }
 
@@ -397,6 +398,7 @@ namespace GallaNix
                 OptionsSub.GetComponent<MenuManager>().OnBackToPauseMenu -= backFromOptionSubMenu;
             }
             enableToBackByCancelButton = true;
+            UIFramework.UIManager.Instance.GetViewContextByViewName(UIFramework.eUIViewName.MainMenu3DEmbeddedView).HideView();
 			if (null != m_pauseMenu)
 			{
 				m_pauseMenu.BackFromOptionSubMenu();
