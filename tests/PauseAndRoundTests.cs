@@ -88,7 +88,6 @@ namespace Tests
             s.Console.WaitFor(l => l.StartsWith("recv InGame_MobileSend_GameOptionHandle BothSideGameOptionHandle {\"Handle\":\"eQuit\"}"));
             s.Player.WaitFor(d => !d.Contains("PauseMenuView(Clone)"), path: "NewPauseMenuScene(Clone)");
         }
-    
 
         // The host's Options, answered by the console, open the help menu at its display settings (without the
         // language and card hint rows) in place of the pause menu; its Back hands the console a B press and brings
