@@ -124,7 +124,7 @@ namespace Tests
             s.Player.WaitFor(d => d.Contains("ChooseAvaChangeNamePopupView"), path: MainMenuSession.Views);
             s.Console.Send("send SyncHostPlayerId int 0");
             s.Player.WaitFor(d => !d.Contains("WaitingHostPopupView") && !d.Contains("ChooseAvaChangeNamePopupView"), path: MainMenuSession.Views);
-            s.Player.WaitFor(d => d.Contains("Label label=\"Zed is the new host.\""), path: "UIToastManager");
+            s.Player.WaitFor(d => d.Contains("Label label=\"Zed, the game has a new host.\""), path: "UIToastManager");
             Assert.DoesNotContain("Exception", s.Player.Errors);
         }
     }

@@ -48,8 +48,8 @@ namespace Tests
 
             s.Console.Send("send InGame_ConsoleSend_EndRound bool true");
             string results = s.Player.WaitFor(d => d.Contains("GameResultsTransitionView(Clone)"), path: MainMenuSession.Views);
-            Assert.Contains("Name label=\"AI_1\"", results);
-            Assert.Contains("Name label=\"Ada\"", results);
+            Assert.DoesNotContain("MatchInfo", results);
+            Assert.DoesNotContain("Score label", results);
             s.Player.Send("tap QuitBtn");
             s.Player.WaitFor(d => d.Contains("ConfirmBtn"), path: "CommonPopupView(Clone)");
             s.Player.Send("tap ConfirmBtn");

@@ -97,5 +97,24 @@ namespace Tests
             Assert.Contains("Leaderboards(Clone)", s.Player.Dump(MainMenuSession.Cards));
             Assert.DoesNotContain("Exception", s.Player.Errors);
         }
+
+        // Back leaves the leaderboard with its prompt; the console's close afterwards leaves the cards taking taps.
+        [Fact]
+        public void BackFromTheLeaderboardLeavesTheMenuTakingTaps()
+        {
+            using var s = new MainMenuSession();
+            s.Choose("Leaderboards", "BackBtn", "MainMenu3DEmbeddedView(Clone)");
+            s.Player.WaitFor(d => !d.Contains("WaitingCircle"), path: "MainMenu3DEmbeddedView(Clone)");
+            s.Player.Send("tap MainMenu3DEmbeddedView(Clone)/BackBtn");
+            s.Console.WaitFor(l => l.StartsWith("recv SimulationControllerInput") && l.Contains("\"CurrentBtn\":\"B\""));
+            s.Player.WaitFor(d => d.Contains("LocalPlay(Clone)"), path: MainMenuSession.Cards);
+            // The cards have risen into the fan when the console closes its leaderboard.
+            s.Player.Send("wait 1");
+            s.Console.Send("send SyncLeaderboardOperation");
+            s.Player.Send("wait 1");
+            Assert.DoesNotContain("LookUpToTV", s.Player.Dump("MainMenu3DEmbeddedView(Clone)"));
+            s.Player.Send("tap " + MainMenuSession.Cards + "/LocalPlay(Clone)");
+            s.Console.WaitFor(l => l.StartsWith("recv ClickMainMenuCard PL_MessageMainMenuCard {\"CurrentSelectCardIndex\":0,"));
+        }
     }
 }

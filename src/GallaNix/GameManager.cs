@@ -1770,12 +1770,7 @@ namespace GallaNix
             }
             else
             {
-                BaseContext _results = UIManager.Instance.OpenPage(eUIViewName.GameResultsTransitionView);
-                PlayerScoreItem[] _items = _results.ViewObject.GetComponentsInChildren<PlayerScoreItem>(true);
-                for (int i = 0; i < _items.Length && i < m_players.Count; ++i)
-                {
-                    _items[i].SetData(m_players[i]);
-                }
+                UIManager.Instance.OpenPage(eUIViewName.GameResultsTransitionView);
             }
         }
 

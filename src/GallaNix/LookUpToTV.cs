@@ -293,6 +293,8 @@ namespace GallaNix
             {
                 // Child popups are closed first so none remain over a hidden panel.
                 m_childrenPopupManager.ClearAllPopup();
+                // A hidden prompt no longer takes the console's close of the leaderboard.
+                SimpleSingleton<NetworksManager>.Instance.RemoveMessageListener(EMessageID.LOOKUPTV_CLOSE_LEADERBOARD_FINISHED, OnRecvConsoleCloseLeaderboardFinished);
                 gameObject.SetActive(false);
                 m_type = LOOKUP_TV_TYPE.eNone;
                 m_currentCreditsPlayState = PL_MessageSyncCreditsOperation.CreditsOperaion.eNormal;

@@ -132,6 +132,11 @@ namespace GallaNix
             else if (MenuManager.Instance != null)
             {
                 currentSyn = MenuManager.Instance.MainMenuInputListener(eTouchOperation.Click, touchedObject, _btnType);
+                // Back from the leaderboard leaves the TV's screen as well: its prompt goes.
+                if (currentSyn >= 0 && _btnType == eMainMenuButtonType.Back && LookUpToTVType.Value == LOOKUP_TV_TYPE.eOpenLeaderboard)
+                {
+                    HideLookUpToTV();
+                }
             }
 
             if (currentSyn >= 0)

@@ -121,7 +121,9 @@ namespace EnginePlayer
             Child(background, "LookTV_02").AddComponent<ParticleSystem>();
             look.m_MessageLabel = Child(lookUpToTV, "MessageLabel").AddComponent<UILabel>();
             look.m_QuitButton = Child(lookUpToTV, "QuitButton");
-            Child(look.m_QuitButton, "Label").AddComponent<UILabel>();
+            GameObject quitLabel = Child(look.m_QuitButton, "Label");
+            quitLabel.AddComponent<UILabel>();
+            quitLabel.AddComponent<PlayLinkLocalization>().LocalizationKey = "UI_MOBILE_MENU_QUIT";
             look.m_QuitButton.AddComponent<BoxCollider>();
             look.m_QuitButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(look.OnShowQuitPopup));
             look.m_ChooseAvatarButton = Child(lookUpToTV, "ChooseAvatarButton");
@@ -142,9 +144,9 @@ namespace EnginePlayer
 
             GameObject playerMiddle = Child(go, "MainPlayerMiddleUI");
             playerMiddle.AddComponent<Animator>().runtimeAnimatorController = Controller("begin", "call", "end1", "end2", "end3", "end4", "challenge", "challenge1", "challenge2");
-            // The call button takes taps only once GameManager shows it.
+            // The call and challenge buttons take taps only once GameManager shows them.
             Button(Child(playerMiddle, "CallUNO"), "CallUNO", go).GetComponent<BoxCollider>().enabled = false;
-            Button(Child(playerMiddle, "ChallengeUNO"), "ChallengeUNO", go);
+            Button(Child(playerMiddle, "ChallengeUNO"), "ChallengeUNO", go).GetComponent<BoxCollider>().enabled = false;
             Child(playerMiddle, "WaitingCallUNO");
             Mask(playerMiddle);
             GameObject playerTop = Child(go, "MainPlayerTopUI");
