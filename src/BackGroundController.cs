@@ -22,6 +22,9 @@ public class BackGroundController : MonoBehaviour {
 	private GameObject m_frontBG;
 	private GameObject m_backBG;
 
+	//Running fade effect
+	private Coroutine m_fadeCoroutine;
+
 	#region Life Cycle
 
 	void Awake () {
@@ -202,7 +205,11 @@ public class BackGroundController : MonoBehaviour {
 		}
 		else
 		{
-			StartCoroutine (ChangeBGFadeOutEffect (_type, currentSelIndex));
+			if (m_fadeCoroutine != null)
+			{
+				StopCoroutine (m_fadeCoroutine);
+			}
+			m_fadeCoroutine = StartCoroutine (ChangeBGFadeOutEffect (_type, currentSelIndex));
 		}
 	}
 
