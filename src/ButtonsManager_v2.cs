@@ -63,6 +63,9 @@ public class ButtonsManager_v2 : MonoBehaviour
 
 	private bool isLocked;
 	private string btnStringCache = string.Empty;
+	private Pivot layoutPivot = Pivot.MIDDLE;
+	private bool layoutSplit;
+	private bool layoutOneLine;
 
 	#region Hint feature
 
@@ -271,6 +274,9 @@ public class ButtonsManager_v2 : MonoBehaviour
 			return;
 		}
 		btnStringCache = _BtnStr;
+		layoutPivot = _pivot;
+		layoutSplit = _split;
+		layoutOneLine = _oneLine;
 
 		if (isShowImmediately)
 		{
@@ -509,7 +515,7 @@ public class ButtonsManager_v2 : MonoBehaviour
 	{
 		if (currentButtons.Count > 0)
 		{
-			innerShowBtns(btnStringCache, false, Pivot.MIDDLE, true, true);
+			innerShowBtns(btnStringCache, layoutSplit, layoutPivot, true, true, layoutOneLine);
 		}
 	}
 
