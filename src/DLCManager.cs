@@ -117,10 +117,10 @@ public class DLCManager : MonoBehaviour {
 			m_ActiveThemes									= msg.ActiveThemes;
 			m_ThemeLicensed									= msg.ThemeLicensed;
 			m_DLCThemeViewStats								= msg.DLCThemeViewStats;
-		}
 
-		//Checke DLC Available
-		CheckDLCIsAvailable ();
+			//Checke DLC Available
+			CheckDLCIsAvailable ();
+		}
 
 		//Init Scroll Item for any cycling type.
 		InitScrollItemIndex ();
@@ -187,7 +187,7 @@ public class DLCManager : MonoBehaviour {
 		StopAllCoroutines ();
 
 		//Unregiste OBG Network Handler
-		Valdemex.Util.SimpleSingleton<GallaNix.NetworksManager>.Instance.RemoveMessageListener ((int)GallaNix.PL_eMessageType.Network_SyncDLCItemInfo, null);
+		Valdemex.Util.SimpleSingleton<GallaNix.NetworksManager>.Instance.RemoveMessageListener ((int)GallaNix.PL_eMessageType.Network_SyncDLCItemInfo, RealStart);
 		Valdemex.Util.SimpleSingleton<GallaNix.NetworksManager>.Instance.RemoveMessageListener ((int)GallaNix.PL_eMessageType.Network_DLCPurchased, OnStorePaySucess);
 
 		//Free scroll item index dic
@@ -260,6 +260,7 @@ public class DLCManager : MonoBehaviour {
 				theme.Add (ActiveTheme[i]);
 			}
 		}
+		ActiveTheme							= theme.ToArray ();
 	}
 
 	#endregion

@@ -62,6 +62,17 @@ namespace Tests
             Assert.DoesNotContain("Exception", player.Errors);
         }
 
+        // A theme the console reports inactive is not listed.
+        [Fact]
+        public void AThemeTheConsoleReportsInactiveIsNotListed()
+        {
+            using MainMenuSession session = OpenStore();
+            session.Console.Send("send SyncDLCItemInfo PL_MessageSyncDLCItemInfo {\"ActiveThemes\":{\"Classic\":true,\"Rabbids\":true,\"Rayman\":true,"
+                + "\"JustDance\":true,\"Winter\":false},\"ThemeLicensed\":{\"Classic\":true},\"DLCThemeViewStats\":{\"Classic\":true}}");
+            string store = session.Player.WaitFor(d => d.Contains("Classic_Bar_Selected"), path: Store);
+            Assert.DoesNotContain("Winter_", store);
+        }
+
         // The console answers without item info: the store stops asking and lists every theme locked.
         [Fact]
         public void AnAnswerWithoutItemInfoListsEveryThemeLocked()
