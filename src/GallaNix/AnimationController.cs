@@ -182,7 +182,7 @@ namespace GallaNix
 
         public void StartTimer(string keyname, TimerBase timer)
         {
-            m_CurRunTimer.Add(CreateKey(), timer);
+            m_CurRunTimer.Add(keyname, timer);
             timer.Start();
         }
 
@@ -220,8 +220,12 @@ namespace GallaNix
 
         private void RunTimer()
         {
-            foreach (KeyValuePair<string, TimerBase> curOneTimer in m_CurRunTimer)
+            foreach (KeyValuePair<string, TimerBase> curOneTimer in new List<KeyValuePair<string, TimerBase>>(m_CurRunTimer))
             {
+                if (m_CurRunTimer.ContainsKey(curOneTimer.Key) == false)
+                {
+                    continue;
+                }
                 if (curOneTimer.Value.IsRunning())
                 {
                     curOneTimer.Value.Update(Time.deltaTime);
