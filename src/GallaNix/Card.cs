@@ -972,6 +972,10 @@ namespace GallaNix
                 _glow.transform.rotation = base.transform.rotation;
                 _glow.transform.localPosition = new Vector3(0, 0, 0.02f);
             }
+            else if (_glow != null)
+            {
+                _glow.Recycle();
+            }
         }
 
         private void doRemoveHighlight()
