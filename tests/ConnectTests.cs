@@ -168,5 +168,21 @@ namespace Tests
             Assert.Single(console.Lines, l => l.StartsWith("recv MobileSend_RequestLogin "));
             Assert.DoesNotContain("Exception", player.Errors);
         }
+
+        // Done without typing a name saves none: the placeholder does not reach the console as the player's name.
+        [Fact]
+        public void DoneWithoutANameDoesNotSendThePlaceholderAsTheName()
+        {
+            using ConsoleProcess console = StartConsole();
+            using PlayerProcess player = StartPlayer();
+            OpenConnectionList(player);
+            WaitForList(player);
+            player.Send("tap OkBtn");
+            player.WaitFor(d => d.Contains(Popup), path: Views);
+            player.Send("tap " + Done);
+
+            string login = console.WaitFor(l => l.StartsWith("recv MobileSend_RequestLogin "));
+            Assert.DoesNotContain("Enter your name", login);
+        }
     }
 }

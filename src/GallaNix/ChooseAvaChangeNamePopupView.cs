@@ -62,7 +62,7 @@ namespace GallaNix
         /// </summary>
         protected override void inputEscape(bool _isInputDown)
         {
-            if (!_isInputDown)
+            if (!_isInputDown && m_CloseButton.activeInHierarchy)
             {
                 onButtonClicked(null, m_CloseButton);
             }
@@ -208,7 +208,13 @@ namespace GallaNix
 						if (null != popupContext)
 						{
 							popupContext.onUpdateAvatar(index);
-							popupContext.onUpdateName(m_EnterNameLabel.text);
+							// An untouched localized placeholder is not a name, so it is not saved.
+							bool showsPlaceholder = string.IsNullOrEmpty(m_EnterNameInput.value)
+								&& m_EnterNameInput.defaultText == LocalizationManager.Instance.GetTermTranslation("UI_MOBILE_MENU_ENTERNAME");
+							if (!showsPlaceholder)
+							{
+								popupContext.onUpdateName(m_EnterNameLabel.text);
+							}
 							popupContext.onClickOK();
 						}
 					}
