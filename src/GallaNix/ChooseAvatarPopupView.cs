@@ -32,6 +32,7 @@ namespace GallaNix
             binder.Add<GameObject>("SelectedTarget", onButtonClicked);
 
             m_currentAvatarIndex = PlaylinkPlayerManager.GetMyAvatarIndex();
+            m_currentChosenAvatarIndex = m_currentAvatarIndex;
 
             updateChosenAvatar();
         }
