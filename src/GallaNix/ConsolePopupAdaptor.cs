@@ -278,12 +278,16 @@ namespace GallaNix
                 {
                     multiPlayerButton.IsAvailable = true;
                 }
+                else
+                {
+                    return;
+                }
 
                 MainMenu3DEmbeddedContext context = (MainMenu3DEmbeddedContext)UIManager.Instance.GetViewContextByViewName(eUIViewName.MainMenu3DEmbeddedView);
                 if (context != null)
                 {
-                    // multiPlayerButton is dereferenced here without a null check, after an
-                    // earlier check that may have failed.
+                    // multiPlayerButton is non-null here, since the method returns earlier
+                    // otherwise.
                     context.ToggleWaitingMask(true, MainMenu3DEmbeddedContext.eSyncPromptInfoType.BottomRightWaitingCircle, multiPlayerButton.NeedSyncAck, false);
                 }
 
