@@ -106,7 +106,7 @@ namespace GallaNix
 
             // Only the single top-priority listener for each key is called. Lower ones receive
             // nothing until it is removed.
-            foreach (KeyValuePair<KeyCode, List<KeypadInputData>> pair in m_keypadInputDataDic)
+            foreach (KeyValuePair<KeyCode, List<KeypadInputData>> pair in new List<KeyValuePair<KeyCode, List<KeypadInputData>>>(m_keypadInputDataDic))
             {
                 KeyCode key = pair.Key;
 
