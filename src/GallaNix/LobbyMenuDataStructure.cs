@@ -68,7 +68,7 @@ namespace GallaNix
         }
 
 		/// <summary>
-		/// Returns only 0 or 1, never a negative value, and returns 0 when this order is higher. A
+		/// Returns -1 when this order is higher, 0 when equal and 1 when lower. A
 		/// non-item or null argument throws, and the rethrow keeps only the message.
 		/// </summary>
 		public int CompareTo(object obj)
@@ -78,6 +78,10 @@ namespace GallaNix
 			{
 				UNOLobbyMenuItem otherItem = obj as UNOLobbyMenuItem;
 				if (this.order > otherItem.order)
+				{
+					result = -1;
+				}
+				else if (this.order == otherItem.order)
 				{
 					result = 0;
 				}
