@@ -11,6 +11,8 @@ namespace GallaNix
     /// </summary>
     public class LobbyPlayerCardTouchAction : MonoBehaviour
     {
+        private Coroutine m_DelaySendCoroutine;
+
         void Start()
         {
             // Each new instance starts from a closed pop-up and index 0, so the first tap on card
@@ -29,9 +31,6 @@ namespace GallaNix
         /// </summary>
         public IEnumerator DelaySendSimulatePressButton(LobbyItem item)
         {
-            // This builds a new iterator rather than finding the running one, so an earlier
-            // delayed send is not cancelled by it.
-            StopCoroutine(DelaySendSimulatePressButton(item));
             yield return new WaitForSeconds(0.5f);
             // Empty seats have no actual name, so no pop-up is asked for on them.
             if (item.playerDef.PlayerActualName != null)
@@ -57,6 +56,13 @@ namespace GallaNix
             var item = go.transform.GetComponentInParent<LobbyItem>();
             LobbyMenuManager.Instance.HoverClickedItem(item.ItemIndex);
 
+            // A pending delayed send from an earlier tap is dropped before this tap is handled.
+            if (m_DelaySendCoroutine != null)
+            {
+                StopCoroutine(m_DelaySendCoroutine);
+                m_DelaySendCoroutine = null;
+            }
+
             // A tap on a different card first closes any open pop-up with B, then moves the
             // selection and opens the pop-up after a delay.
             if (LobbyMenuManager.Instance.CurrentClickedIndex != item.ItemIndex)
@@ -81,7 +87,7 @@ namespace GallaNix
                     }
                 }
 
-                StartCoroutine(DelaySendSimulatePressButton(item));
+                m_DelaySendCoroutine = StartCoroutine(DelaySendSimulatePressButton(item));
             }
             else
             {
