@@ -62,21 +62,15 @@ namespace GallaNix {
 		}
 
 		/// <summary>
-		/// Returns 0 when this item's order is higher and 1 otherwise, never a negative value; a
-		/// null or wrong-typed obj throws.
+		/// Returns a negative, zero or positive value as this item's order is higher than, equal to
+		/// or lower than the other item's order; a null or wrong-typed obj throws.
 		/// </summary>
 		public int CompareTo(object obj) {
 			try {
 				int result;
 				UNOLocalLobbyMenuItem item = obj as UNOLocalLobbyMenuItem;
 
-				if (this.order > item.order) {
-					result = 0;
-				}
-
-				else{
-					result = 1;
-				}
+				result = item.order.CompareTo(this.order);
 
 				return result; 
 			}
