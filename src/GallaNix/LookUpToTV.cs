@@ -22,6 +22,8 @@ namespace GallaNix
         public GameObject CloseLeaderboardButton;
         private const string m_speedUpBtnLocalizationKey = "UI_MOBILE_CREDITS_SPEEDUP_PLAY_TIP";
         private const string m_resumeSpeedBtnLocalizationKey = "UI_MOBILE_CREDITS_RESUME_PLAY_TIP";
+        private string m_quitLabelText = null;
+        private int m_quitLabelFontSize;
 
         private Animator m_lookUpToTVAnimator;
         private UIPanel m_lookUpToTVPanel;
@@ -147,6 +149,11 @@ namespace GallaNix
                     break;
                 case LOOKUP_TV_TYPE.eEndOfRound:
                     m_QuitButton.SetActive(true);
+                    if (null != m_quitLabelText)
+                    {
+                        m_QuitButton.GetComponentInChildren<UILabel>().text = m_quitLabelText;
+                        m_QuitButton.GetComponentInChildren<UILabel>().fontSize = m_quitLabelFontSize;
+                    }
                     break;
                 case LOOKUP_TV_TYPE.eWaitingHost:
                 case LOOKUP_TV_TYPE.eWaitingHostFinishOnlineGame:
@@ -169,9 +176,14 @@ namespace GallaNix
                     break;
                 case LOOKUP_TV_TYPE.eContinue:
                     m_QuitButton.SetActive(true);
+                    if (null == m_quitLabelText)
+                    {
+                        m_quitLabelText = m_QuitButton.GetComponentInChildren<UILabel>().text;
+                        m_quitLabelFontSize = m_QuitButton.GetComponentInChildren<UILabel>().fontSize;
+                    }
                     m_QuitButton.GetComponentInChildren<UILabel>().text = LocalizationManager.Instance.GetTermTranslation("UI_TRIIAL_BUTTON_CONTINUE");
-                    // The Continue label and font size are never restored, so later EndOfRound
-                    // views reuse this text.
+                    // The original label and font size are kept so later EndOfRound views can
+                    // restore them.
                     m_QuitButton.GetComponentInChildren<UILabel>().fontSize = 90;
                     break;
                 case LOOKUP_TV_TYPE.eNormalWithController:
@@ -393,15 +405,15 @@ namespace GallaNix
                     m_currentCreditsPlayState = PL_MessageSyncCreditsOperation.CreditsOperaion.eSpeedup;
                     if (null != SpeedUpCreditsButton)
                     {
-                        // This sets the raw key string, not its translation.
-                        SpeedUpCreditsButton.transform.Find("Label").GetComponent<UILabel>().text = m_resumeSpeedBtnLocalizationKey;
+                        // This sets the translation of the resume key.
+                        SpeedUpCreditsButton.transform.Find("Label").GetComponent<UILabel>().text = LocalizationManager.Instance.GetTermTranslation(m_resumeSpeedBtnLocalizationKey);
                     }
                     break;
                 case PL_MessageSyncCreditsOperation.CreditsOperaion.eSpeedup:
                     m_currentCreditsPlayState = PL_MessageSyncCreditsOperation.CreditsOperaion.eNormal;
                     if (null != SpeedUpCreditsButton)
                     {
-                        SpeedUpCreditsButton.transform.Find("Label").GetComponent<UILabel>().text = m_speedUpBtnLocalizationKey;
+                        SpeedUpCreditsButton.transform.Find("Label").GetComponent<UILabel>().text = LocalizationManager.Instance.GetTermTranslation(m_speedUpBtnLocalizationKey);
                     }
                     break;
             }
@@ -484,7 +496,7 @@ namespace GallaNix
                 {
                     if (null != SpeedUpCreditsButton)
                     {
-                        SpeedUpCreditsButton.transform.Find("Label").GetComponent<UILabel>().text = m_speedUpBtnLocalizationKey;
+                        SpeedUpCreditsButton.transform.Find("Label").GetComponent<UILabel>().text = LocalizationManager.Instance.GetTermTranslation(m_speedUpBtnLocalizationKey);
                     }
                     SpeedUpCreditsButton.SetActive(true);
                 }
