@@ -96,10 +96,8 @@ namespace GallaNix
             //Insert variables into description
             if (desc.IndexOf("%d") > -1)
             {
-                // The requirement count comes from the first mission but is used to index the
-                // mission at m_order, so every mission needs at least as many requirements as the
-                // first; an empty list makes count - 1 negative and throws.
-                int count = this.m_titleData.MissionRequirements[0].Requirements.Count;
+                // An empty requirement list makes count - 1 negative and throws.
+                int count = this.m_titleData.MissionRequirements[m_order].Requirements.Count;
                 string addvar = this.m_titleData.MissionRequirements[m_order].Requirements[count - 1].Required.ToString();
                 // Every %d gets the same value, the last requirement's target.
                 translatedString = desc.Replace("%d", addvar);
@@ -118,7 +116,7 @@ namespace GallaNix
             this.m_scoreLabel.SetActive(true);
 
             //Icon Sprite Name
-            int count = this.m_titleData.MissionRequirements[0].Requirements.Count;
+            int count = this.m_titleData.MissionRequirements[m_order].Requirements.Count;
             this.m_missionSprite.GetComponent<UISprite>().spriteName = MedalSystemUtil.GetIconName(this.m_data.MissionPicURL);
             
             string desc = GallaNix.Localization.LocalizationManager.Instance.GetTermTranslation(m_data.Descrition, false, null);
