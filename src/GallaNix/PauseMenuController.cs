@@ -280,6 +280,7 @@ namespace GallaNix
             {
                 m_optionsPopup.ClosePopupMe();
                 m_optionsPopup = null;
+                IsTouchEnabled = true;
             }
         }
 
