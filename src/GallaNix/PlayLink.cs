@@ -154,8 +154,15 @@ namespace GallaNix{
             UnityEngine.Debug.Log("Playlink broadcast1 address :" + broadcastAddress.ToString());
             IPEndPoint broadcastIPEndPoint = new IPEndPoint(broadcastAddress, kPort);
 
-            m_socket.EnableBroadcast = true;
-            recv = m_socket.SendTo(Broad_cast_Message, 0, Broad_cast_Message.Length, SocketFlags.None, broadcastIPEndPoint);
+            try
+            {
+                m_socket.EnableBroadcast = true;
+                recv = m_socket.SendTo(Broad_cast_Message, 0, Broad_cast_Message.Length, SocketFlags.None, broadcastIPEndPoint);
+            }
+            catch (Exception e)
+            {
+                UnityEngine.Debug.LogException(e);
+            }
 
             Thread.Sleep(2000);
             UnityEngine.Debug.Log("Playlink stop UDP");
