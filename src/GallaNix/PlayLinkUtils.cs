@@ -94,7 +94,7 @@ namespace GallaNix {
             localSubnetMask = getLocalSubnetMask(null);
             localSubnetMaskTemp = localSubnetMask;
 
-            Debug.LogWarning("******* localIPAddress:" + localIPAddress.ToString());
+            Debug.LogWarning("******* localIPAddress:" + localIPAddress);
             Debug.LogWarning("******* localSubnetMask:" + localSubnetMask.ToString());
 
             return ipAddressList;
@@ -140,7 +140,9 @@ namespace GallaNix {
             foreach(IPAddress Address in HostInfo.AddressList) {
                 if(Address.AddressFamily == AddressFamily.InterNetwork) {
                     result = Address;
-                    break;
+                    if(!IPAddress.IsLoopback(Address)) {
+                        break;
+                    }
                 }
             }
 
