@@ -240,10 +240,10 @@ namespace GallaNix
                         // ignoreTimeScale keeps the fade running while the game is paused.
                         m_amountContainer.GetComponent<TweenAlpha>().ignoreTimeScale = true;
 
-                        // onFinished.Add runs on each call, so repeated calls add more callbacks
-                        // to the same tween.
+                        // onFinished is replaced on each call, so only the latest callback
+                        // stays on the tween.
                         EventDelegate ed = new EventDelegate(SetStatusCurrent);
-                        m_amountContainer.GetComponent<TweenAlpha>().onFinished.Add(ed);
+                        EventDelegate.Set(m_amountContainer.GetComponent<TweenAlpha>().onFinished, ed);
                         m_amountContainer.GetComponent<TweenAlpha>().Play(true);
                         
                     }
@@ -276,7 +276,7 @@ namespace GallaNix
                         m_amountContainer.GetComponent<TweenAlpha>().ignoreTimeScale = true;
 
                         EventDelegate ed = new EventDelegate(SetStatusOther);
-                        m_amountContainer.GetComponent<TweenAlpha>().onFinished.Add(ed);
+                        EventDelegate.Set(m_amountContainer.GetComponent<TweenAlpha>().onFinished, ed);
                         m_amountContainer.GetComponent<TweenAlpha>().Play(true);
 
                         
