@@ -155,10 +155,15 @@ namespace GallaNix
                 ProcessMemberPlayerConnected();
             }
 
-            ao = SceneManager.LoadSceneAsync("MainScene");
-            // Scene activation is held back so the switch waits for the console as well.
-            ao.allowSceneActivation = false;
-            ao.priority = 4;
+            // A held-back load cannot be cancelled, so one left pending when the host went to the
+            // lobby is taken up again rather than queued behind.
+            if (ao == null || ao.isDone)
+            {
+                ao = SceneManager.LoadSceneAsync("MainScene");
+                // Scene activation is held back so the switch waits for the console as well.
+                ao.allowSceneActivation = false;
+                ao.priority = 4;
+            }
 
             // With activation disabled Unity stops progress at 0.9, so this is the "loaded but not
             // active" point; waiting for 1.0 would never finish.
