@@ -155,7 +155,7 @@ namespace GallaNix
                 }
             }
 
-            float progress = ((float)unlockedCount / (float)totalCount);
+            float progress = totalCount > 0 ? ((float)unlockedCount / (float)totalCount) : 0f;
             // Rounds to four decimals. For 1 of 3: 0.33333 gives 3333.33 + 0.5 = 3333.83, cast to
             // 3333, result 0.3333. For 2 of 3 the result is 0.6667.
             progress = (int)(10000 * progress + 0.5);
@@ -180,7 +180,7 @@ namespace GallaNix
                 }
             }
 
-            float progress = ((float)unlockedCount / (float)totalCount);
+            float progress = totalCount > 0 ? ((float)unlockedCount / (float)totalCount) : 0f;
             progress = (int)(10000 * progress + 0.5);
             progress /= 10000.0f;
 
