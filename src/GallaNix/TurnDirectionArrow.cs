@@ -118,6 +118,12 @@ namespace GallaNix
                         m_reverseArrow.GetComponentInChildren<Renderer>().material.SetColor("_TintColor", new Color(arrowColor.r, arrowColor.g, arrowColor.b, 0));
                         m_reverseArrow.GetComponentInChildren<Renderer>().material.DOFade(0.5f, "_TintColor", 1f).SetDelay(0.5f);
                     }
+                    else
+                    {
+                        Material reverseMaterial = m_reverseArrow.GetComponentInChildren<Renderer>().material;
+                        Color reverseColor = reverseMaterial.GetColor("_TintColor");
+                        reverseMaterial.SetColor("_TintColor", new Color(reverseColor.r, reverseColor.g, reverseColor.b, 0.5f));
+                    }
                 }
             }
             else
@@ -131,6 +137,12 @@ namespace GallaNix
                         m_reverseArrow.SetActive(false);
                         m_arrow.GetComponentInChildren<Renderer>().material.SetColor("_TintColor", new Color(arrowColor.r, arrowColor.g, arrowColor.b, 0));
                         m_arrow.GetComponentInChildren<Renderer>().material.DOFade(0.5f, "_TintColor", 1f).SetDelay(0.5f);
+                    }
+                    else
+                    {
+                        Material arrowMaterial = m_arrow.GetComponentInChildren<Renderer>().material;
+                        Color shownColor = arrowMaterial.GetColor("_TintColor");
+                        arrowMaterial.SetColor("_TintColor", new Color(shownColor.r, shownColor.g, shownColor.b, 0.5f));
                     }
                 }
             }
