@@ -96,9 +96,9 @@ namespace GallaNix
                 }
                 string trigger = "Choose" + animationTriggerName;
                 transform.GetComponent<Animator>().SetTrigger(trigger);
-                // The wait uses the length of the state playing now, read on the same frame the
-                // trigger is set, not the length of the triggered clip.
-                StartCoroutine(removeThis(transform.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length));
+                // The wait uses the length of the triggered clip, read once the animator has taken
+                // the trigger.
+                StartCoroutine(removeAfterTrigger());
             }
             
         }
@@ -129,6 +129,16 @@ namespace GallaNix
                 // Cleared after the call so the handler fires at most once.
                 OnChooseColor = null;
             }
+        }
+
+        private IEnumerator removeAfterTrigger()
+        {
+            Animator animator = transform.GetComponent<Animator>();
+            yield return null;
+            AnimatorStateInfo stateInfo = animator.IsInTransition(0)
+                ? animator.GetNextAnimatorStateInfo(0)
+                : animator.GetCurrentAnimatorStateInfo(0);
+            yield return StartCoroutine(removeThis(stateInfo.length));
         }
 
         private IEnumerator removeThis(float _waitTime)

@@ -167,6 +167,10 @@ namespace UnityEngine
 
         public bool IsInTransition(int layerIndex) { return false; }
 
+        // No state ever blends into another here (IsInTransition is false), so, as outside a transition,
+        // there is no next state.
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
+
         public T GetBehaviour<T>() where T : StateMachineBehaviour
         {
             return States.SelectMany(s => BehavioursOf(s.name)).OfType<T>().FirstOrDefault();
