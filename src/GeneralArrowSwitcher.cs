@@ -380,7 +380,8 @@ public class GeneralArrowSwitcher : MonoBehaviour {
             // Arrows rest at 1.1 and shrink to 0.9 over 0.1 s when pressed.
             leftArrow.transform.localScale = new Vector3(1.1f, 1.1f, 1f);
             // Reuses an existing TweenScale so that repeated calls do not stack components.
-            var tweenScale = leftArrow.transform.GetComponent<TweenScale>() ?? leftArrow.transform.gameObject.AddComponent<TweenScale>();
+            var tweenScale = leftArrow.transform.GetComponent<TweenScale>();
+            if (tweenScale == null) tweenScale = leftArrow.transform.gameObject.AddComponent<TweenScale>();
             tweenScale.enabled = false;
             tweenScale.from = new Vector3(1.1f, 1.1f, 1f);
             tweenScale.to = new Vector3(0.9f, 0.9f, 1f);
@@ -391,7 +392,8 @@ public class GeneralArrowSwitcher : MonoBehaviour {
         if (rightArrow != null)
         {
             rightArrow.transform.localScale = new Vector3(1.1f, 1.1f, 1f);
-            var tweenScale = rightArrow.transform.GetComponent<TweenScale>() ?? rightArrow.transform.gameObject.AddComponent<TweenScale>();
+            var tweenScale = rightArrow.transform.GetComponent<TweenScale>();
+            if (tweenScale == null) tweenScale = rightArrow.transform.gameObject.AddComponent<TweenScale>();
             tweenScale.enabled = false;
             tweenScale.from = new Vector3(1.1f, 1.1f, 1f);
             tweenScale.to = new Vector3(0.9f, 0.9f, 1f);
