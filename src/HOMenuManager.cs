@@ -1033,8 +1033,11 @@ public class HOMenuManager : MonoBehaviour
 				TweenPosition.Begin(this.gameObject, 0.25f, initPos + new Vector3(0.0f, 0.0f, 2.0f));
 			}
 
-			UIPanel panel = activeSubMenuObj.GetComponentInChildren<UIPanel>();
-			TweenAlpha.Begin(panel.gameObject, 0.25f, 0f);
+			if (activeSubMenuObj != null)
+			{
+				UIPanel panel = activeSubMenuObj.GetComponentInChildren<UIPanel>();
+				TweenAlpha.Begin(panel.gameObject, 0.25f, 0f);
+			}
 		}
 
 		StartCoroutine(Misc.DelayToInvokeDo(
