@@ -146,17 +146,17 @@ public class Houserule : MonoBehaviour
             m_enableGO.SetActive(true);
 
             m_disableGO.SetActive(false);
-			m_highlightEnableGO.SetActive(false);
+			m_highlightEnableGO.SetActive(m_isFocused);
         }
         else
         {
             m_enableGO.SetActive(false);
             
             m_disableGO.SetActive(true);
-			m_highlightEnableGO.SetActive(false);
+			m_highlightDisableGO.SetActive(m_isFocused);
         }
 
-		if(OnShowHouseruleDescriptionEvent != null)
+		if(m_isFocused && OnShowHouseruleDescriptionEvent != null)
 		{
 			OnShowHouseruleDescriptionEvent(m_descriptionKey);
 		}
@@ -200,7 +200,7 @@ public class Houserule : MonoBehaviour
 			m_lockGO.SetActive(false);
 		}
 
-		if(OnShowHouseruleLockStateEvent != null)
+		if(m_isFocused && OnShowHouseruleLockStateEvent != null)
 		{
 			OnShowHouseruleLockStateEvent(m_isLocked);
 		}
