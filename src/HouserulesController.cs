@@ -115,7 +115,7 @@ public class HouserulesController : MonoBehaviour
 
         // Reached when the hover stays inside the current row. The old tile is blurred before the
         // index changes, so only one tile shows focus at a time.
-        if (go != m_scoreLimit)
+        if (m_currentAction == EAction.SelectHouserule && go != m_scoreLimit)
         {
             m_houserules[m_currentHouseruleIndex].GetComponent<Houserule>().SetBlur();
             m_currentHouseruleIndex = m_houserules.FindIndex(x => x == go);
