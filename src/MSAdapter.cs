@@ -258,7 +258,7 @@ public class MSAdapter
 
     public bool is2v2Default()
     {
-        return m_gameSettingIns.IsCollaborate();
+        return !m_gameSettingIns.IsCollaborate();
     }
 
     public void set2v2Default()
