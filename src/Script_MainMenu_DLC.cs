@@ -15,8 +15,13 @@ public class Script_MainMenu_DLC : MenuItemBase
 
     void Start()
     {
-        // The listener is added in Start and never removed here.
+        // The listener is added in Start and removed in OnDestroy.
         NetworksManager.Instance.AddMessageListener(1, OnRecvConsoleMessages);
+    }
+
+    void OnDestroy()
+    {
+        NetworksManager.Instance.RemoveMessageListener(1, OnRecvConsoleMessages);
     }
 
     void onSpawn()
