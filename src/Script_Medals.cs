@@ -15,6 +15,7 @@ public class Script_Medals : MenuItemBase
 
     void OnItemPressed()
     {
+        MenuManager.Instance.beforeMenuHiddenByValidateCallBack -= new MenuManager.beforeMenuHiddenCallBackDelegate(ValidationProcess);
         MenuManager.Instance.beforeMenuHiddenByValidateCallBack += new MenuManager.beforeMenuHiddenCallBackDelegate(ValidationProcess);
     }
 
@@ -23,6 +24,7 @@ public class Script_Medals : MenuItemBase
     /// </summary>
     private void ValidationProcess()
     {
+        MenuManager.Instance.beforeMenuHiddenByValidateCallBack -= new MenuManager.beforeMenuHiddenCallBackDelegate(ValidationProcess);
         TitleXPSystem.Instance.ResetAllMobileTitleData();
         string str = MenuManager.Instance.currentMenu.MenuID;
 
