@@ -380,6 +380,18 @@ namespace UIFramework
 							updateUICameraActive();
 						}
 					}
+					else
+					{
+						BaseContext[] remaining = m_currentAllOpenedViews.ToArray();
+						m_currentAllOpenedViews.Clear();
+						for(int i = remaining.Length - 1; i >= 0; --i)
+						{
+							if(remaining[i] != context)
+							{
+								m_currentAllOpenedViews.Push(remaining[i]);
+							}
+						}
+					}
 				}
 				else
 				{
