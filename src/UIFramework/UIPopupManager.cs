@@ -232,12 +232,11 @@ namespace UIFramework
 
 
         /// <summary>
-        /// Starts at 0, so negative priorities are never selected as the top while the dictionary
-        /// is non-empty; with only priority -1 open, this returns 0 and no pop-up is shown.
+        /// Returns the highest priority that has an open pop-up, negative priorities included.
         /// </summary>
         private int getTopPriority()
         {
-            int priority = 0;
+            int priority = int.MinValue;
             foreach (KeyValuePair<int, List<PopupBaseContext>> pair in m_currentAllPopups)
             {
                 if (pair.Key > priority)
