@@ -169,7 +169,9 @@ public class progressBarManager : MonoBehaviour {
 		_target.value = _value;
 
 		// 设置value同步到服务器
-		Evt_SetValueToServer(_target.value);
+		if(Evt_SetValueToServer != null){
+			Evt_SetValueToServer(_target.value);
+		}
 
 		if(Evt_OnValueChangedByPlayer != null){
 			Evt_OnValueChangedByPlayer();
@@ -199,7 +201,9 @@ public class progressBarManager : MonoBehaviour {
 		_target.value = _newValue;
 		
 		// 设置value同步到服务器
-		Evt_SetValueToServer (_target.value);
+		if(Evt_SetValueToServer != null){
+			Evt_SetValueToServer (_target.value);
+		}
 		
 		if(Evt_OnValueChangedByPlayer != null){
 			Evt_OnValueChangedByPlayer();
