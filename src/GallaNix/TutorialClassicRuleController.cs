@@ -136,8 +136,9 @@ namespace GallaNix
             if (button.isEnabled)
             {
                 //play arrow animation
+                View.rightArrow.transform.DOComplete();
                 var orgScale = View.rightArrow.transform.localScale;
-                var seq = DOTween.Sequence();
+                var seq = DOTween.Sequence().SetTarget(View.rightArrow.transform);
                 // Shrinks to 0.4 over 0.1 s, then returns to the scale read before the tween, 0.2
                 // s in all.
                 seq.Append(View.rightArrow.transform.DOScale(new Vector3(0.4f, 0.4f, 0.4f), 0.1f));
@@ -162,8 +163,9 @@ namespace GallaNix
             if (button.isEnabled)
             {
                 //play arrow animation
+                View.leftArrow.transform.DOComplete();
                 var orgScale = View.leftArrow.transform.localScale;
-                var seq = DOTween.Sequence();
+                var seq = DOTween.Sequence().SetTarget(View.leftArrow.transform);
                 seq.Append(View.leftArrow.transform.DOScale(new Vector3(0.4f, 0.4f, 0.4f), 0.1f));
                 seq.Append(View.leftArrow.transform.DOScale(orgScale, 0.1f));
             }
