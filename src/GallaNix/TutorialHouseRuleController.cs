@@ -134,8 +134,9 @@ namespace GallaNix
             if (button.isEnabled)
             {
                 //play arrow animation
+                View.rightArrow.transform.DOComplete();
                 var orgScale = View.rightArrow.transform.localScale;
-                var seq = DOTween.Sequence();
+                var seq = DOTween.Sequence().SetTarget(View.rightArrow.transform);
                 seq.Append(View.rightArrow.transform.DOScale(new Vector3(0.4f, 0.4f, 0.4f), 0.1f));
                 seq.Append(View.rightArrow.transform.DOScale(orgScale, 0.1f));
             }
@@ -152,8 +153,9 @@ namespace GallaNix
             if (button.isEnabled)
             {
                 //play arrow animation
+                View.leftArrow.transform.DOComplete();
                 var orgScale = View.leftArrow.transform.localScale;
-                var seq = DOTween.Sequence();
+                var seq = DOTween.Sequence().SetTarget(View.leftArrow.transform);
                 seq.Append(View.leftArrow.transform.DOScale(new Vector3(0.4f, 0.4f, 0.4f), 0.1f));
                 seq.Append(View.leftArrow.transform.DOScale(orgScale, 0.1f));
             }
