@@ -71,7 +71,16 @@ namespace GallaNix
 					
 					if(ctx != null)
 					{
-						ctx.onUpdateName(m_EnterNameLabel.text, true);
+						// An untouched localized placeholder is not a name, so it is not saved.
+						if(string.IsNullOrEmpty(m_EnterNameInput.value)
+							&& m_EnterNameInput.defaultText == LocalizationManager.Instance.GetTermTranslation("UI_MOBILE_MENU_ENTERNAME"))
+						{
+							ctx.onClickBack();
+						}
+						else
+						{
+							ctx.onUpdateName(m_EnterNameLabel.text, true);
+						}
 					}
 				}
 				else if (m_CloseButton == _newValue)
