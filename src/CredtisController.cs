@@ -17,7 +17,7 @@ public class CredtisController : MonoBehaviour {
 	void OnEnable()
 	{
 		//add isSync Finish message Listener
-		SimpleSingleton<NetworksManager>.Instance.AddMessageListener(46, OnRecvSyncCreditsFinishedMsg);
+		SimpleSingleton<NetworksManager>.Instance.AddMessageListener((ushort)MessageId.SyncCreditsPlayFinished, OnRecvSyncCreditsFinishedMsg);
 
 		//show lookup to tv 
 		GallaNix.MainMenu3DEmbeddedContext mainmenu3DCtx = (GallaNix.MainMenu3DEmbeddedContext)UIFramework.UIManager.Instance.GetViewContextByViewName(UIFramework.eUIViewName.MainMenu3DEmbeddedView);
@@ -35,9 +35,9 @@ public class CredtisController : MonoBehaviour {
 	 */
 	public void PressSpeedUpCreditsBtn(PL_MessageSyncCreditsOperation.CreditsOperaion _currentPlayState)
 	{
-		// Message 52 carries the requested playback state; the input fields are sent empty.
+		// The message carries the requested playback state; the input fields are sent empty.
 		SimpleSingleton<NetworksManager>.Instance.SendData(
-			52,
+			(ushort)MessageId.SyncCreditsOperation,
 			new PL_MessageSyncCreditsOperation(_currentPlayState, GamepadInput.GamePad.Button.None, GamepadInput.GamePad.Trigger.None, GamepadInput.GamePad.Axis.None, 0, 0));
 	}
 
@@ -60,7 +60,7 @@ public class CredtisController : MonoBehaviour {
 	 */
 	private void ClearUp()
 	{
-		SimpleSingleton<NetworksManager>.Instance.RemoveMessageListener(46);
+		SimpleSingleton<NetworksManager>.Instance.RemoveMessageListener((ushort)MessageId.SyncCreditsPlayFinished);
 		
 		GallaNix.MainMenu3DEmbeddedContext mainmenu3DCtx = (GallaNix.MainMenu3DEmbeddedContext)UIFramework.UIManager.Instance.GetViewContextByViewName(UIFramework.eUIViewName.MainMenu3DEmbeddedView);
 		if(mainmenu3DCtx!=null)
@@ -75,7 +75,7 @@ public class CredtisController : MonoBehaviour {
 		if(_msg!=null && _msg.GetType() == typeof(bool)) {
 			PL_MessageBase msg = new PL_MessageBase(GamepadInput.GamePad.Button.None, GamepadInput.GamePad.Trigger.None, GamepadInput.GamePad.Axis.None, 0, 0);
 			// The listener is removed only after this message is sent to the TV.
-			SimpleSingleton<NetworksManager>.Instance.SendData(0, msg);
+			SimpleSingleton<NetworksManager>.Instance.SendData((ushort)MessageId.SimulationControllerInput, msg);
 			ClearUp();	
 			HOMenuManager.Instance.BackBtnHandler();
 

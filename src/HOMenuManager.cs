@@ -483,9 +483,9 @@ public class HOMenuManager : MonoBehaviour
 					PL_MessageBase playLinkMsgBackBtn = new PL_MessageBase (GamepadInput.GamePad.Button.B, GamepadInput.GamePad.Trigger.None, GamepadInput.GamePad.Axis.None);
 					currentSyn = playLinkMsgBackBtn.CurrentSyn;
 					
-					// Each button press is mirrored to connected device 0 as a gamepad button (B
-					// back, Y default, A next) before it is handled locally.
-					SimpleSingleton<NetworksManager>.Instance.SendData (0, playLinkMsgBackBtn);
+					// Each button press is mirrored to the console as a gamepad button (B back, Y
+					// default, A next) before it is handled locally.
+					SimpleSingleton<NetworksManager>.Instance.SendData ((ushort)MessageId.SimulationControllerInput, playLinkMsgBackBtn);
 
 					BackBtnHandler();
 				} break;
@@ -495,7 +495,7 @@ public class HOMenuManager : MonoBehaviour
 					PL_MessageBase playLinkMsgDeafaultBtn = new PL_MessageBase (GamepadInput.GamePad.Button.Y, GamepadInput.GamePad.Trigger.None, GamepadInput.GamePad.Axis.None);
 					currentSyn = playLinkMsgDeafaultBtn.CurrentSyn;
 					
-					SimpleSingleton<NetworksManager>.Instance.SendData (0, playLinkMsgDeafaultBtn);
+					SimpleSingleton<NetworksManager>.Instance.SendData ((ushort)MessageId.SimulationControllerInput, playLinkMsgDeafaultBtn);
 
 				    // Default resets only the Settings or Chat containers. In any other submenu it
 				    // only sends the message.
@@ -517,7 +517,7 @@ public class HOMenuManager : MonoBehaviour
 					PL_MessageBase playLinkMsgNextBtn = new PL_MessageBase (GamepadInput.GamePad.Button.A, GamepadInput.GamePad.Trigger.None, GamepadInput.GamePad.Axis.None);
 					currentSyn = playLinkMsgNextBtn.CurrentSyn;
 
-					SimpleSingleton<NetworksManager>.Instance.SendData (0, playLinkMsgNextBtn);
+					SimpleSingleton<NetworksManager>.Instance.SendData ((ushort)MessageId.SimulationControllerInput, playLinkMsgNextBtn);
 				} break;
 
 				default:

@@ -16,12 +16,12 @@ public class Script_MainMenu_DLC : MenuItemBase
     void Start()
     {
         // The listener is added in Start and removed in OnDestroy.
-        NetworksManager.Instance.AddMessageListener(1, OnRecvConsoleMessages);
+        NetworksManager.Instance.AddMessageListener((ushort)MessageId.ClickMainMenuCard, OnRecvConsoleMessages);
     }
 
     void OnDestroy()
     {
-        NetworksManager.Instance.RemoveMessageListener(1, OnRecvConsoleMessages);
+        NetworksManager.Instance.RemoveMessageListener((ushort)MessageId.ClickMainMenuCard, OnRecvConsoleMessages);
     }
 
     void onSpawn()

@@ -26,12 +26,12 @@ public class Script_MainMenu_Multiplayers : MenuItemBase
     
     void Awake()
     {
-        // Added in Awake and removed in OnDestroy, so each message 32 goes to live items only.
-        NetworksManager.Instance.AddMessageListener(32, OnRecvConsolePreValidateResult);
+        // Added in Awake and removed in OnDestroy, so each pre-validate result goes to live items only.
+        NetworksManager.Instance.AddMessageListener((ushort)MessageId.MainMenuCardPreValidate, OnRecvConsolePreValidateResult);
     }
     void OnDestroy()
     {
-        NetworksManager.Instance.RemoveMessageListener(32, OnRecvConsolePreValidateResult);
+        NetworksManager.Instance.RemoveMessageListener((ushort)MessageId.MainMenuCardPreValidate, OnRecvConsolePreValidateResult);
     }
 
     void OnItemPressed()
@@ -67,11 +67,11 @@ public class Script_MainMenu_Multiplayers : MenuItemBase
 
 
     /// <summary>
-    /// Hooks message 34 to the MenuManager handler every time validation runs.
+    /// Hooks the go-validate result to the MenuManager handler every time validation runs.
     /// </summary>
     private void CheckOnChooseMultiplayer()
     {
-        NetworksManager.Instance.AddMessageListener(34, MenuManager.Instance.OnRecvConsoleGoValidateResult);
+        NetworksManager.Instance.AddMessageListener((ushort)MessageId.MenuGoValidateResult, MenuManager.Instance.OnRecvConsoleGoValidateResult);
     }
 
     IEnumerator ValidateFailureCallBackGo()

@@ -183,9 +183,8 @@ public class progressBarManager : MonoBehaviour {
 		_data.CurrentOperateObjName = this.transform.parent.gameObject.name;
 		_data.CurrentProgressBarValue = _value;
 		
-		// Sends the parent's name and the value so other players can update the same bar. Message
-		// id 8 is used here.
-		Valdemex.Util.SimpleSingleton<GallaNix.NetworksManager>.Instance.SendData (8, _data);
+		// Sends the parent's name and the value so other players can update the same bar.
+		Valdemex.Util.SimpleSingleton<GallaNix.NetworksManager>.Instance.SendData ((UInt16)GallaNix.MessageId.ClickHelpOption, _data);
 	}
 
 	// 滑动的时候如果比较快的话不能实时获取数据，因此需要单独判定

@@ -85,9 +85,8 @@ namespace GallaNix
             // Nothing is sent or saved when the index is unchanged.
             if (l_myIdx != _avatarIndex)
             {
-                // Message 36 carries the avatar index to the other players before it is stored
-                // locally.
-                SimpleSingleton<NetworksManager>.Instance.SendData(36, _avatarIndex);
+                // The avatar index is sent before it is stored locally.
+                SimpleSingleton<NetworksManager>.Instance.SendData((ushort)MessageId.MobileSend_SyncPlayerAvatar, _avatarIndex);
                 SaveData.Instance.SetValue(SaveDataKeys.PlayerChosenAvatarIndex, _avatarIndex);
                 SaveData.Instance.Save();
             }
@@ -102,8 +101,7 @@ namespace GallaNix
             // A missing stored name reads as null, so any new name is sent.
             if(oldName != _name)
             {
-                // Message 35 carries the new name.
-                SimpleSingleton<NetworksManager>.Instance.SendData(35, _name);
+                SimpleSingleton<NetworksManager>.Instance.SendData((ushort)MessageId.MobileSend_SyncPlayerName, _name);
                 SaveData.Instance.SetValue(SaveDataKeys.PlayerEnterName, _name);
                 SaveData.Instance.Save();
             }

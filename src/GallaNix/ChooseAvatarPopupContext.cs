@@ -65,7 +65,7 @@ namespace GallaNix {
             
             if (l_myIdx != _avatarIndex)
             {
-                SimpleSingleton<NetworksManager>.Instance.SendData(36, _avatarIndex);
+                SimpleSingleton<NetworksManager>.Instance.SendData((ushort)MessageId.MobileSend_SyncPlayerAvatar, _avatarIndex);
                 SaveData.Instance.SetValue(SaveDataKeys.PlayerChosenAvatarIndex, _avatarIndex);
                 SaveData.Instance.Save();
             }

@@ -65,8 +65,8 @@ namespace GallaNix {
             // null.
             if(oldName != _name)
             {
-                // Message 35 sends the name to the other players before it is saved locally.
-                SimpleSingleton<NetworksManager>.Instance.SendData(35, _name);
+                // The name is sent before it is saved locally.
+                SimpleSingleton<NetworksManager>.Instance.SendData((ushort)MessageId.MobileSend_SyncPlayerName, _name);
                 SaveData.Instance.SetValue(SaveDataKeys.PlayerEnterName, _name);
                 SaveData.Instance.Save();
             }

@@ -37,7 +37,7 @@ namespace GallaNix
             {
                 // LeftShoulder is the button press that opens the player-card pop-up here.
                 PL_MessageBase _msg = new PL_MessageBase(GamePad.Button.LeftShoulder, GamePad.Trigger.None, GamePad.Axis.None);
-                Valdemex.Util.SimpleSingleton<NetworksManager>.Instance.SendData(0, _msg);
+                Valdemex.Util.SimpleSingleton<NetworksManager>.Instance.SendData((ushort)MessageId.SimulationControllerInput, _msg);
                 LobbyMenuManager.Instance.IsPlayerCardPopUpExist = true;
             }
         }
@@ -70,12 +70,11 @@ namespace GallaNix
                 if (LobbyMenuManager.Instance.IsPlayerCardPopUpExist)
                 {
                     PL_MessageBase _msgB = new PL_MessageBase(GamePad.Button.B, GamePad.Trigger.None, GamePad.Axis.None);
-                    Valdemex.Util.SimpleSingleton<NetworksManager>.Instance.SendData(0, _msgB);
+                    Valdemex.Util.SimpleSingleton<NetworksManager>.Instance.SendData((ushort)MessageId.SimulationControllerInput, _msgB);
                     LobbyMenuManager.Instance.IsPlayerCardPopUpExist = false;
                 }
                 PL_MessageMainMenuCard _msgM = new PL_MessageMainMenuCard(item.ItemIndex, GamePad.Button.None, GamePad.Trigger.None, GamePad.Axis.None);
-                // Channel 1 carries the card selection, while button presses go on channel 0.
-                Valdemex.Util.SimpleSingleton<NetworksManager>.Instance.SendData(1, _msgM);
+                Valdemex.Util.SimpleSingleton<NetworksManager>.Instance.SendData((ushort)MessageId.ClickMainMenuCard, _msgM);
                 if (item.playerDef.PlayerActualName != null)
                 {
                     MainMenu3DEmbeddedContext _context = UIFramework.UIManager.Instance.GetViewContextByViewName(UIFramework.eUIViewName.MainMenu3DEmbeddedView) as MainMenu3DEmbeddedContext;
@@ -104,14 +103,14 @@ namespace GallaNix
                         }
 
                         PL_MessageBase _msg = new PL_MessageBase(GamePad.Button.LeftShoulder, GamePad.Trigger.None, GamePad.Axis.None);
-                        Valdemex.Util.SimpleSingleton<NetworksManager>.Instance.SendData(0, _msg);
+                        Valdemex.Util.SimpleSingleton<NetworksManager>.Instance.SendData((ushort)MessageId.SimulationControllerInput, _msg);
                         LobbyMenuManager.Instance.IsPlayerCardPopUpExist = true;
                     }
                 }
                 else
                 {
                     PL_MessageBase _msgB = new PL_MessageBase(GamePad.Button.B, GamePad.Trigger.None, GamePad.Axis.None);
-                    Valdemex.Util.SimpleSingleton<NetworksManager>.Instance.SendData(0, _msgB);
+                    Valdemex.Util.SimpleSingleton<NetworksManager>.Instance.SendData((ushort)MessageId.SimulationControllerInput, _msgB);
                     LobbyMenuManager.Instance.IsPlayerCardPopUpExist = false;
                 }
             }

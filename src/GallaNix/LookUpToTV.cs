@@ -239,7 +239,7 @@ namespace GallaNix
                 // a confirm popup.
                 PL_MessageBase messageBase = new PL_MessageBase(GamepadInput.GamePad.Button.B, GamepadInput.GamePad.Trigger.None, GamepadInput.GamePad.Axis.None);
 
-                SimpleSingleton<NetworksManager>.Instance.SendData(0, messageBase);
+                SimpleSingleton<NetworksManager>.Instance.SendData((ushort)MessageId.SimulationControllerInput, messageBase);
             }
             else
             {

@@ -396,16 +396,16 @@ namespace GallaNix
         //------------------------------------------------------------------------------------
         private void registerMessageHandle()
         {
-            // Message 102 carries the chosen option from the network; 28 forces the menu closed
-            // when a player drops out.
-            SimpleSingleton<NetworksManager>.Instance.AddMessageListener(102, onGameOptionHandle);
-            SimpleSingleton<NetworksManager>.Instance.AddMessageListener(28, OnRecvForceClosePauseMenu4Dropout);
+            // The game option message carries the chosen option from the network; the drop-out
+            // notice forces the menu closed when a player drops out.
+            SimpleSingleton<NetworksManager>.Instance.AddMessageListener((int)ePL_MessageType.eGameOption, onGameOptionHandle);
+            SimpleSingleton<NetworksManager>.Instance.AddMessageListener((int)ePL_MessageType.eRoomPlayerLeave, OnRecvForceClosePauseMenu4Dropout);
         }
 
         private void unregisterMessageHandle()
         {
-            SimpleSingleton<NetworksManager>.Instance.RemoveMessageListener(102, onGameOptionHandle);
-            SimpleSingleton<NetworksManager>.Instance.RemoveMessageListener(28, OnRecvForceClosePauseMenu4Dropout);
+            SimpleSingleton<NetworksManager>.Instance.RemoveMessageListener((int)ePL_MessageType.eGameOption, onGameOptionHandle);
+            SimpleSingleton<NetworksManager>.Instance.RemoveMessageListener((int)ePL_MessageType.eRoomPlayerLeave, OnRecvForceClosePauseMenu4Dropout);
         }
 
         /// <summary>

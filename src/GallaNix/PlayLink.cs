@@ -270,7 +270,7 @@ namespace GallaNix{
 
         IEnumerator HeartBeat() {
             while(!m_stopTcp) {
-                uint idx = Valdemex.Util.SimpleSingleton<NetworksManager>.Instance.SendData(9, m_heatbeatMessage);
+                uint idx = Valdemex.Util.SimpleSingleton<NetworksManager>.Instance.SendData((UInt16)MessageId.HeartBeat, m_heatbeatMessage);
                 UnityEngine.Debug.Log("HeartBeat - send:" + idx + "," + (Time.realtimeSinceStartup - m_heartbeatStamp));
                 m_heartbeatMessage = idx + "," + (Time.realtimeSinceStartup - m_heartbeatStamp);
                 m_heartbeatStamp = Time.realtimeSinceStartup;

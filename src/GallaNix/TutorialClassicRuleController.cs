@@ -148,7 +148,7 @@ namespace GallaNix
 	        PL_MessageHelpOption msgHelpOption = new PL_MessageHelpOption();
 	        // 1 means forward; the left arrow sends 0.
 	        msgHelpOption.CurrentOperation = 1;
-	        SimpleSingleton<NetworksManager>.Instance.SendData(8, msgHelpOption);
+	        SimpleSingleton<NetworksManager>.Instance.SendData((UInt16)MessageId.ClickHelpOption, msgHelpOption);
         }
 
         public void OnLeftArrowClick()
@@ -172,7 +172,7 @@ namespace GallaNix
 			
 	        PL_MessageHelpOption msgHelpOption = new PL_MessageHelpOption();
 	        msgHelpOption.CurrentOperation = 0;
-	        SimpleSingleton<NetworksManager>.Instance.SendData(8, msgHelpOption);
+	        SimpleSingleton<NetworksManager>.Instance.SendData((UInt16)MessageId.ClickHelpOption, msgHelpOption);
         }
 
         void ShowPage(int pageNumber)

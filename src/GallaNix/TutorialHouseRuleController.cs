@@ -103,13 +103,13 @@ namespace GallaNix
                 {
                     PL_MessageHelpOption msgHelpOption = new PL_MessageHelpOption();
                     msgHelpOption.CurrentOperation = 0;
-                    SimpleSingleton<NetworksManager>.Instance.SendData(8, msgHelpOption);
+                    SimpleSingleton<NetworksManager>.Instance.SendData((UInt16)MessageId.ClickHelpOption, msgHelpOption);
                 }
                 else if (_targetObj == View.rightArrow)
                 {
                     PL_MessageHelpOption msgHelpOption = new PL_MessageHelpOption();
                     msgHelpOption.CurrentOperation = 1;
-                    SimpleSingleton<NetworksManager>.Instance.SendData(8, msgHelpOption);
+                    SimpleSingleton<NetworksManager>.Instance.SendData((UInt16)MessageId.ClickHelpOption, msgHelpOption);
                 }
             }
         }
