@@ -36,13 +36,13 @@ namespace GallaNix
         {
             base.OpenView();
 
-            showEpilepsyWarning();
+            startSplashScreen();
         } 
 
         /// <summary>
         /// Sets the fade to 1 → 0 over 0.25 s, played once, and starts the logo sequence.
         /// </summary>
-        private void showEpilepsyWarning()
+        private void startSplashScreen()
         {
             transform.Find("EpilepsyWarning").gameObject.SetActive(false);
 
