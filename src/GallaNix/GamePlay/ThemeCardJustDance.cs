@@ -124,23 +124,23 @@ namespace GallaNix.GamePlay
             this.JustDanceCardGUIDs.Clear();
             // Bit 0 enables GetDown, bit 1 HotNumber, bit 2 CrossFade and bit 3 Invader. For
             // example a mask of 5 adds GetDown and then CrossFade. Higher bits are ignored.
-            int num = currentThemeCardIdx & 1;
-            int num2 = (int)(currentThemeCardIdx >> 1) & 1;
-            int num3 = (int)(currentThemeCardIdx >> 2) & 1;
-            int num4 = (int)(currentThemeCardIdx >> 3) & 1;
-            if (num != 0)
+            int getDownOn = currentThemeCardIdx & 1;
+            int hotNumberOn = (currentThemeCardIdx >> 1) & 1;
+            int crossFadeOn = (currentThemeCardIdx >> 2) & 1;
+            int invaderOn = (currentThemeCardIdx >> 3) & 1;
+            if (getDownOn != 0)
             {
                 this.JustDanceCardGUIDs.Add(ThemeCardJustDance.ThemeCard_GetDown);
             }
-            if (num2 != 0)
+            if (hotNumberOn != 0)
             {
                 this.JustDanceCardGUIDs.Add(ThemeCardJustDance.ThemeCard_HotNumber);
             }
-            if (num3 != 0)
+            if (crossFadeOn != 0)
             {
                 this.JustDanceCardGUIDs.Add(ThemeCardJustDance.ThemeCard_CrossFade);
             }
-            if (num4 != 0)
+            if (invaderOn != 0)
             {
                 this.JustDanceCardGUIDs.Add(ThemeCardJustDance.ThemeCard_Invader);
             }
@@ -162,18 +162,17 @@ namespace GallaNix.GamePlay
                         // Alien positions move with the number of enabled action cards. With 2
                         // enabled, the first alien card sits at ClassicCount + 2. The cast to byte
                         // wraps if the total goes past 255.
-                        int num = CardManager.Cards.ClassicCardGUIDs.Length + this.JustDanceCardGUIDs.Count + i;
-                        return (byte)num;
+                        return (byte)(CardManager.Cards.ClassicCardGUIDs.Length + this.JustDanceCardGUIDs.Count + i);
                     }
                 }
             }
-            int num2 = CardManager.Cards.ClassicCardGUIDs.Length;
+            int classicCount = CardManager.Cards.ClassicCardGUIDs.Length;
             for (int j = 0; j < this.JustDanceCardGUIDs.Count; j++)
             {
-                ushort num3 = this.JustDanceCardGUIDs[j];
-                if (num3 == _guid)
+                ushort guid = this.JustDanceCardGUIDs[j];
+                if (guid == _guid)
                 {
-                    return (byte)((int)j + num2);
+                    return (byte)(j + classicCount);
                 }
             }
             return 0;

@@ -79,23 +79,23 @@ namespace GallaNix.GamePlay
             this.RabbidCardGUIDs.Clear();
             // Bit 0 enables PepperJuice, bit 1 LandMine, bit 2 ComingThrough and bit 3
             // WildBlueYonder. List order follows bit order.
-            int num = currentThemeCardIdx & 1;
-            int num2 = (int)(currentThemeCardIdx >> 1) & 1;
-            int num3 = (int)(currentThemeCardIdx >> 2) & 1;
-            int num4 = (int)(currentThemeCardIdx >> 3) & 1;
-            if (num != 0)
+            int pepperJuiceOn = currentThemeCardIdx & 1;
+            int landMineOn = (currentThemeCardIdx >> 1) & 1;
+            int comingThroughOn = (currentThemeCardIdx >> 2) & 1;
+            int wildBlueYonderOn = (currentThemeCardIdx >> 3) & 1;
+            if (pepperJuiceOn != 0)
             {
                 this.RabbidCardGUIDs.Add(ThemeCardRabbids.ThemeCard_PepperJuice);
             }
-            if (num2 != 0)
+            if (landMineOn != 0)
             {
                 this.RabbidCardGUIDs.Add(ThemeCardRabbids.ThemeCard_LandMine);
             }
-            if (num3 != 0)
+            if (comingThroughOn != 0)
             {
                 this.RabbidCardGUIDs.Add(ThemeCardRabbids.ThemeCard_ComingThrough);
             }
-            if (num4 != 0)
+            if (wildBlueYonderOn != 0)
             {
                 this.RabbidCardGUIDs.Add(ThemeCardRabbids.ThemeCard_WildBlueYonder);
             }
@@ -107,13 +107,13 @@ namespace GallaNix.GamePlay
         /// </summary>
         public override byte GetIndexOfGuid(ushort _guid)
         {
-            int num = CardManager.Cards.ClassicCardGUIDs.Length;
+            int classicCount = CardManager.Cards.ClassicCardGUIDs.Length;
             for (int i = 0; i < this.RabbidCardGUIDs.Count; i++)
             {
-                ushort num2 = this.RabbidCardGUIDs[i];
-                if (num2 == _guid)
+                ushort guid = this.RabbidCardGUIDs[i];
+                if (guid == _guid)
                 {
-                    return (byte)((int)i + num);
+                    return (byte)(i + classicCount);
                 }
             }
             return 0;

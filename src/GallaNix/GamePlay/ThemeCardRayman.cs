@@ -78,23 +78,23 @@ namespace GallaNix.GamePlay
             this.RaymanCardGUIDs.Clear();
             // Bit 0 enables Escape, bit 1 PunchingThings, bit 2 Dragon and bit 3 Mirror. For
             // example a mask of 12 adds Dragon and then Mirror.
-            int num = currentThemeCardIdx & 1;
-            int num2 = (int)(currentThemeCardIdx >> 1) & 1;
-            int num3 = (int)(currentThemeCardIdx >> 2) & 1;
-            int num4 = (int)(currentThemeCardIdx >> 3) & 1;
-            if (num != 0)
+            int escapeOn = currentThemeCardIdx & 1;
+            int punchingThingsOn = (currentThemeCardIdx >> 1) & 1;
+            int dragonOn = (currentThemeCardIdx >> 2) & 1;
+            int mirrorOn = (currentThemeCardIdx >> 3) & 1;
+            if (escapeOn != 0)
             {
                 this.RaymanCardGUIDs.Add(ThemeCardRayman.ThemeCard_Escape);
             }
-            if (num2 != 0)
+            if (punchingThingsOn != 0)
             {
                 this.RaymanCardGUIDs.Add(ThemeCardRayman.ThemeCard_PunchingThings);
             }
-            if (num3 != 0)
+            if (dragonOn != 0)
             {
                 this.RaymanCardGUIDs.Add(ThemeCardRayman.ThemeCard_Dragon);
             }
-            if (num4 != 0)
+            if (mirrorOn != 0)
             {
                 this.RaymanCardGUIDs.Add(ThemeCardRayman.ThemeCard_Mirror);
             }
@@ -106,13 +106,13 @@ namespace GallaNix.GamePlay
         /// </summary>
         public override byte GetIndexOfGuid(ushort _guid)
         {
-            int num = CardManager.Cards.ClassicCardGUIDs.Length;
+            int classicCount = CardManager.Cards.ClassicCardGUIDs.Length;
             for (int i = 0; i < this.RaymanCardGUIDs.Count; i++)
             {
-                ushort num2 = this.RaymanCardGUIDs[i];
-                if (num2 == _guid)
+                ushort guid = this.RaymanCardGUIDs[i];
+                if (guid == _guid)
                 {
-                    return (byte)((int)i + num);
+                    return (byte)(i + classicCount);
                 }
             }
             return 0;
