@@ -574,8 +574,7 @@ namespace GallaNix
 				// types in the calling assembly; if the lookup fails, CreateInstance throws on the
 				// null type.
 				System.Type type = System.Type.GetType(classString);
-				IPlayerLogic logiclogicPlayerBase = System.Activator.CreateInstance(type) as IPlayerLogic;
-				return logiclogicPlayerBase;
+				return System.Activator.CreateInstance(type) as IPlayerLogic;
 			}
 
 			if (CurrentTheme == Theme_Enum.Classic)
@@ -587,8 +586,7 @@ namespace GallaNix
 			// names must follow this pattern exactly.
 			string _class = "GallaNix.GamePlay.PlayerLogic" + CurrentTheme.ToString();
 			System.Type t = System.Type.GetType(_class);
-			IPlayerLogic thisLogicPlayerBase = System.Activator.CreateInstance(t) as IPlayerLogic;
-			return thisLogicPlayerBase;
+			return System.Activator.CreateInstance(t) as IPlayerLogic;
 
 		}
 
@@ -611,8 +609,7 @@ namespace GallaNix
 
 			string _class = "GallaNix.GamePlay.CardLogic" + CurrentTheme.ToString();
 			System.Type t = System.Type.GetType(_class);
-			ICardLogic thisLogicPlayerBase = System.Activator.CreateInstance(t) as ICardLogic;
-			return thisLogicPlayerBase;
+			return System.Activator.CreateInstance(t) as ICardLogic;
 
 		}
 
