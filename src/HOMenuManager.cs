@@ -1095,22 +1095,22 @@ public class HOMenuManager : MonoBehaviour
 		int upCount = 0;
 
 		Transform checkDownTr = _firstTransform;
-		GameObject tmp = null;
+		GameObject nextDown = null;
 
-		GameObject tmp2 = null;
+		GameObject nextUp = null;
 
 		// Walks the UIKeyNavigation chain downward from the start row, counting steps. It stops at
 		// a row with no down link, or flags a closed loop when the chain returns to the start row.
 		do 
 		{
-			tmp = checkDownTr.GetComponent<UIKeyNavigation>().GetDown();
+			nextDown = checkDownTr.GetComponent<UIKeyNavigation>().GetDown();
 			
-			if (tmp != null)
+			if (nextDown != null)
 			{
-				if (tmp != _firstTransform.gameObject)
+				if (nextDown != _firstTransform.gameObject)
 				{
 					++downCount;
-					checkDownTr = tmp.transform;
+					checkDownTr = nextDown.transform;
 				}
 				else
 				{
@@ -1119,7 +1119,7 @@ public class HOMenuManager : MonoBehaviour
 				}
 			}
 			
-		}while(tmp != null);
+		}while(nextDown != null);
 
 		// This runs only when the down walk did not loop. It then walks upward from the last row
 		// reached by the down walk, counting up links until a row has no up link or the chain
@@ -1128,14 +1128,14 @@ public class HOMenuManager : MonoBehaviour
 		{
 			do 
 			{
-				tmp2 = checkDownTr.GetComponent<UIKeyNavigation>().GetUp();
+				nextUp = checkDownTr.GetComponent<UIKeyNavigation>().GetUp();
 				
-				if (tmp2 != null)
+				if (nextUp != null)
 				{
-					if (tmp2 != _firstTransform.gameObject)
+					if (nextUp != _firstTransform.gameObject)
 					{
 						++upCount;
-						checkDownTr = tmp2.transform;
+						checkDownTr = nextUp.transform;
 					}
 					else
 					{
@@ -1143,7 +1143,7 @@ public class HOMenuManager : MonoBehaviour
 						break;
 					}
 				}
-			}while(tmp2 != null);
+			}while(nextUp != null);
 		}
 
 		bool failLoopTime = false;

@@ -132,12 +132,12 @@ namespace GallaNix
 				_transform.localPosition = pos2;
 			}
 
-			Tweener ht1 = HOTween.To(_transform, SHOW_HIDE_DURATION, new TweenParms().Prop("localPosition", pos1));
+			Tweener showTween = HOTween.To(_transform, SHOW_HIDE_DURATION, new TweenParms().Prop("localPosition", pos1));
 			// Waits for the 0.3 s slide plus 2 s on screen, 2.3 s in all, before sliding back.
 			yield return new WaitForSeconds(SHOW_HIDE_DURATION + HIDE_DELAY_DURATION);
 
-			ht1.Kill();
-			Tweener ht2 = HOTween.To(_transform, SHOW_HIDE_DURATION, new TweenParms().Prop("localPosition", pos2));
+			showTween.Kill();
+			Tweener hideTween = HOTween.To(_transform, SHOW_HIDE_DURATION, new TweenParms().Prop("localPosition", pos2));
 
 			if(m_CustomDelayDuration == 0)
 			{
@@ -152,7 +152,7 @@ namespace GallaNix
 			}
 
 			// Fix shake bug
-			ht2.Kill();
+			hideTween.Kill();
 			// Snaps back to the origin after killing the tween so the next toast starts from a
 			// fixed position.
 			_transform.localPosition = Vector3.zero;
