@@ -250,8 +250,8 @@ namespace GallaNix{
         List<byte[]> m_recvData = new List<byte[]>();
         List<byte[]> m_sendData = new List<byte[]>();
 
-        HeartBeatMessage m_heatbeatMessage = new HeartBeatMessage();
-        private string m_heartbeatMessage = string.Empty;
+        HeartBeatMessage m_heartbeatBody = new HeartBeatMessage();
+        private string m_lastHeartbeatLog = string.Empty;
         private string m_mask = string.Empty;
         private string m_ssid = string.Empty;
 
@@ -270,9 +270,9 @@ namespace GallaNix{
 
         IEnumerator HeartBeat() {
             while(!m_stopTcp) {
-                uint idx = Valdemex.Util.SimpleSingleton<NetworksManager>.Instance.SendData((UInt16)MessageId.HeartBeat, m_heatbeatMessage);
+                uint idx = Valdemex.Util.SimpleSingleton<NetworksManager>.Instance.SendData((UInt16)MessageId.HeartBeat, m_heartbeatBody);
                 UnityEngine.Debug.Log("HeartBeat - send:" + idx + "," + (Time.realtimeSinceStartup - m_heartbeatStamp));
-                m_heartbeatMessage = idx + "," + (Time.realtimeSinceStartup - m_heartbeatStamp);
+                m_lastHeartbeatLog = idx + "," + (Time.realtimeSinceStartup - m_heartbeatStamp);
                 m_heartbeatStamp = Time.realtimeSinceStartup;
                 yield return new WaitForSecondsRealtime(kUpdateUdpInterval);
             }
