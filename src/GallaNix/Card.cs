@@ -617,7 +617,7 @@ namespace GallaNix
 
         private static float positionX = 0.0f;
         private static float positionZ = 2.5f;
-        private const float maxDistance = (float)(4.0f / 3.0f);
+        private const float maxDistance = 4.0f / 3.0f;
 
         private void PlayCard(Animator animator)
         {
@@ -638,13 +638,13 @@ namespace GallaNix
                 cardPos = new Vector3(-2.49f, 3.09f, -6.354f);
             }
 
-            float f1 = Vector3.Distance(cardPos, deckPos);
-            float f2 = Vector3.Distance(transform.position, cardPos);
+            float deckToHandDistance = Vector3.Distance(cardPos, deckPos);
+            float cardToHandDistance = Vector3.Distance(transform.position, cardPos);
 
             // Weight is the card's distance to the hand reference point, as a fraction of the
             // distance from deck to hand. It can go above 1 when the card sits farther out than
             // the deck reference. The animator reads it as "Distance".
-            float weight = f2 / f1;
+            float weight = cardToHandDistance / deckToHandDistance;
             PlayPlayCardAnimation(weight, animator);
         }
 
