@@ -195,18 +195,17 @@ namespace GallaNix
             {
                 if (titleData.Type == _type)
                 {
-                    List<MissionData> mdl = titleData.MissionRequirements;
-                    List<MissionRequirement> rl = mdl[0].Requirements;
+                    List<MissionRequirement> requirements = titleData.MissionRequirements[0].Requirements;
 
                     // A first mission with a single requirement counts as ready whatever its
                     // state. Otherwise readiness follows that mission's first requirement.
-                    if (rl.Count == 1)
+                    if (requirements.Count == 1)
                     {
                         return true;
                     }
                     else
                     {
-                        return rl[0].Unlocked;
+                        return requirements[0].Unlocked;
                     }
                 }
             }

@@ -582,30 +582,22 @@ namespace GallaNix
         {
             // Returns the key unchanged for every region; the next three helpers do the same with
             // their input.
-            KeyCode tKeyCode = _key;
-            
-            return tKeyCode;
+            return _key;
         }
 
         public static string GetButtonMaterialUrlByRegion(string _btnType, string _url)
         {
-            string tUrl = _url;
-           
-            return tUrl;
+            return _url;
         }
 
         public static string GetButtonAudioEventIDByRegion(string _btnType, string _id)
         {
-            string tID = _id;
-            
-            return tID;
+            return _id;
         }
 
         public static string GetLocalizationKeyForController(string _key)
         {
-            string tKey = _key;
-           
-            return tKey;
+            return _key;
         }
 
         public static string GetTrimedString(string _text)
