@@ -9,7 +9,7 @@ public class MessageBody
 {
 	public int test1;
 	public int[] test;
-	public int test2 = (int)1;
-	public int test3 = (int)2;
-	public int test4 = (int)3;
+	public int test2 = 1;
+	public int test3 = 2;
+	public int test4 = 3;
 }

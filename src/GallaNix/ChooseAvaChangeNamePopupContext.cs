@@ -61,7 +61,7 @@ namespace GallaNix
         // functions:
         public void ButtonMode(bool _ForceModify)
         {
-        	ChooseAvaChangeNamePopupView _popView = ViewObject.transform.GetComponent<ChooseAvaChangeNamePopupView>() as ChooseAvaChangeNamePopupView;
+        	ChooseAvaChangeNamePopupView _popView = ViewObject.transform.GetComponent<ChooseAvaChangeNamePopupView>();
         	if (_ForceModify)
         	{
 				_popView.m_DoneButton.SetActive(false);

@@ -27,7 +27,7 @@ namespace GallaNix
 				return null;
 			}
 
-			GameObject obj = (GameObject)GameObject.FindGameObjectWithTag("GameScene").transform.Find ("GameManager").gameObject;
+			GameObject obj = GameObject.FindGameObjectWithTag("GameScene").transform.Find ("GameManager").gameObject;
 			
 			if(null == obj){
 				return null;
@@ -257,7 +257,7 @@ namespace GallaNix
 		public void Draw4Stack(Player _player, byte _indexOfGuid = 255)
 		{
 			if(isPlayerCanSendMessage(_player)){
-				CardDef card = new CardDef(_indexOfGuid, (ushort)0, false);
+				CardDef card = new CardDef(_indexOfGuid, 0, false);
 				// The play flag is always true here, because stacking always means playing a card.
 				MobileChallengeDraw4 obj = new MobileChallengeDraw4(StackOrChallengeType.eDraw4Stack, true, _indexOfGuid);
 				if(null != obj){

@@ -44,7 +44,7 @@ namespace GallaNix {
 			//-----------------------------------------------------------------------
 			// Player 1
 			//-----------------------------------------------------------------------
-			ushort[] handCardsGuid = { (ushort)816, (ushort)48, (ushort)368, (ushort)97, (ushort)640, (ushort)641, (ushort)896 };
+			ushort[] handCardsGuid = { 816, 48, 368, 97, 640, 641, 896 };
 			// Player 1 and player 2 get default-valued operations (the enum's first value), unlike
 			// players 3 and 4 whose operations are spelled out.
 			Operation[] actions = new Operation[7];
@@ -55,7 +55,7 @@ namespace GallaNix {
 			//-----------------------------------------------------------------------
 			// Player 2
 			//-----------------------------------------------------------------------
-			ushort[] handCardsGuid2 = { (ushort)768, (ushort)5344, (ushort)864, (ushort)288, (ushort)656, (ushort)832, (ushort)96 };
+			ushort[] handCardsGuid2 = { 768, 5344, 864, 288, 656, 832, 96 };
 			Operation[] actions2 = new Operation[8];
 			COLORS[] colors2 = { COLORS.yellow };
 			ushort[][] choiceGuid2 = { new ushort[]{ 864 }, new ushort[]{ 768 }, new ushort[]{ 5344 }, new ushort[]{ 656 }, new ushort[]{ 816 }, new ushort[]{ 288 } };
@@ -64,7 +64,7 @@ namespace GallaNix {
 			//-----------------------------------------------------------------------
 			// Player 3
 			//-----------------------------------------------------------------------
-			ushort[] handCardsGuid3 = { (ushort)16, (ushort)5328, (ushort)560, (ushort)576, (ushort)304, (ushort)272, (ushort)960 };
+			ushort[] handCardsGuid3 = { 16, 5328, 560, 576, 304, 272, 960 };
 			// Player 3 has nine operations but seven card-choice steps, so the counts per player
 			// need not match.
 			Operation[] actions3 = { Operation.ePLAY, Operation.ePLAY, Operation.ePLAY, Operation.eCHALLENGE_DRAW4, Operation.ePLAY, Operation.ePLAY, Operation.ePLAY, Operation.eCALL_UNO, Operation.ePLAY };
@@ -76,7 +76,7 @@ namespace GallaNix {
 			//-----------------------------------------------------------------------
 			// Player 4
 			//-----------------------------------------------------------------------
-			ushort[] handCardsGuid4 = { (ushort)64, (ushort)80, (ushort)336, (ushort)592, (ushort)848, (ushort)512, (ushort)560, (ushort)400 };
+			ushort[] handCardsGuid4 = { 64, 80, 336, 592, 848, 512, 560, 400 };
 			Operation[] actions4 = { Operation.ePLAY, Operation.eDRAW2, Operation.ePLAY, Operation.ePLAY, Operation.ePLAY, Operation.ePLAY };
 			COLORS[] colors4 = new COLORS[0];
 			ushort[][] choiceGuid4 = { new ushort[]{ 64 }, new ushort[]{ 80, 336, 592, 848 }, new ushort[]{ 512 }, new ushort[]{ 560 }, new ushort[]{ 400 } };

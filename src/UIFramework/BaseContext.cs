@@ -313,7 +313,7 @@ namespace UIFramework
 
             if (ViewObject != null)
             {
-                IView _viewInterface = this.ViewObject.transform.GetComponent<IView>() as IView;
+                IView _viewInterface = this.ViewObject.transform.GetComponent<IView>();
                 _viewInterface.CloseView();
                 // DestroyImmediate removes the object in this frame, so IsOpened returns false
                 // right away and the view cannot be found again before the frame ends.
@@ -367,14 +367,14 @@ namespace UIFramework
                 /// initiaze embedded view
                 for (int i = 0; i < _embeddedViews.Count; ++i)
                 {
-                    string _embeddedViewContextType = ((GallaNix.EmbeddedViewData)_embeddedViews[i]).EmbeddedViewName.ToString().Replace(UIConfig.PROJECT_UI_EMBEDDED_VIEW_POSTFIX, UIConfig.PROJECT_UI_EMBEDDED_CONTEXT_POSTFIX);
+                    string _embeddedViewContextType = _embeddedViews[i].EmbeddedViewName.ToString().Replace(UIConfig.PROJECT_UI_EMBEDDED_VIEW_POSTFIX, UIConfig.PROJECT_UI_EMBEDDED_CONTEXT_POSTFIX);
                     Type _type = Type.GetType(UIConfig.PROJECT_NAMESPACE + _embeddedViewContextType);
                     if (_type == null)
                         continue;
 
                     try
                     {
-                        GameObject _prefab = Valdemex.Util.SimpleSingleton<Valdemex.Util.PreloadSystem>.Instance.GetPrefab(((GallaNix.EmbeddedViewData)_embeddedViews[i]).EmbeddedViewPrefabPath);
+                        GameObject _prefab = Valdemex.Util.SimpleSingleton<Valdemex.Util.PreloadSystem>.Instance.GetPrefab(_embeddedViews[i].EmbeddedViewPrefabPath);
 
                         if (_prefab != null)
                         {
@@ -391,12 +391,12 @@ namespace UIFramework
                             BaseContext _context = Activator.CreateInstance(_type) as BaseContext;
                             // Embedded contexts get no embedded views of their own, so nesting
                             // stops at one level.
-                            _context.InitContext(((GallaNix.EmbeddedViewData)_embeddedViews[i]).EmbeddedViewName, _viewInstance, _depth
-                                , ((GallaNix.EmbeddedViewData)_embeddedViews[i]).RenderCamera, null, OnAfterOpenHandler, OnAfterCloseHandler);
+                            _context.InitContext(_embeddedViews[i].EmbeddedViewName, _viewInstance, _depth
+                                , _embeddedViews[i].RenderCamera, null, OnAfterOpenHandler, OnAfterCloseHandler);
                                 
                             // A duplicate embedded view name throws here; the catch logs it, and
                             // the instance already created stays parented under the view.
-                            m_embeddedViewsContext.Add(((GallaNix.EmbeddedViewData)_embeddedViews[i]).EmbeddedViewName, _context);
+                            m_embeddedViewsContext.Add(_embeddedViews[i].EmbeddedViewName, _context);
                         }
                     }
                     catch (Exception _e)

@@ -11,7 +11,7 @@ namespace Valdemex.Components
     /// </summary>
     public class EventBase : System.IDisposable
     {
-        public const uint kInvalidEvent = (uint)0xffffffff;
+        public const uint kInvalidEvent = 0xffffffff;
 
         public delegate void EventDelegate (EventBase _data);
 
