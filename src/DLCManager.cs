@@ -601,7 +601,7 @@ public class DLCManager : MonoBehaviour {
 
 		//Add self destroy action for Tap key which back to main menu.
 		GallaNix.MainMenu3DEmbeddedContext mainmenu3DMenuContext					= (GallaNix.MainMenu3DEmbeddedContext)UIFramework.UIManager.Instance.GetViewContextByViewName(UIFramework.eUIViewName.MainMenu3DEmbeddedView);
-		GallaNix.MenuManager.OnShowMenuComplete									= ((System.Action) mainmenu3DMenuContext.MainMenuFinishShownCallback);
+		GallaNix.MenuManager.OnShowMenuComplete									= mainmenu3DMenuContext.MainMenuFinishShownCallback;
 
 		//Back to native menu
 		StartCoroutine (GallaNix.MenuManager.Instance.onBack (GallaNix.MenuManager.Instance.currentMenu));

@@ -92,7 +92,7 @@ public class PlayCardPile {
 		if( m_pileCards.Count > 0 )
 		{
 			// The last entry in the list is the most recently added card.
-			topCard = m_pileCards[ m_pileCards.Count - 1 ] as Card;
+			topCard = m_pileCards[ m_pileCards.Count - 1 ];
 		}
 		return topCard;
 	}

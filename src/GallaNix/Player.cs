@@ -2981,7 +2981,7 @@ namespace GallaNix
         private Vector3 getDragPos(Vector2 _touchPos)
         {
             Vector3 posi = new Vector3(_touchPos.x, _touchPos.y, m_screenSpace.z);
-            return (GameManager.GetInstance() as GameManager).GameMainCamera.ScreenToWorldPoint(posi);
+            return GameManager.GetInstance().GameMainCamera.ScreenToWorldPoint(posi);
         }
 
         public void OnPress(Card _card)

@@ -115,7 +115,7 @@ namespace Valdemex.Util
         {
             if (cacheTexturePool.ContainsKey(_url) == true)
             {
-                return (Texture)cacheTexturePool[_url];
+                return cacheTexturePool[_url];
             }
 
             // A miss loads synchronously and caches the result even when it is null, so a missing
@@ -129,11 +129,11 @@ namespace Valdemex.Util
         {
             if (cacheMenuItem.ContainsKey(_url) == true)
             {
-                return (GameObject)cacheMenuItem[_url];
+                return cacheMenuItem[_url];
             }
-            GameObject rc = Resources.Load<GameObject>(_url) as GameObject;
+            GameObject rc = Resources.Load<GameObject>(_url);
             cacheMenuItem.Add(_url, rc);
-            return rc as GameObject;
+            return rc;
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace Valdemex.Util
         {
             if (cacheAtlasPool.ContainsKey(_url) == true)
             {
-                return (UIAtlas)cacheAtlasPool[_url];
+                return cacheAtlasPool[_url];
             }
 
             UIAtlas atlas = Resources.Load<UIAtlas>(_url);
@@ -201,7 +201,7 @@ namespace Valdemex.Util
 
             GameObject rc = Resources.Load<GameObject>(_url);
             cachePool.Add(_url, rc);
-            return rc as GameObject;
+            return rc;
         }
         
         private Coroutine loadCoroutine;
