@@ -32,7 +32,7 @@ public class InvAttachmentPoint : MonoBehaviour
 			if (mPrefab != null)
 			{
 				Transform t = transform;
-				mChild = (GameObject)Instantiate(mPrefab, t.position, t.rotation);
+				mChild = Instantiate(mPrefab, t.position, t.rotation);
 #if UNITY_EDITOR
 				mChild.name = mPrefab.name;
 #endif

@@ -28,7 +28,7 @@ public class Script_MedalSystem_Action : MenuItemBase
     {
         base.onMenuShown();
         // Spawn medal system action object
-        m_spawnedItemObject = GameObject.Instantiate((GameObject)m_medalSystemState);
+        m_spawnedItemObject = GameObject.Instantiate(m_medalSystemState);
         // SetParent with false keeps the prefab's local transform, which is then set to
         // m_localScale and m_localPosition.
         m_spawnedItemObject.transform.SetParent(transform, false);
@@ -56,7 +56,7 @@ public class Script_MedalSystem_Action : MenuItemBase
             GameObject[] descGameObjects = GameObject.FindGameObjectsWithTag("Transient");
 
             // One description is made per select, even if no "MenuItemDes" object is found.
-            m_spawnedDescObject = GameObject.Instantiate((GameObject)m_medalDesc);
+            m_spawnedDescObject = GameObject.Instantiate(m_medalDesc);
 
             foreach (GameObject go in descGameObjects)
             {

@@ -21,7 +21,7 @@ public class Script_MedalSystem_Classic : MenuItemBase
 		base.onMenuShown ();
         // A fresh copy is made on every show, so onMenuHides must destroy it or copies pile up
         // under this item.
-        m_spawnedItemObject = GameObject.Instantiate(m_medalSystemState) as GameObject;
+        m_spawnedItemObject = GameObject.Instantiate(m_medalSystemState);
         // Passing false keeps the prefab's local transform instead of its world pose, so the scale
         // and position set next are relative to this item.
         m_spawnedItemObject.transform.SetParent(transform, false);

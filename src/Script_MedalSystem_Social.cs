@@ -18,7 +18,7 @@ public class Script_MedalSystem_Social : MenuItemBase
     protected override void onMenuShown()
     {
         base.onMenuShown();
-        m_spawnedItemObject = GameObject.Instantiate(m_medalSystemState) as GameObject;
+        m_spawnedItemObject = GameObject.Instantiate(m_medalSystemState);
         m_spawnedItemObject.transform.SetParent(transform, false);
         m_spawnedItemObject.transform.localScale = m_localScale;
         m_spawnedItemObject.transform.localPosition = m_localPosition;
@@ -45,7 +45,7 @@ public class Script_MedalSystem_Social : MenuItemBase
             GameObject[] gameObjects = GameObject.FindGameObjectsWithTag("Transient");
             // Only one description object is spawned, and each matching Transient object in turn
             // becomes its parent, so it ends up under the last match found.
-            m_spawnedDescObject = GameObject.Instantiate(m_medalDesc) as GameObject;
+            m_spawnedDescObject = GameObject.Instantiate(m_medalDesc);
             foreach (GameObject gameObject in gameObjects)
             {
                 if (gameObject.name.Contains("MenuItemDes"))

@@ -152,7 +152,7 @@ namespace GallaNix
             m_pauseMenu.transform.Find("Bg").gameObject.SetActive(false);
 
             GameObject ruleBook = SimpleSingleton<PreloadSystem>.Instance.GetPrefab("Prefabs/InGame/RuleBookSelector");
-            m_RuleBookInstance = GameObject.Instantiate(ruleBook, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
+            m_RuleBookInstance = GameObject.Instantiate(ruleBook, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
             // The selector prefab is built at a far smaller scale than the rulebook prefab below
             // (0.0004 against 0.13), so each keeps its own factor.
             m_RuleBookInstance.transform.localScale = new Vector3(0.0004f, 0.0004f, 1.0f);
@@ -180,7 +180,7 @@ namespace GallaNix
         {
             m_pauseMenu.transform.Find("Bg").gameObject.SetActive(false);
             GameObject ruleBook = SimpleSingleton<PreloadSystem>.Instance.GetPrefab("Prefabs/UI/MainMenu/Help&Option/H&OMenu");
-            m_RuleBookInstance = GameObject.Instantiate(ruleBook, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
+            m_RuleBookInstance = GameObject.Instantiate(ruleBook, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
             m_RuleBookInstance.transform.localScale = new Vector3(0.13f,0.13f, 1.0f);
             Util.SetLayerRecursively(m_RuleBookInstance, LayerMask.NameToLayer("PauseMenu"));
             if (forTutorial)
@@ -204,7 +204,7 @@ namespace GallaNix
         {
             m_pauseMenu.transform.Find("Bg").gameObject.SetActive(false);
             GameObject ruleBook = SimpleSingleton<PreloadSystem>.Instance.GetPrefab("Prefabs/UI/MainMenu/Help&Option/H&OMenu");
-            m_RuleBookInstance = GameObject.Instantiate(ruleBook, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
+            m_RuleBookInstance = GameObject.Instantiate(ruleBook, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
             m_RuleBookInstance.transform.localScale = new Vector3(0.13f, 0.13f, 1.0f);
             Util.SetLayerRecursively(m_RuleBookInstance, LayerMask.NameToLayer("PauseMenu"));
             HOMenuManager.Instance.OnShowHouseRuleBack(BackToRuleBookSelector);
@@ -220,7 +220,7 @@ namespace GallaNix
         {
             m_pauseMenu.transform.Find("Bg").gameObject.SetActive(false);
             GameObject ruleBook = SimpleSingleton<PreloadSystem>.Instance.GetPrefab("Prefabs/UI/MainMenu/Help&Option/H&OMenu");
-            m_RuleBookInstance = GameObject.Instantiate(ruleBook, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
+            m_RuleBookInstance = GameObject.Instantiate(ruleBook, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
             m_RuleBookInstance.transform.localScale = new Vector3(0.13f, 0.13f, 1.0f);
             Util.SetLayerRecursively(m_RuleBookInstance, LayerMask.NameToLayer("PauseMenu"));
             HOMenuManager.Instance.OnShowSpecialRuleBack(BackToRuleBookSelector);

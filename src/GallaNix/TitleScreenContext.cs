@@ -144,13 +144,13 @@ namespace GallaNix
                 // Stored so the waiting mask in the main menu can be tied to this message's ack
                 // once the title screen closes.
                 m_currentWaitingAck = mess.CurrentSyn;
-                SimpleSingleton<NetworksManager>.Instance.SendData((int)NetworksManager.E_MESSAGE_DEF.eMobileMsg_MobileEnterTitleScreen, mess);
+                SimpleSingleton<NetworksManager>.Instance.SendData(NetworksManager.E_MESSAGE_DEF.eMobileMsg_MobileEnterTitleScreen, mess);
                 SimpleSingleton<CrashReportManager>.Instance.TrackLastCrashReport();
             } else
             {
                 PL_MessageBase mess = new PL_MessageBase(GamepadInput.GamePad.Button.None, GamepadInput.GamePad.Trigger.None, GamepadInput.GamePad.Axis.None, 0.0f, 0.0f);
                 m_currentWaitingAck = mess.CurrentSyn;
-                SimpleSingleton<NetworksManager>.Instance.SendData((int)NetworksManager.E_MESSAGE_DEF.eMobileMsg_VirtualGamepad, mess);
+                SimpleSingleton<NetworksManager>.Instance.SendData(NetworksManager.E_MESSAGE_DEF.eMobileMsg_VirtualGamepad, mess);
                 // A member's login makes the console load nothing, so no loading end comes for it.
                 ProcessMemberPlayerConnected();
             }

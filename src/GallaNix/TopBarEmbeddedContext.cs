@@ -48,7 +48,7 @@ namespace GallaNix
                     // The listener is added on each news click and never removed here.
                     SimpleSingleton<NetworksManager>.Instance.AddMessageListener(NetworksManager.E_MESSAGE_DEF.eMobileMsg_SyncNewsOperation, OnRecvSyncNewsOperationMsg);
                     PL_MessageSyncNewsOperation mess = new PL_MessageSyncNewsOperation(true, GamepadInput.GamePad.Button.None, GamepadInput.GamePad.Trigger.None, GamepadInput.GamePad.Axis.None, 0.0f, 0.0f);
-                    SimpleSingleton<NetworksManager>.Instance.SendData((int)NetworksManager.E_MESSAGE_DEF.eMobileMsg_SyncNewsOperation, mess);
+                    SimpleSingleton<NetworksManager>.Instance.SendData(NetworksManager.E_MESSAGE_DEF.eMobileMsg_SyncNewsOperation, mess);
                     MainMenu3DEmbeddedContext mainMenu3DCtxOpenNews = UIManager.Instance.GetViewContextByViewName(eUIViewName.MainMenu3DEmbeddedView) as MainMenu3DEmbeddedContext;
                     if (mainMenu3DCtxOpenNews != null)
                     {
@@ -57,7 +57,7 @@ namespace GallaNix
                     break;
                 case IconType.ePlayerCard:
                     PL_MessageBase playerCardMess = new PL_MessageBase(GamepadInput.GamePad.Button.LeftShoulder, GamepadInput.GamePad.Trigger.None, GamepadInput.GamePad.Axis.None, 0.0f, 0.0f);
-                    SimpleSingleton<NetworksManager>.Instance.SendData((int)NetworksManager.E_MESSAGE_DEF.eMobileMsg_VirtualGamepad, playerCardMess);
+                    SimpleSingleton<NetworksManager>.Instance.SendData(NetworksManager.E_MESSAGE_DEF.eMobileMsg_VirtualGamepad, playerCardMess);
                     // Both replies share one handler, which removes both listeners on the first
                     // one to arrive.
                     SimpleSingleton<NetworksManager>.Instance.AddMessageListener(NetworksManager.E_MESSAGE_DEF.eConsoleMsg_PlayerCard_Popup, OnRecvPlayerCardPopup);
@@ -76,7 +76,7 @@ namespace GallaNix
                 case IconType.eHotspot:
                     // true asks the console to show hotspot info; onHideHotspotInfo sends false
                     // when the popup is hidden.
-                    SimpleSingleton<NetworksManager>.Instance.SendData((int)NetworksManager.E_MESSAGE_DEF.eMobileMsg_HotspotInfo, true);
+                    SimpleSingleton<NetworksManager>.Instance.SendData(NetworksManager.E_MESSAGE_DEF.eMobileMsg_HotspotInfo, true);
                     UIPopupManager.Instance.OpenSingleBtnCommonPopup(GallaNix.Localization.LocalizationManager.Instance.GetTermTranslation("UI_MOBILE_TITLESCREEN_HOTSPOT_TITLE"), 
                        GallaNix.Localization.LocalizationManager.Instance.GetTermTranslation("UI_MOBILE_TITLESCREEN_HOTSPOT_INFO_TIPS"), GallaNix.Localization.LocalizationManager.Instance.GetTermTranslation("UI_BUTTON_HIDE"), onHideHotspotInfo).SetMaskEnabled(true);
                    break;
@@ -91,7 +91,7 @@ namespace GallaNix
 
         private void onHideHotspotInfo()
         {
-            SimpleSingleton<NetworksManager>.Instance.SendData((int)NetworksManager.E_MESSAGE_DEF.eMobileMsg_HotspotInfo, false);
+            SimpleSingleton<NetworksManager>.Instance.SendData(NetworksManager.E_MESSAGE_DEF.eMobileMsg_HotspotInfo, false);
         }
         /// <summary>
         /// The type argument is not used; closing always ends the news view on the console.
@@ -102,7 +102,7 @@ namespace GallaNix
             if (mainMenu3DCtx != null)
             {
                 PL_MessageSyncNewsOperation mess = new PL_MessageSyncNewsOperation(false, GamepadInput.GamePad.Button.None, GamepadInput.GamePad.Trigger.None, GamepadInput.GamePad.Axis.None, 0.0f, 0.0f);
-                SimpleSingleton<NetworksManager>.Instance.SendData((int)NetworksManager.E_MESSAGE_DEF.eMobileMsg_SyncNewsOperation, mess);
+                SimpleSingleton<NetworksManager>.Instance.SendData(NetworksManager.E_MESSAGE_DEF.eMobileMsg_SyncNewsOperation, mess);
                 // Mask waits for the ack of this close message, keyed by its CurrentSyn.
                 mainMenu3DCtx.ToggleWaitingMask(true, MainMenu3DEmbeddedContext.eSyncPromptInfoType.BottomRightWaitingCircle, mess.CurrentSyn, false);
                 mainMenu3DCtx.HideLookUpToTV();
@@ -151,7 +151,7 @@ namespace GallaNix
         private void OnClosePlayerCardPopup()
         {
             // Tells the console the player card was closed on the phone.
-            SimpleSingleton<NetworksManager>.Instance.SendData((int)NetworksManager.E_MESSAGE_DEF.eMobileMsg_PlayerCardPopup, false);
+            SimpleSingleton<NetworksManager>.Instance.SendData(NetworksManager.E_MESSAGE_DEF.eMobileMsg_PlayerCardPopup, false);
         }
 
         public enum IconType

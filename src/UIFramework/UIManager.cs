@@ -252,7 +252,7 @@ namespace UIFramework
 				
 				if(null != viewPrefab)
 				{
-					GameObject viewGO = GameObject.Instantiate(viewPrefab) as GameObject;
+					GameObject viewGO = GameObject.Instantiate(viewPrefab);
 					// SetParent keeps the world position, so the local transform is reset
 					// afterwards.
 					viewGO.transform.SetParent(this.transform.Find("Views"));
