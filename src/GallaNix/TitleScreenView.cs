@@ -399,7 +399,7 @@ namespace GallaNix
 
         private void ShowWifiHotspot()
         {
-            UIFramework.UIPopupManager.Instance.OpenPopup(UIFramework.eUIViewName.WifiHotspotPopupView, 0);
+            UIFramework.UIPopupManager.Instance.OpenPopup(UIFramework.eUIViewName.WifiHotspotPopupView, (int)UIFramework.LayerType.Popup);
         } 
 
         #region Listener
