@@ -19,9 +19,18 @@ namespace Tests
             Console = new ConsoleProcess(consoleEnv ?? new Dictionary<string, string> { ["CONSOLE_NAME"] = "Living room" });
             var env = new Dictionary<string, string> { ["ENGINE_SYSTEM_LANGUAGE"] = "English" };
             if (playerEnv != null) foreach (var kv in playerEnv) env[kv.Key] = kv.Value;
-            Player = new PlayerProcess(env);
-            LogIn(Player, "Ada");
-            Console.WaitFor(l => l.StartsWith("recv InGame_MobileSend_EnterTitleScreen "));
+            try
+            {
+                Player = new PlayerProcess(env);
+                LogIn(Player, "Ada");
+                Console.WaitFor(l => l.StartsWith("recv InGame_MobileSend_EnterTitleScreen "));
+            }
+            catch
+            {
+                // No test gets the session to dispose: end the console here, or it keeps port 4777 from the next test.
+                Dispose();
+                throw;
+            }
             // The cards take taps once they have risen into the fan.
             Player.Send("wait 0.5");
         }
@@ -50,7 +59,7 @@ namespace Tests
 
         public void Dispose()
         {
-            Player.Dispose();
+            Player?.Dispose();
             Console.Dispose();
         }
     }
