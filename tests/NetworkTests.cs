@@ -224,8 +224,11 @@ namespace Tests
             console.Send(first, 7, first.Length - 7, SocketFlags.None);
             Assert.True(StepUntil(() => NetworksManager.Instance.SelfUId == 2));
 
+            // A body of a type no message holds is not built: that message is dropped, the next ones are handled.
+            console.Send(Frame(MessageId.ConsoleLoadingEnd, new Version(1, 0)));
             console.Send(Frame(MessageId.NotifyConnectPlayersExceedMax, 3).Concat(Frame(MessageId.ConsoleLoadingEnd, true)).ToArray());
             Assert.True(StepUntil(() => received.Count == 2));
+            StepFor(0.2f);
             Assert.Equal(new object[] { 3, true }, received);
             console.Close();
         }

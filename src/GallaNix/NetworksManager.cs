@@ -304,6 +304,7 @@ namespace GallaNix
         private MessageHead analysisMessage(byte[] _msgBuffer)
         {
             IFormatter _binaryFormatter = new BinaryFormatter();
+            _binaryFormatter.Binder = KnownTypesBinder.Instance;
             MemoryStream _messageBuffer = new MemoryStream(_msgBuffer);
             MessageHead _msgHead = (MessageHead)_binaryFormatter.Deserialize(_messageBuffer);
             _messageBuffer.Flush();

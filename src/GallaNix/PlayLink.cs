@@ -186,6 +186,7 @@ namespace GallaNix{
                         if (endPoint != null && endPoint.Port == kPort)
                         {
                             IFormatter formatter = new BinaryFormatter();
+                            formatter.Binder = KnownTypesBinder.Instance;
                             MemoryStream serializerStream = new MemoryStream(recvData, 0, recv);
                             ConsoleSystemInfo ps4Info1 = (ConsoleSystemInfo)formatter.Deserialize(serializerStream);
                             serializerStream.Flush();

@@ -69,6 +69,7 @@ namespace UNOSave {
             object result = null;
             IFormatter formatter = new BinaryFormatter();
             formatter.SurrogateSelector = IPEndPointSurrogate.Selector;
+            formatter.Binder = GallaNix.KnownTypesBinder.Instance;
             MemoryStream deserializerStream = new MemoryStream(_serializeObjectBuffer);
             result = formatter.Deserialize(deserializerStream);
             deserializerStream.Flush();
