@@ -439,8 +439,6 @@ namespace GallaNix
                 path[1] = middle;
                 path[2] = toPos;
 
-                _duration = 1f;
-
                 PlugVector3Path _v3 =new PlugVector3Path(path, EaseType.EaseInQuad);
                 PlugQuaternion _quaternion = new PlugQuaternion(r, EaseType.EaseInQuad);
                 TweenParms parms = new TweenParms();
