@@ -99,7 +99,7 @@ namespace GallaNix
         }
 
         /// <summary>
-        /// Maps the clicked object to an icon type; any other object yields eNone. The callback is
+        /// Maps the clicked object to an icon type; any other object yields eUnknown. The callback is
         /// cleared after use, so one IconInfo fires at most once.
         /// </summary>
         private void onClick(TopBarEmbeddedContext.IconInfo _target)
